@@ -1,0 +1,23 @@
+using AMF;
+
+using com.zalrotor.domain.domain.main;
+
+using com.zalrotor.zenmeria.domain.games;
+using com.zalrotor.zenmeria.engine.control;
+using com.zalrotor.zenmeria.engine;
+using com.zalrotor.zenmeria.domain;
+
+namespace com.zalrotor.zenmeria.domain.games {
+	public class BatVBB : ZENMERIAGame {
+		public BatVBB() : base(GameType.BAT) {
+		}
+		
+		override public ControlResult generateRandomRound() {
+			return ControlProcessor.ME.process(
+				ZENMERIAControlInfo.ME.batFloat,
+				()=>new BatRound(ZENMERIAControlInfo.ME.batExtraMultiple)
+			);
+		}
+	}
+
+}

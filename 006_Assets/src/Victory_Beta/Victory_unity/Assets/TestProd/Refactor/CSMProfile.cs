@@ -1,0 +1,37 @@
+using com.zalrotor.airong.utils;
+using com.zalrotor.domain.domain.platforms;
+using com.zalrotor.domain.profiles;
+using UnityEngine;
+
+namespace com.zalrotor.zenmeria.profiles
+{
+    public class CSMProfile : ZENMERIALocalProfile
+    {
+        public CSMProfile(Platform platform) : base(platform)
+        {
+        }
+
+        protected override string[] assetsSource()
+        {
+            return ASSETS_MURILO;
+        }
+
+        protected override void loadProps()
+        {
+            base.loadProps();
+
+            Utils.PROPS["isAssetLocal"] = "true";
+            if (platform.mobile)
+            {
+                Utils.PROPS["hid"] = "gabriel_hid";
+            }
+            else if (platform.facebook)
+            {
+                Utils.PROPS["firstName"] = "Gabriel Ivo";
+                Utils.PROPS["lastName"] = "Jansen";
+                Utils.PROPS["uid"] = "100000000000007";
+                Utils.PROPS["accessToken"] = "YOUR_ACCESS_TOKEN";
+            }
+        }
+    }
+}

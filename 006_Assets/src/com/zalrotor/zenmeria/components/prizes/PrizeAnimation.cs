@@ -1,0 +1,7 @@
+namespace com.zalrotor.zenmeria.components.prizes {
+	public interface PrizeAnimation {
+		void Reset();
+		void Play();
+		void EndAnima();
+	}
+}

@@ -1,0 +1,5 @@
+namespace com.zalrotor.zenmeria.engine {
+	public interface PayoutProvider {
+		int payout { get; }
+	}
+}

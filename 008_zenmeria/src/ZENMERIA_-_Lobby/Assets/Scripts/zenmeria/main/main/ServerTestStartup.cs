@@ -1,0 +1,37 @@
+using com.zalrotor.domain.domain.fb;
+using com.zalrotor.zenmeria.siri.engine;
+using UnityEngine;
+using com.zalrotor.airong.utils;
+
+namespace com.zalrotor.zenmeria.main.main {
+    public class ServerTestStartup : MonoBehaviour {
+        private SiriGameEngine engine { get; } = SiriGameEngine.ME;
+        
+        void OnGUI() {
+            GUILayout.BeginVertical();
+
+            if(GUILayout.Button("MonkeyRound")) {
+                engine.callNewRound();
+                Utils.print(engine.round);
+                while (engine.canDraw) {
+                    engine.draw();
+                    Utils.print(engine.round);
+                }
+            }
+
+            GUILayout.EndVertical();
+        }
+
+        // Use this for initialization
+        void Start () {
+            ZENMERIAContext.ME.initiate(null);
+
+            FBControlller.ME.retrievePicture(new FBControlller.PictureCallback(pictureCallback), "100000000000001", "large");
+        }
+
+        private void pictureCallback(Texture2D txt, string id, string type) {
+            if (txt != null)
+                GameObject.Find("Cube").GetComponent<MeshRenderer>().material.mainTexture = txt;
+        }
+    }
+}
