@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using com.zalrotor.airong.error;
 using com.zalrotor.airong.utils.services;
 using UnityEngine;
@@ -77,6 +78,11 @@ namespace com.zalrotor.airong.utils
 		{
 			return (int) get(key);
         }
+
+		public static List<T> GetArrayResult<T>(object result)
+		{
+			return ((System.Collections.IEnumerable) result).Cast<T>().ToList();
+		}
         
         public static void print(params object[] o)
 		{

@@ -17,6 +17,7 @@ using DG.Tweening;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
+using JackpotNotification = com.zalrotor.zenmeria.components.hud.jackpotnotification.JackpotNotification;
 
 namespace com.zalrotor.zenmeria.components.hud {
     public class Hud : ZENMERIAComponent {

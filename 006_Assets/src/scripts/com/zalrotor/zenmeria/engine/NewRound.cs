@@ -1,7 +1,5 @@
 using System;
 using com.zalrotor.zenmeria.domain.games;
-using pipavb;
-using domain;
 using com.zalrotor.zenmeria.engine;
 using com.zalrotor.domain.domain.stats;
 using com.zalrotor.airong.error;

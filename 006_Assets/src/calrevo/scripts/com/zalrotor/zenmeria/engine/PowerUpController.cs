@@ -15,9 +15,7 @@ using com.zalrotor.airong;
 using com.zalrotor.domain.domain.stats;
 using com.zalrotor.domain.domain.slots;
 using com.zalrotor.domain.domain;
-using domain;
 using com.zalrotor.zenmeria.main.games;
-using pipavb;
 
 namespace com.zalrotor.zenmeria.engine
 {

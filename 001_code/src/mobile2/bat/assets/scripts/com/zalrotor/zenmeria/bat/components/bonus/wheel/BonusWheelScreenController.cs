@@ -31,7 +31,7 @@ using com.zalrotor.zenmeria.server;
 using com.zalrotor.zenmeria.domain.level;
 
 using DG.Tweening;
-using UCSS;
+using Ucss;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,0 +1,7 @@
+namespace com.zalrotor.domain.remoting
+{
+	// A Dto that the data sources send without logging it.
+	public interface LogIgnore
+	{
+	}
+}

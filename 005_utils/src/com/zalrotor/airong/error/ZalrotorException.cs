@@ -1,0 +1,11 @@
+using System;
+
+namespace com.zalrotor.airong.error
+{
+	public class ZalrotorException : Exception
+	{
+		public ZalrotorException(object message = null) : base(message?.ToString())
+		{
+		}
+	}
+}
