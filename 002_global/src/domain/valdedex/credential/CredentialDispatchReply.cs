@@ -11,7 +11,9 @@ namespace com.zalrotor.domain.domain.valdedex
       INVALID_FORMAT,
       ALREADY_ASSOCIATED,
       BAD_PAYLOAD,
-      SAME_ACCOUNT
+      SAME_ACCOUNT,
+      INVALID_PAYLOAD,
+      MAY_KNOW_VIA_ANOTHER_ACCOUNT
     }
 
     public string type;
