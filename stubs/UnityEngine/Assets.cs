@@ -153,6 +153,7 @@ namespace UnityEngine
         public bool loop { get; set; }
         public bool mute { get; set; }
         public float volume { get; set; } = 1;
+        public float pitch { get; set; } = 1;
         public float time { get; set; }
         internal bool isPlaying { get; private set; }
         public void Play() { isPlaying = clip != null; time = 0; }

@@ -266,7 +266,7 @@ namespace com.zalrotor.domain.controllers
             return levelName[levelName.Length - 1].Substring(0, levelName[levelName.Length - 1].Length - 6);
         }
 
-        public void SetSpriteSheet(string[] spriteSheets)
+        public void SetSpriteSheet(params string[] spriteSheets)
         {
             if (this.spriteSheets != null)
                 throw new ZalrotorException();

@@ -11,11 +11,11 @@ using com.zalrotor.zenmeria.controllers;
 using com.zalrotor.zenmeria.main.games;
 using System.Linq;
 
-using zenmeria = com.zalrotor.zenmeria.main.games;
 using com.zalrotor.domain.domain.dictio;
 
 namespace com.zalrotor.zenmeria.components.gamesettings
 {
+	using zenmeria = com.zalrotor.zenmeria.main.games;
 	public abstract class GameSettingsPanel<V, Ac> : ZENMERIAComponent where V : zenmeria.View where Ac : AssetController
 	{
 		protected ZalrotorText labelBetValue;

@@ -6,10 +6,10 @@ namespace com.zalrotor.domain.ui.d2 {
     public class ZalrotorSwipe : ZalrotorComponent, IPointerDownHandler, IPointerUpHandler {
 
         public enum SwipeType {
-            LEFT,
-            RIGHT,
-            UP,
-            DOWN
+            RIGHT_TO_LEFT,
+            LEFT_TO_RIGHT,
+            DOWN_TOP,
+            TOP_DOWN
         }
 
         public delegate void OnSwipeEvent(SwipeType type, Vector3 initialPos, Vector3 finalPos);
@@ -61,13 +61,13 @@ namespace com.zalrotor.domain.ui.d2 {
 			finalPosition = Application.platform == RuntimePlatform.WindowsEditor ? Input.mousePosition : new Vector3 (Input.GetTouch (0).position.x, Input.GetTouch (0).position.y, 0);
 			
 			if (initialPosition.x > finalPosition.x && initialPosition.x - finalPosition.x >= swipeSpace) {
-				onSwipe(SwipeType.LEFT, initialPosition, finalPosition);
+				onSwipe(SwipeType.RIGHT_TO_LEFT, initialPosition, finalPosition);
 			} else if ( initialPosition.x < finalPosition.x && finalPosition.x - initialPosition.x >= swipeSpace) {
-				onSwipe(SwipeType.RIGHT, initialPosition, finalPosition);
+				onSwipe(SwipeType.LEFT_TO_RIGHT, initialPosition, finalPosition);
 			} else if ( initialPosition.y < finalPosition.y && finalPosition.y - initialPosition.y >= swipeSpace ) {
-				onSwipe(SwipeType.UP, initialPosition, finalPosition);
+				onSwipe(SwipeType.DOWN_TOP, initialPosition, finalPosition);
 			} else if ( initialPosition.y > finalPosition.y && initialPosition.y - finalPosition.y >= swipeSpace ) {
-				onSwipe(SwipeType.DOWN, initialPosition, finalPosition);
+				onSwipe(SwipeType.TOP_DOWN, initialPosition, finalPosition);
 			}
 		}
     }

@@ -2,10 +2,10 @@ using UnityEngine;
 
 namespace com.zalrotor.airong.utils.view
 {
-    public class GameObjectUtils
+    public static class GameObjectUtils
     {
 
-        public static void AddShadersToObject(Transform t, bool addOnChildren = true)
+        public static void AddShadersToObject(this Transform t, bool addOnChildren = true)
         {
             Renderer r = t.GetComponent<Renderer>();
             if (r != null && r.sharedMaterial != null)
@@ -24,7 +24,7 @@ namespace com.zalrotor.airong.utils.view
                 AddShadersToObject(child);
         }
 
-        public static void SetOrderInLayer(Transform t, int orderInLayer)
+        public static void SetOrderInLayer(this Transform t, int orderInLayer)
         {
             Renderer r = t.GetComponent<Renderer>();
             if (r != null && r.sharedMaterial != null)
@@ -34,7 +34,7 @@ namespace com.zalrotor.airong.utils.view
                 SetOrderInLayer(child, orderInLayer);
         }
 
-        public static void AddLayerToObject(GameObject go, string layerName, bool addOnChildren = true)
+        public static void AddLayerToObject(this GameObject go, string layerName, bool addOnChildren = true)
         {
             go.layer = LayerMask.NameToLayer(layerName);
 

@@ -381,7 +381,14 @@ namespace com.zalrotor.zenmeria.engine
             MARKED = 1,
             MARKED_IN_DRAW = 2,
             PATTERN = 3,
-            PATTERN_IN_DRAW = 4
+            PATTERN_IN_DRAW = 4,
+            FreshMark,
+            Hit,
+            JustMarked,
+            Mark,
+            MarkedByPowerUp,
+            NEAR_MISS,
+            NOTHING
         }
 
         static readonly string[] MARKS_TO_STRING = { "%", "_", ".", "X", "$", "#", "@" };

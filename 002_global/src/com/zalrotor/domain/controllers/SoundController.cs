@@ -60,8 +60,9 @@ namespace com.zalrotor.domain.controllers
 			music.clip = null;
 		}
 
-		public void PlayFx(AudioClip clip, float volume = 1f, float fadeDuration = 0f)
+		public void PlayFx(AudioClip clip, float volume = 1f, float fadeDuration = 0f, float pitch = 1f)
 		{
+			fx.pitch = pitch;
 			fx.PlayOneShot(clip, volume * currentVolume);
 		}
 

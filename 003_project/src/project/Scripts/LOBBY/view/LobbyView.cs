@@ -236,11 +236,11 @@ namespace com.zalrotor.zenmeria.lobby.main
 			bounceClock = null;
 
 			if (BonusController.ME.bonus != null) {
-				if (BonusController.ME.bonus.secondsToGo () > 0) {
+				if (BonusController.ME.bonus.secondsToGo (0) > 0) {
 					mButtonDaily.SetSprites(new Sprite[] { LobbyAssetController.ME.GetSprite("bonusicon") });
 					mButtonDaily.gameObject.GetComponent<RectTransform>().sizeDelta = new Vector2(144, 140);
 					timeField.gameObject.SetActive (true);
-					this.StartCoroutine (ClockCount (BonusController.ME.bonus.secondsToGo ()));
+					this.StartCoroutine (ClockCount (BonusController.ME.bonus.secondsToGo (0)));
 				} else {
 					mButtonDaily.SetSprites(new Sprite[] { LobbyAssetController.ME.GetSprite("bonusicon2") });
 					mButtonDaily.gameObject.GetComponent<RectTransform>().sizeDelta = new Vector2(133, 143);

@@ -35,6 +35,17 @@ namespace com.zalrotor.zenmeria.domain.products {
 		private ZENMERIAProductServices() {
 		}
 
+		public void Execute(Dto dto) {
+			var list = dto is MobProducts ? ((MobProducts) dto).list.Cast<ZENMERIAProduct>() : ((FBProducts) dto).list.Cast<ZENMERIAProduct>();
+			products.Clear();
+			foreach (var product in list) {
+				products.Add(product);
+				register(product);
+			}
+			setFlatPrices(ZENMERIAProductCategory.COINS);
+			setFlatPrices(ZENMERIAProductCategory.POWERS);
+		}
+
 		public PaymentEngine createPaymentEngine() {
 			if (BaseProfile.ME.platform == Platform.CANVAS)
 				return new FBPaymentEngine();

@@ -61,7 +61,7 @@ namespace com.zalrotor.domain.ui.d2 {
 
 		public void OnPointerEnter(PointerEventData eventData) { }
 
-		public void SetSprites(Sprite[] sprites) {
+		public void SetSprites(params Sprite[] sprites) {
 			GetComponent<Image>().sprite = sprites[0];
 			SpriteState state = new SpriteState(); 
 			state.pressedSprite = sprites.Length > 1 ? sprites[1] : null;
@@ -82,9 +82,9 @@ namespace com.zalrotor.domain.ui.d2 {
 			callbackClick = callback;
 		}
 
-        public void Enable(bool activeAfterEvent = false, float reactivateTime = 0.8f) {
-			this.activeAfterEvent = activeAfterEvent;
-			this.reactivateTime = reactivateTime;
+        public void Enable(bool value = false, float delay = 0.8f) {
+			this.activeAfterEvent = value;
+			this.reactivateTime = delay;
 			Enable(ButtonTypeState.ALL);
 		}
 

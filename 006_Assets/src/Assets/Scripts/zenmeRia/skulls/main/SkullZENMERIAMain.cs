@@ -150,7 +150,7 @@ namespace com.zalrotor.zenmeria.skulls.main
         {
         }
 
-        public override void notifyGameWelcome(domain.games.ZENMERIAGamee game)
+        public override void notifyGameWelcome(zenmeria.domain.games.ZENMERIAGamee game)
         {
         }
     }

@@ -19,7 +19,11 @@ namespace com.zalrotor.zenmeria.components.mascots {
             SAD = 2,
             SURPRISE = 3,
             EYES_DOWN = 4,
-            EYES_UP = 5
+            EYES_UP = 5,
+            EYE_CLOSE,
+            NONE,
+            Prize,
+            _default
         };
 
         public enum MOUTH_ANIMATE {
@@ -29,7 +33,10 @@ namespace com.zalrotor.zenmeria.components.mascots {
             TONGUE = 3,
             SURPRISE = 4,
             SAD = 5,
-            ANGRY = 6
+            ANGRY = 6,
+            HELP,
+            NONE,
+            SHOUT
         };
 
         //ANIMAÇÕES

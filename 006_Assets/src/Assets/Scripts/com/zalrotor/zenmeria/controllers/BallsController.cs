@@ -2,6 +2,7 @@ using com.zalrotor.domain.ui.d2;
 using com.zalrotor.zenmeria.components.balls;
 using com.zalrotor.zenmeria.components.balls.ballsjumping;
 using com.zalrotor.zenmeria.engine;
+using com.zalrotor.domain.controllers;
 using UnityEngine;
 
 namespace com.zalrotor.zenmeria.controllers {

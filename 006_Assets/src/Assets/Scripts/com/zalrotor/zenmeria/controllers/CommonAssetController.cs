@@ -36,7 +36,7 @@ public class CommonAssetController: AssetController {
     }
 
     private IEnumerator DoVerifyLocutionAssets(string locutionBundle) {
-        while (Status != CacheStatus.LOADED) { yield return new WaitForEndOfFrame(); }
+        while (Status != CacheStatus.CACHED) { yield return new WaitForEndOfFrame(); }
         string variant = LocaleManager.MEE.resolveVoiceLocaleCode(LocaleManager.MEE.language());
 
         string bundleName = locutionBundle + "." + variant;
@@ -50,21 +50,21 @@ public class CommonAssetController: AssetController {
     }
 
     public IEnumerator LoadLocutionBundle(string bundleName, int version) {
-        Status = CacheStatus.LOADING;
-        yield return DownloadAssetBundle(bundleName, version);
+        Status = CacheStatus.DOWNLOADING;
+        yield return DownloadAssetBundle(bundleName, version, 0, 0);
 
-        bundles.Add(BundleType.AUDIO_LOCUTION, bundleDownloaded);
+        bundles.Add(BundleType.LOCUTION, bundleDownloaded);
 
         yield return LoadAllLocutionAssetsInBundle(bundleDownloaded);
 
         bundleDownloaded = null;
-        Status = CacheStatus.LOADED;
+        Status = CacheStatus.CACHED;
     }
 
     public void UnloadLocutionAssets() {
-        if (!bundles.ContainsKey(BundleType.AUDIO_LOCUTION)) { return; }
+        if (!bundles.ContainsKey(BundleType.LOCUTION)) { return; }
 
-        AssetBundle bundle = bundles[BundleType.AUDIO_LOCUTION];
+        AssetBundle bundle = bundles[BundleType.LOCUTION];
         string[] arr = bundle.GetAllAssetNames();
         foreach (string fullName in arr) {
             string[] split1 = fullName.Split('/');
@@ -74,7 +74,7 @@ public class CommonAssetController: AssetController {
         }
 
         bundle.Unload(true);
-        bundles.Remove(BundleType.AUDIO_LOCUTION);
+        bundles.Remove(BundleType.LOCUTION);
     }
 }
 }

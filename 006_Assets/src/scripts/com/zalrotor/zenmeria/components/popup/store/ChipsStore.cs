@@ -146,7 +146,7 @@ namespace com.zalrotor.zenmeria.components.popup.store
                 .AddComponent<ZalrotorParticle>().Initiate(particleHolder.transform, 105);
 
             //Shine
-            GameObject showerShine = GameObject.Instantiate<GameObject>(CommonAssetController.ME.GetAsset<GameObject>("sold_chips_shine"))
+            var showerShine = GameObject.Instantiate<GameObject>(CommonAssetController.ME.GetAsset<GameObject>("sold_chips_shine"))
                 .AddComponent<ZalrotorParticle>().Initiate(particleHolder.transform, 105);
 
             if (product.money.coinsEquivalent > 18000)

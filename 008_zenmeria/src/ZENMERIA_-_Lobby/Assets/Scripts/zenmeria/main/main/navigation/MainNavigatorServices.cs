@@ -31,7 +31,7 @@ namespace com.zalrotor.zenmeria.main.main.navigation {
 
             if (invocation.Screen.screenController.BaseType == typeof(SecondaryScreenController)
                 && Hud.ME != null) {
-                Hud.ME.MStatus = Hud.HudStatus.SECUNDARY;
+                Hud.ME.MStatus = Hud.HudStatus.SECONDARY;
                 if (invocation.disableHud)
                     Hud.ME.Hide();
             }
@@ -44,7 +44,7 @@ namespace com.zalrotor.zenmeria.main.main.navigation {
                 return;
 
             Hud.ME.Show();
-            Hud.ME.MStatus = Primary == Screens.LOBBY ? Hud.HudStatus.LOBBY : Hud.HudStatus.PRIMARY;
+            Hud.ME.MStatus = Primary == Screens.LOBBY ? Hud.HudStatus.LOBBY : Hud.HudStatus.IN_GAME;
         }
 
         protected override void releaseInternPopup() {
@@ -53,7 +53,7 @@ namespace com.zalrotor.zenmeria.main.main.navigation {
 
         public override void load(PrimaryScreen primary) {
             psc.trigger(primary, Primary, SetNewPrimary);
-            Hud.ME.MStatus = primary == Screens.LOBBY ? Hud.HudStatus.LOBBY : Hud.HudStatus.PRIMARY;
+            Hud.ME.MStatus = primary == Screens.LOBBY ? Hud.HudStatus.LOBBY : Hud.HudStatus.IN_GAME;
         }
 
         public override void triggerLoad(LoaderScreen load) {
