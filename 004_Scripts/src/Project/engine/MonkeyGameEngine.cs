@@ -94,7 +94,7 @@ namespace com.zalrotor.zenmeria.monkey.engine {
     public override void initiate() {
       base.initiate();
       round = null;
-      newRound = new NewRound(new[] {20});
+      newRound = new NewRound(new[] {20}, -1);
       newExtra = null;
       coinPowers.Clear();
       energyPower.reset();

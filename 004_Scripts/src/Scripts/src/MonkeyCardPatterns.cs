@@ -2,6 +2,7 @@ using com.zalrotor.airong.dp;
 using com.zalrotor.domain.ui.d2;
 using com.zalrotor.zenmeria.components.card;
 using com.zalrotor.zenmeria.components.prizes;
+using com.zalrotor.zenmeria.monkey.components.prizes;
 using com.zalrotor.zenmeria.monkey.controllers;
 using com.zalrotor.zenmeria.monkey.engine;
 using com.zalrotor.zenmeria.monkey.main;

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using com.zalrotor.zenmeria.engine;
 using com.zalrotor.zenmeria.engine.powerups;
 using com.zalrotor.zenmeria.monkey.main;
@@ -23,5 +24,7 @@ namespace com.zalrotor.zenmeria.monkey.engine {
     }
 
     public static readonly MonkeyPowerUpController ME = new MonkeyPowerUpController();
+
+    private MonkeyPowerUpController() : base(new List<Type> { COIN, ENERGY, DARUMA, DICE, SNOWBALL, KATANA }) { }
   }
 }

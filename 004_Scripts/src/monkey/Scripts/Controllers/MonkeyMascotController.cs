@@ -104,6 +104,13 @@ namespace com.zalrotor.zenmeria.monkey.controllers
       }
     }
 
+    public override void SetMascotEvent(UnityEngine.Events.UnityAction callback)
+    {
+      mascot.button.RemoveAllEvents();
+      mascot.button.AddClickEvent(() => HideAndAction(callback));
+      mascot.button.Enable(true, 0.8f);
+    }
+
     private void HideAndAction(UnityEngine.Events.UnityAction callback)
     {
       if (!(currentAlertType == AlertType.LEVELUP && inSkinScreen) &&

@@ -179,7 +179,7 @@ namespace com.zalrotor.zenmeria.monkey.controllers {
 		        if(onUsingPowerup && view.powerupComp.currentType == typeof(DicePowerUp)) {
 			        DisableBuyExtra(false);
 		        } else {
-			        ballsController.EnableBuyExtra();
+			        ballsController.EnableBuyExtra(true, false);
 			        cardd.OnBorderExtra();
 		        }
 	        } else {

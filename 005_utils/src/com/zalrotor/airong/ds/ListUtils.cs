@@ -9,7 +9,7 @@ namespace com.zalrotor.airong.ds
 			return new List<T>(list);
 		}
 
-		public static void removeAll<T>(List<T> list, IEnumerable<T> toRemove)
+		public static void removeAll<T>(List<T> list, System.Collections.IEnumerable toRemove)
 		{
 			foreach (T item in toRemove)
 				list.Remove(item);

@@ -211,7 +211,9 @@ namespace com.zalrotor.zenmeria.components.card
 			SPOTED,
 			UNMARKABLE,
 			WARNING,
-			WaitingDraw
+			WaitingDraw,
+			NumberMarked,
+			NumberUnmarked
 		}
 
 		public const int MISSING_2_SHADOW = 0xfeff9b,

@@ -7,6 +7,7 @@ using com.zalrotor.airong.utils.services;
 using com.zalrotor.airong.utils.view;
 using com.zalrotor.domain.controllers;
 using com.zalrotor.domain.ui.d2;
+using com.zalrotor.zenmeria.components.card;
 using com.zalrotor.zenmeria.components.powerup;
 using com.zalrotor.zenmeria.components.dauber;
 using com.zalrotor.zenmeria.engine;

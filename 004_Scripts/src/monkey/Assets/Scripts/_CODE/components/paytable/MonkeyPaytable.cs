@@ -26,7 +26,7 @@ namespace com.zalrotor.zenmeria.monkey.components.paytable
             jackpotCards.Initiate(MonkeyAssetController.ME, MonkeyPatternGroups.JACKPOT, new System.Collections.Generic.Dictionary<string, int>
             {
                 { PaytableCard.IDLE_COLOR, 0xDA2E00 }
-            }, new Vector3(80, 40), JACKPOT_TEXT, JACKPOT_TEXT_VALUE);
+            }, new[] { new Vector3(80, 40), JACKPOT_TEXT, JACKPOT_TEXT_VALUE });
 
             bingoCards = gameObject.AddComponent<PaytableItem>();
             bingoCards.Initiate(MonkeyAssetController.ME, MonkeyPatternGroups.BINGO, new System.Collections.Generic.Dictionary<string, int>

@@ -13,6 +13,8 @@ using com.zalrotor.zenmeria.main.routines;
 using com.zalrotor.zenmeria.monkey.components.remoteConfig;
 using com.zalrotor.zenmeria.monkey.components.instructions;
 using com.zalrotor.domain.domain.dictio;
+using com.zalrotor.zenmeria.controllers;
+using UIInstructionsComponent = com.zalrotor.zenmeria.components.gamesettings.Instructions;
 
 
 namespace com.zalrotor.zenmeria.monkey.components.balls

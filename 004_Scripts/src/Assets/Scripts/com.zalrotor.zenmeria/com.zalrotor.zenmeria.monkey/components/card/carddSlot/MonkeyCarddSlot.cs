@@ -119,15 +119,15 @@ namespace com.zalrotor.zenmeria.monkey.components.card {
             this.SetMissingPattern(ps.pattern);
         }
         private void SetMissingPattern(Pattern pattern) {
-            this.mTextExpectation.color = ColorUtils.ColorHEX((uint)(0xFDFA3A));
+            this.mTextExpectation.color = ColorUtils.ColorHEX(0xFDFA3A);
             this.mTextExpectation.gameObject.GetComponent<RectTransform>().sizeDelta = new Vector2(100, 45);
             if (pattern.id == MonkeyPatterns.JACKPOT.id) {
                 this.mImageMissing5.gameObject.SetActive(true);
                 this.text.color = Color.white;
 
                 this.textShadow.enabled = true;
-                this.textShadow.effectColor = ColorUtils.ColorHEX((uint)(0x510000));
-                this.expectationOutline.effectColor = ColorUtils.ColorHEX((uint)(0x931503));
+                this.textShadow.effectColor = ColorUtils.ColorHEX(0x510000);
+                this.expectationOutline.effectColor = ColorUtils.ColorHEX(0x931503);
                 this.expectationOutline.effectDistance = new Vector2(3, 3);
 
                 this.mTextExpectation.gameObject.GetComponent<RectTransform>().sizeDelta = new Vector2(110, 55);
@@ -146,7 +146,7 @@ namespace com.zalrotor.zenmeria.monkey.components.card {
                 this.mImageMissing4.gameObject.SetActive(true);
                 this.text.color = Color.black;
                 this.textShadow.enabled = true;
-                this.textShadow.effectColor = ColorUtils.ColorHEX((uint)(0xF9C4FF));
+                this.textShadow.effectColor = ColorUtils.ColorHEX(0xF9C4FF);
                 SoundController.ME.FadeChangeMusic(MonkeyAssetController.ME.GetAsset<AudioClip>("Trilha_Macaco_run"), MonkeyRoundController.MUSIC_FADE_TIME, MonkeyRoundController.GAME_HOT_MUSIC_VOLUME);
 
                 MonkeyCardd.ME.patternMissingState |= MonkeyCardd.PatternMissingState.FUJI;
@@ -158,7 +158,7 @@ namespace com.zalrotor.zenmeria.monkey.components.card {
                 this.text.color = Color.black;
 
                 this.textShadow.enabled = true;
-                this.textShadow.effectColor = ColorUtils.ColorHEX((uint)(0xFEFF9B));
+                this.textShadow.effectColor = ColorUtils.ColorHEX(0xFEFF9B);
 
                 SoundController.ME.FadeChangeMusic(MonkeyAssetController.ME.GetAsset<AudioClip>("Trilha_Macaco_run"), MonkeyRoundController.MUSIC_FADE_TIME, MonkeyRoundController.GAME_HOT_MUSIC_VOLUME);
                 MonkeyCardd.ME.patternMissingState |= MonkeyCardd.PatternMissingState.YING_YANG;
@@ -170,7 +170,7 @@ namespace com.zalrotor.zenmeria.monkey.components.card {
                 this.text.color = Color.black;
 
                 this.textShadow.enabled = true;
-                this.textShadow.effectColor = ColorUtils.ColorHEX((uint)(0xCCFFFB));
+                this.textShadow.effectColor = ColorUtils.ColorHEX(0xCCFFFB);
                 SoundController.ME.FadeChangeMusic(MonkeyAssetController.ME.GetAsset<AudioClip>("Trilha_Macaco_run"), MonkeyRoundController.MUSIC_FADE_TIME, MonkeyRoundController.GAME_HOT_MUSIC_VOLUME);
                 MonkeyCardd.ME.patternMissingState |= MonkeyCardd.PatternMissingState.MONKEY;
 
@@ -309,7 +309,7 @@ namespace com.zalrotor.zenmeria.monkey.components.card {
             if (this.isCenterSlot && !MonkeyView.ME.powerupComp.onEnergyPowerup) this.textFree.gameObject.SetActive(true);
         }
         public void EnablePowerupEnergy() {
-            this.text.color = ColorUtils.ColorHEX((uint)(0xCB47BE));
+            this.text.color = ColorUtils.ColorHEX(0xCB47BE);
             this.onPowerupEnergy = true;
         }
         public void DisablePowerupEnergy() {

@@ -38,7 +38,7 @@ namespace com.zalrotor.zenmeria.monkey.engine.powerups {
 				view?.notifyDicePowerUpWild(this);
 			} else {
 				for(int i = 0; i < diceValue; i++) {
-					draws.Add(engine.drawPowerUpBall(removeCardBall()));
+					draws.Add((MonkeyDraw) engine.drawPowerUpBall(removeCardBall()));
 				}
 				view?.notifyDicePowerUpRandom(diceValue, draws);
 			}
