@@ -46,14 +46,14 @@ namespace com.zalrotor.zenmeria.siri.components.bonus.baloon
 
                     callBack.Invoke(this);
                 });
-            bt.Enable(priorityClick: true, validDistance: 0.8f);
+            bt.Enable(true, 0.8f);
 
             baloonAnimation = GetComponentInChildren<Image>()
                 .gameObject.AddComponent<ZalrotorMovieClip>();
             baloonAnimation.AddMovie(
-                SiriAssetController.ME.GetSprites(sprites: RandomUtils.getRandom(balloonSpriteNames)), 
+                SiriAssetController.ME.GetSprites(RandomUtils.getRandom(balloonSpriteNames)), 
                 fps: 20, 
-                loop: true);
+                preserveAspect: true);
 
             this.speed = RandomUtils.generateRandomInRange(min: 0.1f, max: 5f);
             this.delay = RandomUtils.generateRandomInRange(min: 0.1f, max: 1f);

@@ -1,8 +1,8 @@
 using System.Collections.Generic;
-using engine = com.zalrotor.zenmeria.engine;
-using domain = com.zalrotor.zenmeria.domain.games;
 
 namespace com.zalrotor.zenmeria.siri.engine {
+	using engine = com.zalrotor.zenmeria.engine;
+	using domain = com.zalrotor.zenmeria.domain.games;
 	public abstract class SiriPatternGroups {
 		public static readonly engine.PatternGroup BINGO = new engine.PatternGroup("BINGO", 1, 30, false);
 		public static readonly engine.PatternGroup CROSS = new engine.PatternGroup("CROSS", 2, 200, false);

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 
 using com.zalrotor.zenmeria.engine;
 
@@ -39,6 +40,8 @@ namespace com.zalrotor.zenmeria.siri.engine {
 
         // lifetime singleton: the object is created when the class is first accessed
         public static readonly SiriPowerUpController ME = new SiriPowerUpController();
+
+		private SiriPowerUpController() : base(new List<Type> { LEAF, CLOUD, ROCKET, CLAW, SUN, SHELL }) { }
 		
 	}
 

@@ -181,7 +181,11 @@ namespace com.zalrotor.zenmeria.components.mascots {
                 { EYE_ANIMATE.SAD, new int[] { 0, 1, 2, 3 } },
                 { EYE_ANIMATE.SURPRISE, new int[] { 0, 9 } },
                 { EYE_ANIMATE.EYES_DOWN, new int[] { 0, 10, 11 } },
-                { EYE_ANIMATE.EYES_UP, new int[] { 0, 12, 13 } }
+                { EYE_ANIMATE.EYES_UP, new int[] { 0, 12, 13 } },
+                { EYE_ANIMATE.EYE_CLOSE, new int[] { 0, 4, 5 } },
+                { EYE_ANIMATE.Prize, new int[] { 0, 9 } },
+                { EYE_ANIMATE.NONE, new int[] { 0 } },
+                { EYE_ANIMATE._default, new int[] { 0 } }
             };
 
             mouthState = new Dictionary<MOUTH_ANIMATE, int[]> () {
@@ -191,7 +195,10 @@ namespace com.zalrotor.zenmeria.components.mascots {
                 { MOUTH_ANIMATE.TONGUE, new int[] { 3 } },
                 { MOUTH_ANIMATE.SURPRISE, new int[] { 4 } },
                 { MOUTH_ANIMATE.SAD, new int[] { 5 } },
-                { MOUTH_ANIMATE.ANGRY, new int[] { 6 } }
+                { MOUTH_ANIMATE.ANGRY, new int[] { 6 } },
+                { MOUTH_ANIMATE.HELP, new int[] { 2 } },
+                { MOUTH_ANIMATE.SHOUT, new int[] { 2 } },
+                { MOUTH_ANIMATE.NONE, new int[] { 0 } }
             };
 
 			this.randomSounds = new []{
@@ -351,7 +358,7 @@ namespace com.zalrotor.zenmeria.components.mascots {
             PlayAnima (bingoAnimas [RandomUtils.generateRandom (bingoAnimas.Count)]);
         }
 
-        public void PlaySpecificAnima (string idAnima, EYE_ANIMATE eyeType, float delayEye, MOUTH_ANIMATE mouthType, float delayMouth) {
+        public void PlaySpecificAnima (string idAnima, EYE_ANIMATE eyeType = EYE_ANIMATE._default, float delayEye = 0f, MOUTH_ANIMATE mouthType = MOUTH_ANIMATE.NONE, float delayMouth = 0f) {
             PlayAnima (idAnima);
             StartCoroutine (PlayeEyesAnimate (eyeType, false, delayEye));
             StartCoroutine (PlayerMouthAnimate (mouthType, false, delayMouth));

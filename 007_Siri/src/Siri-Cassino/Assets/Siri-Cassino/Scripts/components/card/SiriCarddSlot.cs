@@ -68,7 +68,7 @@ namespace com.zalrotor.zenmeria.siri.components.card
                 SoundController.ME.RandomPlayFx( new AudioClip[]{
                     CommonAssetController.ME.GetAsset<AudioClip>( "marcacaov3_1" ),
                     CommonAssetController.ME.GetAsset<AudioClip>( "marcacaov3_2" ),
-                    CommonAssetController.ME.GetAsset<AudioClip>( "marcacaov3_3" ) }, 1f, 0f );
+                    CommonAssetController.ME.GetAsset<AudioClip>( "marcacaov3_3" ) } );
 
                 bool callCheckState = true;
 

@@ -96,8 +96,14 @@ namespace com.zalrotor.zenmeria.siri.controllers {
             }
         }
 
-        public void LipSync (int loops, bool withCalback = false) {
+        public void LipSync (int loops = 0, bool withCalback = false) {
             mascot.LipSync(loops, withCalback);
+        }
+
+        public override void SetMascotEvent (UnityAction callback) {
+            mascot.button.RemoveAllEvents();
+            mascot.button.AddClickEvent(() => HideAndAction(callback));
+            mascot.button.Enable(true, 0.8f);
         }
 
         private void HideAndAction (UnityAction callback) {

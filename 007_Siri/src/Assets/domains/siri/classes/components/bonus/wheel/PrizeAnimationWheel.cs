@@ -33,19 +33,19 @@ namespace com.zalrotor.zenmeria.siri.components.bonus.wheel
 
             var particulas = CommonAssetController.ME.GetAsset<GameObject>("chip_explosion");
             GameObject chipParticle = UnityEngine.Object.Instantiate(particulas);
-            coinsParticle = chipParticle.AddComponent<ZalrotorParticle>().Initiate(transform, order: 120);
+            coinsParticle = chipParticle.AddComponent<ZalrotorParticle>().Initiate(transform, 120);
             coinsParticle.transform.localPosition = new Vector3(0f, -2f, 0f);
             GameObject energyBurst = UnityEngine.Object.Instantiate(CommonAssetController.ME.GetAsset<GameObject>("energy_explosion"));
-            energyParticle = energyBurst.AddComponent<ZalrotorParticle>().Initiate(transform,order:121);
+            energyParticle = energyBurst.AddComponent<ZalrotorParticle>().Initiate(transform, 121);
             energyParticle.transform.localPosition = new Vector3(0f, -2f, 0f);
 
             GameObjectUtils.AddShadersToObject(energyBurst.transform, true);
             GameObject confetiBurst = UnityEngine.Object.Instantiate(SiriAssetController.ME.GetAsset<GameObject>("confeti_butterfly"));
-            confetiParticle = confetiBurst.AddComponent<ZalrotorParticle>().Initiate(transform, order: 120);
+            confetiParticle = confetiBurst.AddComponent<ZalrotorParticle>().Initiate(transform, 120);
             confetiParticle.transform.localPosition = new Vector3(0f, 10f, 0f);
 
             GameObject chestPopEffect = UnityEngine.Object.Instantiate(SiriAssetController.ME.GetAsset<GameObject>("shine_xplosion"));
-            shineParticle = chestPopEffect.AddComponent<ZalrotorParticle>().Initiate(transform, order: 120);
+            shineParticle = chestPopEffect.AddComponent<ZalrotorParticle>().Initiate(transform, 120);
         }
 
         public void reset()

@@ -22,7 +22,7 @@ namespace com.zalrotor.zenmeria.siri.engine.powerups {
                 throw new ZalrotorException();
 
             for (var i = 0; i < 3; i++) {
-                draws.Add(engine.drawPowerUpBall(removeCardBall()));
+                draws.Add((SiriDraw) engine.drawPowerUpBall(removeCardBall()));
             }
         }
 

@@ -20,7 +20,7 @@ namespace com.zalrotor.zenmeria.siri.engine.powerups {
             if (draw != null)
                 throw new ZalrotorException();
 
-            draw = engine.drawPowerUpBall(removeCardBall());
+            draw = (SiriDraw) engine.drawPowerUpBall(removeCardBall());
         }
 
         public override bool canTrigger (int previousTriggers) {

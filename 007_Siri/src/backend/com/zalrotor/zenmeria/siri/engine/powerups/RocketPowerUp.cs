@@ -21,7 +21,7 @@ namespace com.zalrotor.zenmeria.siri.engine.powerups {
                 throw new ZalrotorException();
 
             int input = (int) inputs[0];
-            draw = engine.drawPowerUpBall(removeCardBall(input));
+            draw = (SiriDraw) engine.drawPowerUpBall(removeCardBall(input));
         }
 
         public override bool canTrigger (int previousTriggers) {
