@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine: assets and rendering/physics/audio components (values are held, nothing is drawn),
-// plus asset loading (Resources, AssetBundle, WWW, Caching), which is only declared here.
+// plus asset loading (Resources, AssetBundle, WWW, Caching): assets asked for by name are blank placeholders.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -241,7 +241,7 @@ namespace UnityEngine
         {
             if (type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type))
             {
-                var go = new GameObject(name);
+                var go = new GameObject(name) { placeholder = true };
                 go.transform.Detach();
                 return type == typeof(GameObject) ? go : go.AddComponent(type);
             }
@@ -260,12 +260,13 @@ namespace UnityEngine
         public void Unload(bool unloadAllLoadedObjects) => destroyed = true;
     }
 
-    // Declared only: the real download comes with the player loop.
+    // A download: the player loop hands its result over on the main thread (PlayerLoop.Fetch).
     public sealed class WWW : IDisposable
     {
         internal string url { get; }
-        public WWW(string url) => this.url = url;
-        public static WWW LoadFromCacheOrDownload(string url, int version) => new WWW(url);
+        public WWW(string url) : this(url, -1) { }
+        WWW(string url, int version) { this.url = url; PlayerLoop.Fetch(this, version); }
+        public static WWW LoadFromCacheOrDownload(string url, int version) => new WWW(url, version);
         public bool isDone { get; internal set; }
         public float progress { get; internal set; }
         public string error { get; internal set; }

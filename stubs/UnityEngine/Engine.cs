@@ -9,7 +9,7 @@ namespace UnityEngine
     public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, WebGLPlayer = 17 }
     public enum SystemLanguage { English = 10, Portuguese = 28, Spanish = 34 }
     public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
-    public enum LogType { Warning = 2, Log = 3 }
+    public enum LogType { Error = 0, Warning = 2, Log = 3, Exception = 4 }
     public enum KeyCode { Escape = 27 }
 
     // Game time: the player loop advances it by a fixed step per frame.

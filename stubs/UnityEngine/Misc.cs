@@ -12,14 +12,15 @@ namespace UnityEngine.SceneManagement
             Transform.roots.Select(t => t.gameObject).Where(g => !Object.persistent.Contains(g)).ToArray();
     }
 
-    // Declared only: the scene load itself comes with the player loop, which reads the requests.
+    // The player loop loads the requested scene at its next frame.
     public static class SceneManager
     {
         internal static string active = "";
         internal static string requested;
+        internal static AsyncOperation loading;
         public static Scene GetActiveScene() => new Scene { name = active };
-        public static void LoadScene(string sceneName) => requested = sceneName;
-        public static AsyncOperation LoadSceneAsync(string sceneName) { requested = sceneName; return new AsyncOperation { isDone = false }; }
+        public static void LoadScene(string sceneName) { requested = sceneName; loading = null; }
+        public static AsyncOperation LoadSceneAsync(string sceneName) { requested = sceneName; return loading = new AsyncOperation { isDone = false }; }
     }
 }
 

@@ -43,6 +43,7 @@ namespace UnityEngine
                 copy.name = src.name + "(Clone)";
                 copy.transform.Attach(null, -1);
                 foreach (var o in map.Values) if (o is Component c) Remap(c, map);
+                PlayerLoop.SyncTree(copy);
                 return map[original];
             }
             var clone = (Object)original.MemberwiseClone();
@@ -52,7 +53,7 @@ namespace UnityEngine
 
         static GameObject CloneTree(GameObject src, Dictionary<Object, Object> map)
         {
-            var go = new GameObject(src.name, null) { activeSelfField = src.activeSelfField, layer = src.layer, hideFlags = src.hideFlags };
+            var go = new GameObject(src.name, null) { activeSelfField = src.activeSelfField, layer = src.layer, hideFlags = src.hideFlags, placeholder = src.placeholder };
             map[src] = go;
             foreach (var comp in src.components)
             {
@@ -110,6 +111,7 @@ namespace UnityEngine
     {
         internal readonly List<Component> components = new List<Component>();
         internal bool activeSelfField = true;
+        internal bool placeholder; // an asset loaded by name: gives the children and UnityEngine components asked for
         public Transform transform { get; internal set; }
         public int layer { get; set; }
         public GameObject gameObject => this;
@@ -126,7 +128,7 @@ namespace UnityEngine
 
         public bool activeSelf => activeSelfField;
         public bool activeInHierarchy => activeSelfField && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
-        public void SetActive(bool value) => activeSelfField = value;
+        public void SetActive(bool value) { activeSelfField = value; PlayerLoop.SyncTree(this); }
 
         public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
         public Component AddComponent(Type componentType)
@@ -136,7 +138,7 @@ namespace UnityEngine
             var c = (Component)Activator.CreateInstance(componentType, true);
             c.gameObject = this;
             components.Add(c);
-            if (c is MonoBehaviour mb) MonoBehaviour.live.Add(mb);
+            if (c is MonoBehaviour mb) { MonoBehaviour.live.Add(mb); PlayerLoop.Sync(mb); }
             return c;
         }
 
@@ -163,12 +165,9 @@ namespace UnityEngine
             return transform = t;
         }
 
-        public T GetComponent<T>()
-        {
-            foreach (var c in components) if (c is T t) return t;
-            return default;
-        }
-        public Component GetComponent(Type type) => components.FirstOrDefault(type.IsInstanceOfType);
+        public T GetComponent<T>() => (T)(object)GetComponent(typeof(T));
+        public Component GetComponent(Type type) => components.FirstOrDefault(type.IsInstanceOfType) ??
+            (placeholder && type.Assembly == typeof(GameObject).Assembly && typeof(Component).IsAssignableFrom(type) && !type.IsAbstract ? AddComponent(type) : null);
 
         public T GetComponentInChildren<T>()
         {
@@ -227,12 +226,13 @@ namespace UnityEngine
             return null;
         }
 
+        // Children and behaviours go first, so that OnDestroy still sees a live object (as in Unity).
         internal override void MarkDestroyed()
         {
+            foreach (var ch in transform.children.ToArray()) ch.gameObject.MarkDestroyed();
+            foreach (var c in components.OrderBy(c => c is Transform).ToArray()) c.MarkDestroyed();
             base.MarkDestroyed();
             persistent.Remove(this);
-            foreach (var c in components.ToArray()) c.MarkDestroyed();
-            foreach (var ch in transform.children.ToArray()) ch.gameObject.MarkDestroyed();
         }
     }
 
@@ -250,7 +250,8 @@ namespace UnityEngine
 
     public class Behaviour : Component
     {
-        public bool enabled { get; set; } = true;
+        bool on = true;
+        public bool enabled { get => on; set { on = value; if (this is MonoBehaviour mb) PlayerLoop.Sync(mb); } }
         public bool isActiveAndEnabled => enabled && gameObject.activeInHierarchy;
     }
 
@@ -259,24 +260,29 @@ namespace UnityEngine
         // Every live MonoBehaviour; the player loop sends its messages (found by reflection) to these.
         internal static readonly List<MonoBehaviour> live = new List<MonoBehaviour>();
 
-        internal sealed class InvokeRequest { public string method; public float delay, repeat; }
-        internal sealed class CoroutineRequest { public IEnumerator routine; public Coroutine handle; }
+        internal sealed class InvokeRequest { public string method; public float at, repeat; }
+        internal sealed class CoroutineRequest { public IEnumerator routine; public Coroutine handle; public Stack<IEnumerator> stack = new Stack<IEnumerator>(); public object wait; public float until; public int after; }
+        internal bool awoken, enableSent, started;
         internal List<InvokeRequest> invokes = new List<InvokeRequest>();
         internal List<CoroutineRequest> coroutines = new List<CoroutineRequest>();
 
-        internal void ResetRequests() { invokes = new List<InvokeRequest>(); coroutines = new List<CoroutineRequest>(); }
+        internal void ResetRequests() { invokes = new List<InvokeRequest>(); coroutines = new List<CoroutineRequest>(); awoken = enableSent = started = false; }
 
-        public void Invoke(string methodName, float time) => invokes.Add(new InvokeRequest { method = methodName, delay = time, repeat = -1 });
+        public void Invoke(string methodName, float time) => invokes.Add(new InvokeRequest { method = methodName, at = Time.time + time, repeat = -1 });
         public void InvokeRepeating(string methodName, float time, float repeatRate) =>
-            invokes.Add(new InvokeRequest { method = methodName, delay = time, repeat = repeatRate });
+            invokes.Add(new InvokeRequest { method = methodName, at = Time.time + time, repeat = repeatRate });
         public void CancelInvoke() => invokes.Clear();
         public void CancelInvoke(string methodName) => invokes.RemoveAll(r => r.method == methodName);
 
+        // As in Unity, the routine runs at once up to its first yield; the player loop resumes it.
         public Coroutine StartCoroutine(IEnumerator routine)
         {
-            var handle = new Coroutine();
-            coroutines.Add(new CoroutineRequest { routine = routine, handle = handle });
-            return handle;
+            if (!gameObject.activeInHierarchy) { Application.Log(LogType.Error, "Coroutine couldn't be started because the game object '" + name + "' is inactive!"); return null; }
+            var r = new CoroutineRequest { routine = routine, handle = new Coroutine() };
+            r.stack.Push(routine);
+            coroutines.Add(r);
+            PlayerLoop.Resume(this, r);
+            return r.handle;
         }
         public void StopCoroutine(IEnumerator routine) => coroutines.RemoveAll(r => r.routine == routine);
         public void StopCoroutine(Coroutine routine) => coroutines.RemoveAll(r => r.handle == routine);
@@ -286,6 +292,8 @@ namespace UnityEngine
 
         internal override void MarkDestroyed()
         {
+            if (destroyed) return;
+            if (awoken) PlayerLoop.Send(this, "OnDestroy");
             base.MarkDestroyed();
             live.RemoveAll(m => ReferenceEquals(m, this));
         }
@@ -303,7 +311,18 @@ namespace UnityEngine
 
         public Transform parent { get => parentField; set => SetParent(value); }
         public int childCount => children.Count;
-        public Transform GetChild(int index) => children[index];
+        public Transform GetChild(int index)
+        {
+            while (gameObject.placeholder && children.Count <= index) Child("Child" + children.Count);
+            return children[index];
+        }
+        Transform Child(string name)
+        {
+            var go = new GameObject(name) { placeholder = true };
+            go.transform.Detach();
+            go.transform.Attach(this, -1);
+            return go.transform;
+        }
         public IEnumerator GetEnumerator() => children.ToList().GetEnumerator();
 
         // As in Unity, the world position, rotation and scale stay as they were.
@@ -350,7 +369,7 @@ namespace UnityEngine
             Transform t = this;
             foreach (var part in name.Split('/'))
             {
-                t = t.children.FirstOrDefault(c => c.name == part);
+                t = t.children.FirstOrDefault(c => c.name == part) ?? (t.gameObject.placeholder ? t.Child(part) : null);
                 if (t == null) return null;
             }
             return t;
@@ -415,7 +434,7 @@ namespace UnityEngine
     }
 
     public class YieldInstruction { }
-    public sealed class Coroutine : YieldInstruction { }
+    public sealed class Coroutine : YieldInstruction { internal bool done; }
     public sealed class WaitForEndOfFrame : YieldInstruction { }
     public sealed class WaitForSeconds : YieldInstruction
     {

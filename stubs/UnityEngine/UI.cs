@@ -11,7 +11,8 @@ namespace UnityEngine.UI
     {
         public Color color { get; set; } = Color.white;
         public bool raycastTarget { get; set; } = true;
-        public Material material { get; set; }
+        Material m;
+        public Material material { get => m ??= new Material(); set => m = value; } // Unity gives a default material
         public RectTransform rectTransform => transform as RectTransform;
     }
     public class MaskableGraphic : Graphic { }

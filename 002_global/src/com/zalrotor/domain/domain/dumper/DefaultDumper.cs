@@ -4,12 +4,12 @@ using com.zalrotor.domain.remoting;
 
 namespace com.zalrotor.domain.domain.dumper
 {
-	// Sends each logged exception to the login server as a UserDump.
+	// Queues each logged exception as a UserDump for the login server: sent when the network is on.
 	public class DefaultDumper : Dumper
 	{
 		public void dump(string exceptionName, string cause, string header, bool fatal, StringBuilder buffer)
 		{
-			LoginDataSource.ME.Send(new UserDump(exceptionName, cause, header, fatal, buffer.ToString()));
+			LoginDataSource.ME.enqueue(new UserDump(exceptionName, cause, header, fatal, buffer.ToString()));
 		}
 	}
 }

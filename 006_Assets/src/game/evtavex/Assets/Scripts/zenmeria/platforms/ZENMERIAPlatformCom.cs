@@ -37,6 +37,8 @@ namespace com.zalrotor.zenmeria.platforms
           Utils.PROPS["qid"] = SystemInfo.deviceUniqueIdentifier;
           Utils.PROPS["hid"] = answer;
           Utils.print("qid = " + SystemInfo.deviceUniqueIdentifier + "\nhid = " + answer);
+        } else {
+          Utils.PROPS["hid"] = Utils.PROPS["qid"] = SystemInfo.deviceUniqueIdentifier;
         }
         ZENMERIAContext.ME.HARDWARE_ID.release();
       } else if (methodName == "showEmailComposer") {

@@ -1,0 +1,100 @@
+// The short example that does Unity's part: it makes the start scene with the project's Startup (as Unity does) and
+// runs the player loop (stubs/UnityEngine/PlayerLoop.cs), reading commands from standard input, one a line:
+//   wait SECONDS   run the loop for that much game time
+//   click PATH     the Button's onClick and the pointer down/up/click handlers of the object at PATH (or its parents)
+//   tree [PATH]    print the active hierarchy (or the part at PATH) with each Text's text; [click] marks what takes clicks
+//   quit
+using System;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using com.zalrotor.zenmeria.main.main;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+
+namespace UnityPlayer
+{
+    public static class Player
+    {
+        const string Usage = "commands: wait SECONDS | click PATH | tree [PATH] | quit";
+
+        public static void Main()
+        {
+            bool script = Console.IsInputRedirected;
+            if (Environment.GetEnvironmentVariable("ZENMERIA_SERVER") == null)
+                Environment.SetEnvironmentVariable("ZENMERIA_SERVER", GameServer.GameServerHost.Start());
+            Console.WriteLine("game server: " + Environment.GetEnvironmentVariable("ZENMERIA_SERVER"));
+            if (!script) Console.WriteLine(Usage);
+            Start();
+            string line;
+            while (!Application.quitRequested && (line = Console.ReadLine()) != null)
+            {
+                if (script) Console.WriteLine("> " + line);
+                if (!Execute(line, Console.Out)) break;
+            }
+        }
+
+        /// <summary>Does what Unity does with the project's start scene: its roots "Main Camera", "NavigatorContainer" (which
+        /// MainNavigatorServices looks up) and a GameObject with Startup, which the loop starts at its first frame.</summary>
+        public static Startup Start()
+        {
+            new GameObject("Main Camera").AddComponent<Camera>();
+            new GameObject("NavigatorContainer");
+            return new GameObject("Startup").AddComponent<Startup>();
+        }
+
+        /// <summary>Runs one command line; false for quit.</summary>
+        public static bool Execute(string line, TextWriter output)
+        {
+            var words = line.Trim().Split(' ', 2, StringSplitOptions.RemoveEmptyEntries);
+            string arg = words.Length > 1 ? words[1].Trim() : "";
+            switch (words.FirstOrDefault())
+            {
+                case null: break;
+                case "quit": return false;
+                case "wait" when float.TryParse(arg, NumberStyles.Float, CultureInfo.InvariantCulture, out var seconds): PlayerLoop.Run(seconds); break;
+                case "click" when arg.Length > 0: Click(arg, output); break;
+                case "tree" when arg.Length == 0: foreach (var t in Transform.roots.ToArray()) Tree(t, "", output); break;
+                case "tree": Find(arg, output, go => Tree(go.transform, "", output)); break;
+                default: output.WriteLine(Usage); break;
+            }
+            return true;
+        }
+
+        static void Find(string path, TextWriter output, Action<GameObject> then)
+        {
+            var go = GameObject.Find(path);
+            if (go == null) output.WriteLine("no active object at " + path);
+            else then(go);
+        }
+
+        static bool Live(Component c) => c is not Behaviour b || b.isActiveAndEnabled;
+        static bool Clickable(GameObject go) => go.components.Any(c => Live(c) && c is Button or IPointerDownHandler or IPointerUpHandler or IPointerClickHandler);
+
+        static void Tree(Transform t, string indent, TextWriter output)
+        {
+            if (!t.gameObject.activeSelf || t.gameObject.hideFlags == HideFlags.HideAndDontSave) return; // as Unity's Hierarchy window
+            var text = t.gameObject.components.OfType<Text>().FirstOrDefault();
+            output.WriteLine(indent + t.name + (text != null ? " \"" + text.text.Replace("\n", "\\n") + "\"" : "") + (Clickable(t.gameObject) ? " [click]" : ""));
+            foreach (var ch in t.children.ToArray()) Tree(ch, indent + "  ", output);
+        }
+
+        // As Unity's event system: the events go to the nearest object, up from the one at PATH, that takes them.
+        static void Click(string path, TextWriter output) => Find(path, output, go =>
+        {
+            while (go != null && !Clickable(go)) go = go.transform.parent?.gameObject;
+            if (go == null) { output.WriteLine("nothing to click at " + path); return; }
+            var data = new PointerEventData(EventSystem.current);
+            var handlers = go.components.Where(Live).ToArray();
+            try
+            {
+                foreach (var h in handlers.OfType<IPointerDownHandler>()) h.OnPointerDown(data);
+                foreach (var h in handlers.OfType<IPointerUpHandler>()) h.OnPointerUp(data);
+                foreach (var h in handlers.OfType<IPointerClickHandler>()) h.OnPointerClick(data);
+                foreach (var b in handlers.OfType<Button>()) if (b.interactable) b.onClick.Invoke();
+            }
+            catch (Exception e) { Application.Log(LogType.Exception, e); }
+        });
+    }
+}
