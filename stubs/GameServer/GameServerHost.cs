@@ -51,7 +51,7 @@ namespace GameServer
             {
                 HttpListenerContext context;
                 try { context = l.GetContext(); }
-                catch (Exception) when (!l.IsListening) { return; }
+                catch (Exception) { return; } // the listener was closed
                 ThreadPool.QueueUserWorkItem(_ => Answer(context));
             }
         }
