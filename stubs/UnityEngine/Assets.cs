@@ -3,6 +3,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using UnityEngine.Experimental.Director;
 
 namespace UnityEngine
@@ -241,22 +242,31 @@ namespace UnityEngine
         {
             if (type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type))
             {
-                var go = new GameObject(name) { placeholder = true };
+                var go = GameObject.Placeholder(name);
+                go.prefab = true;
                 go.transform.Detach();
                 return type == typeof(GameObject) ? go : go.AddComponent(type);
             }
             var o = (Object)Activator.CreateInstance(type, true);
             o.name = name;
+            if (o is RuntimeAnimatorController c) c.animationClips = new[] { new AnimationClip { name = name } };
             return o;
         }
 
         public static AssetBundle LoadFromFile(string path) => new AssetBundle { name = Path.GetFileName(path) };
         public T LoadAsset<T>(string name) where T : Object => (T)Placeholder(name, typeof(T));
-        public T[] LoadAssetWithSubAssets<T>(string name) where T : Object => new[] { LoadAsset<T>(name) };
+        public T[] LoadAssetWithSubAssets<T>(string name) where T : Object =>
+            typeof(T) == typeof(Sprite) ? sheetSprites.Value.Select(n => (T)Placeholder(n, typeof(T))).ToArray()
+            : System.Text.RegularExpressions.Regex.Match(name, @"\d{4}$") is { Success: true } frame && int.Parse(frame.Value) >= 24 ? new T[0] : new[] { LoadAsset<T>(name) };
+        // The sprites of a sprite sheet: every sheet gives all the sprite names the code asks for (sprites.txt says how they were
+        // found; an animation of sprites has its first frame, name0000). An animation of textures (name0000…) has 24 frames.
+        static readonly Lazy<string[]> sheetSprites = new Lazy<string[]>(() =>
+            string.Join(" ", new StreamReader(typeof(AssetBundle).Assembly.GetManifestResourceStream("sprites.txt")).ReadToEnd().Split('\n').Where(l => !l.StartsWith('#')))
+                .Split((char[])null, StringSplitOptions.RemoveEmptyEntries));
         public AssetBundleRequest LoadAssetAsync(string name) => new AssetBundleRequest { asset = Placeholder(Path.GetFileNameWithoutExtension(name), typeof(Object)) };
         public bool Contains(string name) => true;
         public string[] GetAllAssetNames() => new string[0];
-        public string[] GetAllScenePaths() => new[] { "Assets/" + name + ".unity" };
+        public string[] GetAllScenePaths() { SceneManagement.SceneManager.bundled.Add(name); return new[] { "Assets/" + name + ".unity" }; }
         public void Unload(bool unloadAllLoadedObjects) => destroyed = true;
     }
 

@@ -120,13 +120,15 @@ namespace UnityEngine
         public static void EndVertical() { }
     }
 
+    // The Java side answers as a device that tells nothing: an empty object for an object, else null or 0.
     public class AndroidJavaObject : IDisposable
     {
         public AndroidJavaObject(string className, params object[] args) { }
-        public T Call<T>(string methodName, params object[] args) => default;
+        public T Call<T>(string methodName, params object[] args) => Nothing<T>();
         public void Call(string methodName, params object[] args) { }
         public void CallStatic(string methodName, params object[] args) { }
-        public T GetStatic<T>(string fieldName) => default;
+        public T GetStatic<T>(string fieldName) => Nothing<T>();
+        static T Nothing<T>() => typeof(T) == typeof(AndroidJavaObject) ? (T)(object)new AndroidJavaObject("") : default;
         public void Dispose() { }
     }
 

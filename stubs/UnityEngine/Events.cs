@@ -37,6 +37,7 @@ namespace UnityEngine.EventSystems
     public class PointerEventData : BaseEventData
     {
         public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
+        public Vector2 delta { get; set; }
     }
 
     public interface IPointerDownHandler { void OnPointerDown(PointerEventData eventData); }

@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine: SceneManagement, iOS notifications, Experimental.Director, and marker types for
 // namespaces that the project imports without using (Assertions, SocialPlatforms).
 using System;
+using System.Collections.Generic;
 using System.Linq;
 
 namespace UnityEngine.SceneManagement
@@ -17,6 +18,8 @@ namespace UnityEngine.SceneManagement
     {
         internal static string active = "";
         internal static string requested;
+        internal static readonly HashSet<string> bundled = new HashSet<string>(); // scenes of asset bundles
+        internal static bool placeholder; // the active scene is one of them: its art is placeholders
         internal static AsyncOperation loading;
         public static Scene GetActiveScene() => new Scene { name = active };
         public static void LoadScene(string sceneName) { requested = sceneName; loading = null; }

@@ -53,7 +53,7 @@ namespace UnityEngine
 
         static GameObject CloneTree(GameObject src, Dictionary<Object, Object> map)
         {
-            var go = new GameObject(src.name, null) { activeSelfField = src.activeSelfField, layer = src.layer, hideFlags = src.hideFlags, placeholder = src.placeholder };
+            var go = new GameObject(src.name, null) { activeSelfField = src.activeSelfField, layer = src.layer, hideFlags = src.hideFlags, placeholder = src.placeholder, prefab = src.prefab };
             map[src] = go;
             foreach (var comp in src.components)
             {
@@ -100,7 +100,7 @@ namespace UnityEngine
         public static T FindObjectOfType<T>() where T : Object
         {
             foreach (var root in Transform.roots.ToArray())
-                foreach (var c in root.gameObject.GetComponentsInChildren<T>()) return c;
+                foreach (var c in root.gameObject.All<T>()) return c;
             return null;
         }
 
@@ -112,6 +112,7 @@ namespace UnityEngine
         internal readonly List<Component> components = new List<Component>();
         internal bool activeSelfField = true;
         internal bool placeholder; // an asset loaded by name: gives the children and UnityEngine components asked for
+        internal bool prefab; // the root of such an asset (or of a copy)
         public Transform transform { get; internal set; }
         public int layer { get; set; }
         public GameObject gameObject => this;
@@ -125,6 +126,13 @@ namespace UnityEngine
             Transform.roots.Add(transform);
         }
         internal GameObject(string name, object _) { this.name = name; }
+        // A placeholder of the art; it has its RectTransform from the start, as UI art does (a later swap would leave stale Transforms).
+        internal static GameObject Placeholder(string name)
+        {
+            var go = new GameObject(name) { placeholder = true };
+            go.SwapTransform(typeof(RectTransform));
+            return go;
+        }
 
         public bool activeSelf => activeSelfField;
         public bool activeInHierarchy => activeSelfField && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
@@ -167,7 +175,13 @@ namespace UnityEngine
 
         public T GetComponent<T>() => (T)(object)GetComponent(typeof(T));
         public Component GetComponent(Type type) => components.FirstOrDefault(type.IsInstanceOfType) ??
-            (placeholder && type.Assembly == typeof(GameObject).Assembly && typeof(Component).IsAssignableFrom(type) && !type.IsAbstract ? AddComponent(type) : null);
+            (placeholder && type.Assembly == typeof(GameObject).Assembly && typeof(Component).IsAssignableFrom(type) && !type.IsAbstract ? Art(AddComponent(type)) : null);
+        // A renderer of the art draws with a material, its shader and its texture.
+        Component Art(Component c)
+        {
+            if (c is Renderer r) r.material = new Material { name = name, shader = Shader.Find("Standard"), mainTexture = new Texture2D { name = name } };
+            return c;
+        }
 
         public T GetComponentInChildren<T>()
         {
@@ -182,10 +196,18 @@ namespace UnityEngine
             return default;
         }
 
-        public T[] GetComponentsInChildren<T>()
+        internal List<T> All<T>()
         {
             var list = new List<T>();
             Collect(list);
+            return list;
+        }
+        public T[] GetComponentsInChildren<T>()
+        {
+            var list = All<T>();
+            // A prefab of the art has labels that the code collects without naming them (the paytable card's value, jackpot, count).
+            if (list.Count == 0 && prefab && typeof(T) == typeof(UI.Text))
+                for (int i = 0; i < 3; i++) list.Add(transform.Find("Text" + (i > 0 ? " (" + i + ")" : "")).gameObject.GetComponent<T>());
             return list.ToArray();
         }
         void Collect<T>(List<T> list)
@@ -207,12 +229,15 @@ namespace UnityEngine
                 var hit = FindIn(t, parts[0], rest, rootOnly);
                 if (hit != null) return hit.gameObject;
             }
-            return null;
+            // In a scene from an asset bundle, a root that no object in it has the name of is a placeholder of the scene's art.
+            if (!SceneManagement.SceneManager.placeholder || Transform.roots.ToArray().Any(t => FindIn(t, parts[0], "", false) != null)) return null;
+            var go = Placeholder(parts[0]);
+            return rest.Length == 0 ? go : go.transform.Find(rest).gameObject;
         }
         static Transform FindIn(Transform t, string first, string rest, bool rootOnly)
         {
             if (!t.gameObject.activeSelf) return null;
-            if (t.name == first)
+            if (t.Named(first))
             {
                 var hit = rest.Length == 0 ? t : t.Find(rest);
                 if (hit != null && hit.gameObject.activeInHierarchy) return hit;
@@ -318,7 +343,7 @@ namespace UnityEngine
         }
         Transform Child(string name)
         {
-            var go = new GameObject(name) { placeholder = true };
+            var go = GameObject.Placeholder(name);
             go.transform.Detach();
             go.transform.Attach(this, -1);
             return go.transform;
@@ -369,12 +394,14 @@ namespace UnityEngine
             Transform t = this;
             foreach (var part in name.Split('/'))
             {
-                t = t.children.FirstOrDefault(c => c.name == part) ?? (t.gameObject.placeholder ? t.Child(part) : null);
+                t = t.children.FirstOrDefault(c => c.Named(part)) ?? (t.gameObject.placeholder ? t.Child(part) : null);
                 if (t == null) return null;
             }
             return t;
         }
         public Transform FindChild(string name) => Find(name);
+        // An asset is asked for by its name in lower case (as bundles store it): the case of its real name is not known.
+        internal bool Named(string name) => this.name == name || gameObject.prefab && string.Equals(this.name, name, StringComparison.OrdinalIgnoreCase);
 
         internal Vector3 lossyScale => parentField == null ? localScale : Vector3.Scale(parentField.lossyScale, localScale);
         public Quaternion rotation
@@ -415,7 +442,9 @@ namespace UnityEngine
         // Simplified layout: the anchored position is the local position (anchors at the parent's pivot).
         public Vector2 anchoredPosition { get => localPosition; set => localPosition = new Vector3(value.x, value.y, localPosition.z); }
         public Vector3 anchoredPosition3D { get => localPosition; set => localPosition = value; }
-        public Rect rect => new Rect(-pivot.x * sizeDelta.x, -pivot.y * sizeDelta.y, sizeDelta.x, sizeDelta.y);
+        public Rect rect { get { var s = size; return new Rect(-pivot.x * s.x, -pivot.y * s.y, s.x, s.y); } }
+        // Stretched anchors add their share of the parent's size; a root is a canvas the size of the screen.
+        Vector2 size => parentField is RectTransform p ? sizeDelta + Vector2.Scale(anchorMax - anchorMin, p.size) : new Vector2(Screen.width, Screen.height);
         public Vector2 offsetMin
         {
             get => anchoredPosition - Vector2.Scale(sizeDelta, pivot);

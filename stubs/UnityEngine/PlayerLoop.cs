@@ -100,12 +100,15 @@ namespace UnityEngine
             });
         }
 
-        // An empty scene with a "Main Camera"; objects kept with DontDestroyOnLoad stay.
+        // An empty scene with a "Main Camera"; a scene of an asset bundle stands for its art: its camera is a placeholder, and
+        // GameObject.Find gives its other roots. Objects kept with DontDestroyOnLoad, or kept out of the scene (HideAndDontSave), stay.
         static void LoadScene()
         {
-            foreach (var t in Transform.roots.ToArray()) if (!Object.persistent.Contains(t.gameObject)) Object.Destroy(t.gameObject);
-            new GameObject("Main Camera").AddComponent<Camera>();
+            foreach (var t in Transform.roots.ToArray())
+                if (!Object.persistent.Contains(t.gameObject) && t.gameObject.hideFlags != HideFlags.HideAndDontSave) Object.Destroy(t.gameObject);
             SceneManager.active = SceneManager.requested;
+            SceneManager.placeholder = SceneManager.bundled.Contains(SceneManager.active);
+            (SceneManager.placeholder ? GameObject.Placeholder("Main Camera") : new GameObject("Main Camera")).AddComponent<Camera>();
             SceneManager.requested = null;
             if (SceneManager.loading != null) SceneManager.loading.isDone = true;
             levelLoaded = Time.time;

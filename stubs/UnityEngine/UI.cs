@@ -144,8 +144,10 @@ namespace UnityEngine.UI
         public void OnPointerClick(PointerEventData eventData) { }
     }
 
-    public class ScrollRect : Behaviour
+    // Dragging moves the content with the pointer (no inertia).
+    public class ScrollRect : Behaviour, IDragHandler
     {
+        public void OnDrag(PointerEventData eventData) => content.anchoredPosition += new Vector2(eventData.delta.x, vertical ? eventData.delta.y : 0);
         public RectTransform content { get; set; }
         public bool vertical { get; set; } = true;
         public float scrollSensitivity { get; set; } = 1;

@@ -2,12 +2,16 @@
 // runs the player loop (stubs/UnityEngine/PlayerLoop.cs), reading commands from standard input, one a line:
 //   wait SECONDS   run the loop for that much game time
 //   click PATH     the Button's onClick and the pointer down/up/click handlers of the object at PATH (or its parents)
-//   tree [PATH]    print the active hierarchy (or the part at PATH) with each Text's text; [click] marks what takes clicks
+//   drag PATH DX DY  a drag of the pointer by DX, DY pixels over the object at PATH (or its parents): begin, 6 frames of moves, end
+//   key NAME       a key pressed and let go in one frame (KeyCode name: `key Escape` is Android's Back)
+//   tree [PATH]    print the active hierarchy (or the part at PATH) with each Text's text; [click] and [drag] mark what takes them
 //   quit
+// Started with --android, it runs as an Android build (Application.platform), where the Back key works.
 using System;
 using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Text.RegularExpressions;
 using com.zalrotor.zenmeria.main.main;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -17,10 +21,11 @@ namespace UnityPlayer
 {
     public static class Player
     {
-        const string Usage = "commands: wait SECONDS | click PATH | tree [PATH] | quit";
+        const string Usage = "commands: wait SECONDS | click PATH | drag PATH DX DY | key NAME | tree [PATH] | quit";
 
-        public static void Main()
+        public static void Main(string[] args)
         {
+            if (args.Contains("--android")) Application.platform = RuntimePlatform.Android;
             bool script = Console.IsInputRedirected;
             if (Environment.GetEnvironmentVariable("ZENMERIA_SERVER") == null)
                 Environment.SetEnvironmentVariable("ZENMERIA_SERVER", GameServer.GameServerHost.Start());
@@ -55,12 +60,17 @@ namespace UnityPlayer
                 case "quit": return false;
                 case "wait" when float.TryParse(arg, NumberStyles.Float, CultureInfo.InvariantCulture, out var seconds): PlayerLoop.Run(seconds); break;
                 case "click" when arg.Length > 0: Click(arg, output); break;
+                case "drag" when Regex.Match(arg, @"^(.+) (-?[\d.]+) (-?[\d.]+)$") is { Success: true } m:
+                    Drag(m.Groups[1].Value, new Vector2(Number(m.Groups[2].Value), Number(m.Groups[3].Value)), output); break;
+                case "key" when Enum.TryParse<KeyCode>(arg, out var key): Input.keysUp.Add(key); PlayerLoop.Frame(); Input.keysUp.Clear(); break;
                 case "tree" when arg.Length == 0: foreach (var t in Transform.roots.ToArray()) Tree(t, "", output); break;
                 case "tree": Find(arg, output, go => Tree(go.transform, "", output)); break;
                 default: output.WriteLine(Usage); break;
             }
             return true;
         }
+
+        static float Number(string s) => float.Parse(s, CultureInfo.InvariantCulture);
 
         static void Find(string path, TextWriter output, Action<GameObject> then)
         {
@@ -71,16 +81,37 @@ namespace UnityPlayer
 
         static bool Live(Component c) => c is not Behaviour b || b.isActiveAndEnabled;
         static bool Clickable(GameObject go) => go.components.Any(c => Live(c) && c is Button or IPointerDownHandler or IPointerUpHandler or IPointerClickHandler);
+        static bool Draggable(GameObject go) => go.components.Any(c => Live(c) && c is IDragHandler);
 
         static void Tree(Transform t, string indent, TextWriter output)
         {
             if (!t.gameObject.activeSelf || t.gameObject.hideFlags == HideFlags.HideAndDontSave) return; // as Unity's Hierarchy window
             var text = t.gameObject.components.OfType<Text>().FirstOrDefault();
-            output.WriteLine(indent + t.name + (text != null ? " \"" + text.text.Replace("\n", "\\n") + "\"" : "") + (Clickable(t.gameObject) ? " [click]" : ""));
+            output.WriteLine(indent + t.name + (text != null ? " \"" + text.text.Replace("\n", "\\n") + "\"" : "") + (Clickable(t.gameObject) ? " [click]" : "") + (Draggable(t.gameObject) ? " [drag]" : ""));
             foreach (var ch in t.children.ToArray()) Tree(ch, indent + "  ", output);
         }
 
         // As Unity's event system: the events go to the nearest object, up from the one at PATH, that takes them.
+        static void Drag(string path, Vector2 by, TextWriter output) => Find(path, output, go =>
+        {
+            const int moves = 6;
+            while (go != null && !Draggable(go)) go = go.transform.parent?.gameObject;
+            if (go == null) { output.WriteLine("nothing to drag at " + path); return; }
+            var data = new PointerEventData(EventSystem.current) { delta = by / moves };
+            var handlers = go.components.Where(Live).ToArray();
+            try
+            {
+                foreach (var h in handlers.OfType<IBeginDragHandler>()) h.OnBeginDrag(data);
+                for (int i = 0; i < moves; i++)
+                {
+                    foreach (var h in handlers.OfType<IDragHandler>()) h.OnDrag(data);
+                    PlayerLoop.Frame();
+                }
+                foreach (var h in handlers.OfType<IEndDragHandler>()) h.OnEndDrag(data);
+            }
+            catch (Exception e) { Application.Log(LogType.Exception, e); }
+        });
+
         static void Click(string path, TextWriter output) => Find(path, output, go =>
         {
             while (go != null && !Clickable(go)) go = go.transform.parent?.gameObject;

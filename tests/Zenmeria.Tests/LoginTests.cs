@@ -50,9 +50,9 @@ public class LoginTests
         finally { GameServerHost.Stop(); }
     }
 
-    static string Tree(string output) => output.Substring(output.LastIndexOf("> tree\n", StringComparison.Ordinal));
+    internal static string Tree(string output) => output.Substring(output.LastIndexOf("> tree\n", StringComparison.Ordinal));
 
-    sealed class ProgramProcess : IDisposable
+    internal sealed class ProgramProcess : IDisposable
     {
         readonly Process process;
         readonly StringBuilder output = new StringBuilder();

@@ -47,7 +47,7 @@ namespace com.zalrotor.zenmeria.siri.controllers {
         }
 
         private void IdleAnimateMascot () {
-            if (InGame || view.inScreenTransition || inSkinScreen || inBonusScreen)
+            if (mascot == null || InGame || view.inScreenTransition || inSkinScreen || inBonusScreen)
             {
                 return;
             }
