@@ -115,8 +115,16 @@ namespace UnityEngine
 
     public static class GUILayout
     {
+        internal static readonly HashSet<string> drawn = new HashSet<string>();
+        internal static string pressed;
         public static void BeginVertical() { }
-        public static bool Button(string text) => false;
+        public static bool Button(string text)
+        {
+            drawn.Add(text);
+            if (pressed != text) return false;
+            pressed = null;
+            return true;
+        }
         public static void EndVertical() { }
     }
 

@@ -48,9 +48,19 @@ namespace UnityEngine
             foreach (var mb in all) if (Ready(mb)) Send(mb, "Update");
             foreach (var mb in all) { Invokes(mb); Coroutines(mb); }
             foreach (var mb in all) if (Ready(mb)) Send(mb, "LateUpdate");
+            GUILayout.drawn.Clear();
+            foreach (var mb in all) if (Ready(mb)) Send(mb, "OnGUI");
             endOfFrame = true;
             foreach (var mb in all) Coroutines(mb);
             endOfFrame = false;
+        }
+
+        /// <summary>Presses the OnGUI button with that label, if GUILayout drew one in the last frame: the next OnGUI sees it.</summary>
+        public static bool PressGui(string label)
+        {
+            if (!GUILayout.drawn.Contains(label)) return false;
+            GUILayout.pressed = label;
+            return true;
         }
 
         /// <summary>Sends OnApplicationPause(paused) to every behaviour, as Unity does when the app goes to the background and back.</summary>

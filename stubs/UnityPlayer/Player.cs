@@ -7,12 +7,16 @@
 //   tree [PATH]    print the active hierarchy (or the part at PATH) with each Text's text; [click] and [drag] mark what takes them
 //   quit
 // Started with --android, it runs as an Android build (Application.platform), where the Back key works.
+// Started with --game monkey|siri|servertest, the start scene holds the developers' MonkeyStartup, SiriStartup or
+// ServerTestStartup in place of Startup; `click LABEL` presses an OnGUI button that GUILayout drew.
 using System;
 using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
 using com.zalrotor.zenmeria.main.main;
+using com.zalrotor.zenmeria.monkey.main;
+using com.zalrotor.zenmeria.siri.main;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
@@ -31,7 +35,8 @@ namespace UnityPlayer
                 Environment.SetEnvironmentVariable("ZENMERIA_SERVER", GameServer.GameServerHost.Start());
             Console.WriteLine("game server: " + Environment.GetEnvironmentVariable("ZENMERIA_SERVER"));
             if (!script) Console.WriteLine(Usage);
-            Start();
+            int game = Array.IndexOf(args, "--game");
+            Start(game >= 0 && game + 1 < args.Length ? args[game + 1] : null);
             string line;
             while (!Application.quitRequested && (line = Console.ReadLine()) != null)
             {
@@ -42,11 +47,18 @@ namespace UnityPlayer
 
         /// <summary>Does what Unity does with the project's start scene: its roots "Main Camera", "NavigatorContainer" (which
         /// MainNavigatorServices looks up) and a GameObject with Startup, which the loop starts at its first frame.</summary>
-        public static Startup Start()
+        public static MonoBehaviour Start(string game = null)
         {
             new GameObject("Main Camera").AddComponent<Camera>();
             new GameObject("NavigatorContainer");
-            return new GameObject("Startup").AddComponent<Startup>();
+            var start = new GameObject("Startup");
+            switch (game)
+            {
+                case "monkey": return start.AddComponent<MonkeyStartup>();
+                case "siri": return start.AddComponent<SiriStartup>();
+                case "servertest": return start.AddComponent<ServerTestStartup>();
+                default: return start.AddComponent<Startup>();
+            }
         }
 
         /// <summary>Runs one command line; false for quit.</summary>
@@ -59,6 +71,7 @@ namespace UnityPlayer
                 case null: break;
                 case "quit": return false;
                 case "wait" when float.TryParse(arg, NumberStyles.Float, CultureInfo.InvariantCulture, out var seconds): PlayerLoop.Run(seconds); break;
+                case "click" when GameObject.Find(arg) == null && PlayerLoop.PressGui(arg): PlayerLoop.Frame(); break;
                 case "click" when arg.Length > 0: Click(arg, output); break;
                 case "drag" when Regex.Match(arg, @"^(.+) (-?[\d.]+) (-?[\d.]+)$") is { Success: true } m:
                     Drag(m.Groups[1].Value, new Vector2(Number(m.Groups[2].Value), Number(m.Groups[3].Value)), output); break;

@@ -10,6 +10,7 @@ namespace com.zalrotor.airong.http
 	{
 		public static void retrieve(string url, Action<string, string> callback)
 		{
+			MainThread.initiate();
 			MainThread.component.StartCoroutine(get(url, callback));
 		}
 

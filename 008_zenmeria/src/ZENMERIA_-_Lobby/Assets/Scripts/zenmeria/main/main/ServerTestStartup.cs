@@ -24,7 +24,7 @@ namespace com.zalrotor.zenmeria.main.main {
 
         // Use this for initialization
         void Start () {
-            ZENMERIAContext.ME.initiate(null);
+            ZENMERIAContext.ME.initiate(new MainFactory());
 
             FBControlller.ME.retrievePicture(new FBControlller.PictureCallback(pictureCallback), "100000000000001", "large");
         }
