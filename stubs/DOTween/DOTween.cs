@@ -42,11 +42,12 @@ namespace DG.Tweening
         }
 
         /// <summary>Plays every live tween on by <paramref name="deltaTime"/> seconds (tweens made meanwhile wait for the next call).
-        /// As in DOTween's safe mode, a tween whose setter fails is killed and the others go on.</summary>
+        /// As in DOTween's safe mode, a tween whose setter fails or whose target was destroyed is killed and the others go on.</summary>
         public static void Update(float deltaTime)
         {
             foreach (var t in tweens.ToArray())
             {
+                if (t.target is UnityEngine.Object o && !o) { t.Kill(false); continue; }
                 try { t.Advance(deltaTime); }
                 catch (Exception e) { Debug.LogWarning("DOTween: a tween failed and was killed: " + e); t.Kill(false); }
             }

@@ -1,5 +1,7 @@
-// Stand-in for Firebase.Messaging (Firebase Cloud Messaging): no push service here; the events fire only when
-// a caller (a test) raises them with RaiseTokenReceived / RaiseMessageReceived.
+// Stand-in for Firebase.Messaging (Firebase Cloud Messaging): no push service here. As the SDK does, each TokenReceived
+// handler gets the device's token once it subscribes, and a MessageReceived handler the notification the app was opened
+// from: the setting ZENMERIA_PUSH ("FLAG|BODY"), as Android hands it over at launch. Otherwise the events fire only when a
+// caller (a test) raises them with RaiseTokenReceived / RaiseMessageReceived.
 using System;
 using System.Collections.Generic;
 
@@ -7,14 +9,34 @@ namespace Firebase.Messaging
 {
     public static class FirebaseMessaging
     {
-        public static event EventHandler<TokenReceivedEventArgs> TokenReceived;
-        public static event EventHandler<MessageReceivedEventArgs> MessageReceived;
+        static EventHandler<TokenReceivedEventArgs> tokenReceived;
+        static EventHandler<MessageReceivedEventArgs> messageReceived;
+        static readonly string token = "fcm-" + Guid.NewGuid().ToString("N");
+        static string opened = Environment.GetEnvironmentVariable("ZENMERIA_PUSH");
+
+        public static event EventHandler<TokenReceivedEventArgs> TokenReceived
+        {
+            add { tokenReceived += value; value(null, new TokenReceivedEventArgs(token)); }
+            remove { tokenReceived -= value; }
+        }
+
+        public static event EventHandler<MessageReceivedEventArgs> MessageReceived
+        {
+            add
+            {
+                messageReceived += value;
+                if (opened?.Split('|', 2) is not [var flag, var body]) return;
+                opened = null;
+                value(null, new MessageReceivedEventArgs(new FirebaseMessage { Notification = new FirebaseNotification { Body = body }, Data = { ["flag"] = flag } }));
+            }
+            remove { messageReceived -= value; }
+        }
 
         public static void RaiseTokenReceived(string token) =>
-            TokenReceived?.Invoke(null, new TokenReceivedEventArgs(token));
+            tokenReceived?.Invoke(null, new TokenReceivedEventArgs(token));
 
         public static void RaiseMessageReceived(FirebaseMessage message) =>
-            MessageReceived?.Invoke(null, new MessageReceivedEventArgs(message));
+            messageReceived?.Invoke(null, new MessageReceivedEventArgs(message));
     }
 
     public sealed class TokenReceivedEventArgs : EventArgs

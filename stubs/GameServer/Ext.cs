@@ -14,7 +14,7 @@ namespace GameServer
         {
             ["c"] = "oo", ["p"] = "ooof", ["u"] = "oooio", ["he"] = "ooooiobob", ["crh"] = "oooo", ["crf"] = "oooooo",
             ["cre"] = "oo", ["crp"] = "oo", ["crld"] = "ooooo", ["crlv"] = "oooooobo", ["pg"] = "ooi", ["ep"] = "i",
-            ["afa"] = "o", ["ptn"] = "o", ["pnr"] = "ooo", ["rg"] = "o", ["aa"] = "", ["feed"] = "o", ["dump"] = "ooobo",
+            ["afa"] = "o", ["fpc"] = "", ["ptn"] = "o", ["pnr"] = "ooo", ["rg"] = "o", ["aa"] = "", ["feed"] = "o", ["dump"] = "ooobo",
             ["rpw"] = "o", ["ifws"] = "o", ["ifw"] = "ii", ["stfw"] = "io", ["g"] = "oo", ["dib"] = "o", ["di"] = "iiiii",
             ["mobp"] = "oo", ["br"] = "", ["bc"] = "", ["lut"] = "oooooo", ["jr"] = "o", ["jj"] = "oi", ["jn"] = "oio",
             ["moh"] = "o", ["sih"] = "o", ["bah"] = "o", ["mon"] = "", ["sir"] = "", ["bat"] = "",

@@ -4,6 +4,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
@@ -20,6 +21,14 @@ namespace GameServer
         static readonly Dictionary<string, string> phoneCodes = new Dictionary<string, string> { ["BR"] = "55", ["US"] = "1", ["ES"] = "34", ["PT"] = "351", ["MX"] = "52", ["AR"] = "54" };
         static HttpListener listener;
 
+        /// <summary>Flags that each player logs in with, beside their own, while this server runs: a test opens a locked game or
+        /// power for its player. Start takes them from the setting ZENMERIA_FLAGS (e.g. "3,3013"); Stop forgets them.</summary>
+        public static readonly List<int> granted = new List<int>();
+
+        /// <summary>Coins and powers that a new player starts with: a test gives its player little to spend. Start takes them from
+        /// the setting ZENMERIA_STATS ("coins,powers", e.g. "25,1"); Stop puts back 5000 and 50.</summary>
+        public static int coins = 5000, powers = 50;
+
         /// <summary>Starts listening on the given loopback port (a free one for 0) and gives the address.</summary>
         public static string Start(int port = 0)
         {
@@ -34,14 +43,39 @@ namespace GameServer
             listener = new HttpListener();
             listener.Prefixes.Add(address + "/");
             listener.Start();
+            granted.AddRange((Environment.GetEnvironmentVariable("ZENMERIA_FLAGS") ?? "").Split(',', StringSplitOptions.RemoveEmptyEntries).Select(int.Parse));
+            if (Environment.GetEnvironmentVariable("ZENMERIA_STATS")?.Split(',') is [var c, var w]) (coins, powers) = (int.Parse(c), int.Parse(w));
             new Thread(Serve) { IsBackground = true, Name = "GameServer" }.Start(listener);
             return address;
         }
 
+        /// <summary>A test's own hold on the player of a device: blocked (each request of its sessions is answered Blocked), or
+        /// timed out for the given seconds (its hellos are answered Timeout till then).</summary>
+        public static void Hold(string hardwareId, bool blocked, int timeoutSeconds = 0) { lock (gate) Replies.Hold(hardwareId, blocked, timeoutSeconds); }
+
+        /// <summary>A test's own state of the server: down for maintenance (each request is answered so), collecting the devices'
+        /// logs (the echo asks for them), at a client version newer than the client's (its welcome comes with the update notice).</summary>
+        public static bool maintenance, remoteLog;
+        public static int version = 18;
+
+        /// <summary>A test's own messages for the player of a device, pushed with its next welcome, ping or app activation: an inbox
+        /// message (its button opens url, or closes it for null), a reverse of coins (none: a notice only), coins for a fan page like.</summary>
+        public static void Inbox(string hardwareId, string title, string text, string url) { lock (gate) Replies.Of(hardwareId).inbox.Add(new Ext("ix", 1, 0, title, text, "", url, null)); }
+        public static void Reverse(string hardwareId, string text, int coins) { lock (gate) Replies.Of(hardwareId).reverses.Add(new Ext("rs", text, coins > 0 ? Replies.Money(0, 0, coins) : null)); }
+        public static void FanpageLike(string hardwareId, int coins) { lock (gate) Replies.Of(hardwareId).fanpageLike = coins; }
+
+        /// <summary>For tests: the player of a device, as the server keeps it (feedback, push token, remote log, flags…).</summary>
+        public static Player PlayerOf(string hardwareId) { lock (gate) return Replies.Of(hardwareId); }
+
+        /// <summary>Stops listening. A server started again knows the players but none of their sessions (each client reloads).</summary>
         public static void Stop()
         {
             listener?.Close();
             listener = null;
+            granted.Clear();
+            (coins, powers) = (5000, 50);
+            (maintenance, remoteLog, version) = (false, false, 18);
+            lock (gate) Replies.Restart();
         }
 
         static void Serve(object state)
@@ -68,7 +102,7 @@ namespace GameServer
                         case "/hello.echo":
                             var country = q["country"] ?? "US";
                             body = JsonSerializer.SerializeToUtf8Bytes(new { ip = context.Request.RemoteEndPoint.Address.ToString(), translationCode = q["locale"],
-                                groupCode = q["locale"], startupGameIds = "", phoneCountryCode = phoneCodes.GetValueOrDefault(country, "1"), country, remoteLog = false });
+                                groupCode = q["locale"], startupGameIds = "", phoneCountryCode = phoneCodes.GetValueOrDefault(country, "1"), country, remoteLog });
                             break;
                         case "/make.echo": body = Encoding.UTF8.GetBytes(context.Request.RemoteEndPoint.Address.ToString()); break;
                         case "/phone.echo": body = JsonSerializer.SerializeToUtf8Bytes(Phone(q["c"] ?? "", q["p"] ?? "")); break;

@@ -93,7 +93,8 @@ namespace Ucss
             PlayerLoop.Await(task, () =>
             {
                 p.transactions.Remove(request.transactionId);
-                if (task.Exception?.InnerException is TaskCanceledException) request.onTimeOut?.Invoke(request.transactionId);
+                // no answer: the server was not reached (handed over after a short timeout of game time) or took too long
+                if (task.Exception?.InnerException is TaskCanceledException or HttpRequestException) request.onTimeOut?.Invoke(request.transactionId);
                 else if (task.Exception != null) request.onError?.Invoke(task.Exception.InnerException.Message, request.transactionId);
                 else if (task.Result.status != 200) request.onError?.Invoke(task.Result.status + " " + Encoding.UTF8.GetString(task.Result.body), request.transactionId);
                 else request.successCallback?.Invoke(new Amf3Reader(new MemoryStream(task.Result.body), Instance.Create).ReadObject(), request.transactionId);

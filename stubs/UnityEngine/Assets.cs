@@ -259,10 +259,11 @@ namespace UnityEngine
             typeof(T) == typeof(Sprite) ? sheetSprites.Value.Select(n => (T)Placeholder(n, typeof(T))).ToArray()
             : System.Text.RegularExpressions.Regex.Match(name, @"\d{4}$") is { Success: true } frame && int.Parse(frame.Value) >= 24 ? new T[0] : new[] { LoadAsset<T>(name) };
         // The sprites of a sprite sheet: every sheet gives all the sprite names the code asks for (sprites.txt says how they were
-        // found; an animation of sprites has its first frame, name0000). An animation of textures (name0000…) has 24 frames.
+        // found, an animation of sprites by its first frame, name0000). An animation of sprites or of textures (name0000…) has 24 frames.
         static readonly Lazy<string[]> sheetSprites = new Lazy<string[]>(() =>
             string.Join(" ", new StreamReader(typeof(AssetBundle).Assembly.GetManifestResourceStream("sprites.txt")).ReadToEnd().Split('\n').Where(l => !l.StartsWith('#')))
-                .Split((char[])null, StringSplitOptions.RemoveEmptyEntries));
+                .Split((char[])null, StringSplitOptions.RemoveEmptyEntries)
+                .SelectMany(n => n.EndsWith("0000") ? Enumerable.Range(0, 24).Select(i => n[..^4] + i.ToString("0000")) : new[] { n }).ToArray());
         public AssetBundleRequest LoadAssetAsync(string name) => new AssetBundleRequest { asset = Placeholder(Path.GetFileNameWithoutExtension(name), typeof(Object)) };
         public bool Contains(string name) => true;
         public string[] GetAllAssetNames() => new string[0];

@@ -37,7 +37,7 @@ namespace UnityEngine
         internal static readonly List<string> openedUrls = new List<string>();
         internal static bool quitRequested;
 
-        public static void OpenURL(string url) => openedUrls.Add(url);
+        public static void OpenURL(string url) { openedUrls.Add(url); Console.Out.WriteLine("[OpenURL] " + url); }
         public static void Quit() => quitRequested = true;
 
         internal static void Log(LogType type, object message)
@@ -88,7 +88,7 @@ namespace UnityEngine
 
     public static class SystemInfo
     {
-        public static string deviceUniqueIdentifier { get; internal set; } = "standin-device-0001";
+        public static string deviceUniqueIdentifier { get; internal set; } = Environment.GetEnvironmentVariable("ZENMERIA_DEVICE_ID") ?? "standin-device-0001";
         public static int systemMemorySize => 4096;
         public static int graphicsMemorySize => 1024;
         public static string graphicsDeviceType => "Null";

@@ -335,7 +335,16 @@ namespace UnityEngine
         public Vector3 localScale { get; set; } = Vector3.one;
 
         public Transform parent { get => parentField; set => SetParent(value); }
-        public int childCount => children.Count;
+        // The art's children that the code counts: the level-up wheel's segments, one for each of the 8 items the server puts on it.
+        static readonly Dictionary<string, int> artChildren = new Dictionary<string, int> { ["WheelItems"] = 8 };
+        public int childCount
+        {
+            get
+            {
+                if (gameObject.placeholder && artChildren.TryGetValue(name, out var n)) GetChild(n - 1);
+                return children.Count;
+            }
+        }
         public Transform GetChild(int index)
         {
             while (gameObject.placeholder && children.Count <= index) Child("Child" + children.Count);

@@ -111,7 +111,7 @@ namespace UnityEngine
         }
 
         // An empty scene with a "Main Camera"; a scene of an asset bundle stands for its art: its camera is a placeholder, and
-        // GameObject.Find gives its other roots. Objects kept with DontDestroyOnLoad, or kept out of the scene (HideAndDontSave), stay.
+        // GameObject.Find gives its other roots, and it has an EventSystem, as each scene with a UI. Objects kept with DontDestroyOnLoad, or kept out of the scene (HideAndDontSave), stay.
         static void LoadScene()
         {
             foreach (var t in Transform.roots.ToArray())
@@ -119,6 +119,7 @@ namespace UnityEngine
             SceneManager.active = SceneManager.requested;
             SceneManager.placeholder = SceneManager.bundled.Contains(SceneManager.active);
             (SceneManager.placeholder ? GameObject.Placeholder("Main Camera") : new GameObject("Main Camera")).AddComponent<Camera>();
+            if (SceneManager.placeholder) GameObject.Placeholder("EventSystem").AddComponent<EventSystems.EventSystem>();
             SceneManager.requested = null;
             if (SceneManager.loading != null) SceneManager.loading.isDone = true;
             levelLoaded = Time.time;

@@ -61,7 +61,7 @@ namespace UnityEngine.UI
         public ButtonClickedEvent onClick { get; set; } = new ButtonClickedEvent();
     }
 
-    public class Toggle : Selectable
+    public class Toggle : Selectable, IPointerClickHandler
     {
         public enum ToggleTransition { None, Fade }
         public class ToggleEvent : UnityEvent<bool> { }
@@ -94,6 +94,14 @@ namespace UnityEngine.UI
                 if (value) toggleGroup?.TurnedOn(this);
                 onValueChanged.Invoke(value);
             }
+        }
+
+        // A click flips it, as Unity's does; the one that is on in a group stays on (and says so again).
+        public void OnPointerClick(PointerEventData eventData)
+        {
+            if (!interactable) return;
+            if (on && toggleGroup != null) onValueChanged.Invoke(true);
+            else isOn = !on;
         }
     }
 

@@ -2,13 +2,17 @@
 // runs the player loop (stubs/UnityEngine/PlayerLoop.cs), reading commands from standard input, one a line:
 //   wait SECONDS   run the loop for that much game time
 //   click PATH     the Button's onClick and the pointer down/up/click handlers of the object at PATH (or its parents)
+//                  (of same-named siblings on the path, the active one)
 //   drag PATH DX DY  a drag of the pointer by DX, DY pixels over the object at PATH (or its parents): begin, 6 frames of moves, end
 //   key NAME       a key pressed and let go in one frame (KeyCode name: `key Escape` is Android's Back)
+//   type PATH TEXT  TEXT (no spaces) typed into the InputField at PATH: its text and onValueChanged, then one frame
+//   pause, resume  the app goes to the background and comes back (OnApplicationPause), then one frame
 //   tree [PATH]    print the active hierarchy (or the part at PATH) with each Text's text; [click] and [drag] mark what takes them
 //   quit
 // Started with --android, it runs as an Android build (Application.platform), where the Back key works.
 // Started with --game monkey|siri|servertest, the start scene holds the developers' MonkeyStartup, SiriStartup or
-// ServerTestStartup in place of Startup; `click LABEL` presses an OnGUI button that GUILayout drew.
+// ServerTestStartup in place of Startup (Monkey and Siri start in their game's scene, monkeygame/sirigame, with placeholder
+// art); `click LABEL` presses an OnGUI button that GUILayout drew.
 using System;
 using System.Globalization;
 using System.IO;
@@ -25,7 +29,7 @@ namespace UnityPlayer
 {
     public static class Player
     {
-        const string Usage = "commands: wait SECONDS | click PATH | drag PATH DX DY | key NAME | tree [PATH] | quit";
+        const string Usage = "commands: wait SECONDS | click PATH | drag PATH DX DY | key NAME | type PATH TEXT | pause | resume | tree [PATH] | quit";
 
         public static void Main(string[] args)
         {
@@ -49,8 +53,11 @@ namespace UnityPlayer
         /// MainNavigatorServices looks up) and a GameObject with Startup, which the loop starts at its first frame.</summary>
         public static MonoBehaviour Start(string game = null)
         {
-            new GameObject("Main Camera").AddComponent<Camera>();
+            if (game == "monkey" || game == "siri") // the game's own scene, as the developer opens it: its art is placeholders
+            { AssetBundle.LoadFromFile(game + "game").GetAllScenePaths(); UnityEngine.SceneManagement.SceneManager.LoadScene(game + "game"); PlayerLoop.Frame(); }
+            else new GameObject("Main Camera").AddComponent<Camera>();
             new GameObject("NavigatorContainer");
+            new GameObject("EventSystem").AddComponent<EventSystem>(); // as each Unity scene with a UI has
             var start = new GameObject("Startup");
             switch (game)
             {
@@ -75,7 +82,15 @@ namespace UnityPlayer
                 case "click" when arg.Length > 0: Click(arg, output); break;
                 case "drag" when Regex.Match(arg, @"^(.+) (-?[\d.]+) (-?[\d.]+)$") is { Success: true } m:
                     Drag(m.Groups[1].Value, new Vector2(Number(m.Groups[2].Value), Number(m.Groups[3].Value)), output); break;
+                case "pause" or "resume": PlayerLoop.Pause(words[0] == "pause"); PlayerLoop.Frame(); break;
                 case "key" when Enum.TryParse<KeyCode>(arg, out var key): Input.keysUp.Add(key); PlayerLoop.Frame(); Input.keysUp.Clear(); break;
+                case "type" when Regex.Match(arg, @"^(.+) (\S+)$") is { Success: true } m:
+                    Find(m.Groups[1].Value, output, go =>
+                    {
+                        if (go.GetComponent<InputField>() is not { } field) { output.WriteLine("no InputField at " + m.Groups[1].Value); return; }
+                        field.text = m.Groups[2].Value;
+                        PlayerLoop.Frame();
+                    }); break;
                 case "tree" when arg.Length == 0: foreach (var t in Transform.roots.ToArray()) Tree(t, "", output); break;
                 case "tree": Find(arg, output, go => Tree(go.transform, "", output)); break;
                 default: output.WriteLine(Usage); break;
@@ -87,10 +102,14 @@ namespace UnityPlayer
 
         static void Find(string path, TextWriter output, Action<GameObject> then)
         {
-            var go = GameObject.Find(path);
+            var go = GameObject.Find(path) ?? Active(Transform.roots.ToArray(), path.Split('/'), 0)?.gameObject;
             if (go == null) output.WriteLine("no active object at " + path);
             else then(go);
         }
+
+        // A path from a root through active objects only: of same-named siblings (a screen's GenericButtons), the one shown.
+        static Transform Active(System.Collections.Generic.IEnumerable<Transform> level, string[] parts, int i) =>
+            level.Where(t => t.gameObject.activeSelf && t.name == parts[i]).Select(t => i == parts.Length - 1 ? t : Active(t.children, parts, i + 1)).FirstOrDefault(t => t != null);
 
         static bool Live(Component c) => c is not Behaviour b || b.isActiveAndEnabled;
         static bool Clickable(GameObject go) => go.components.Any(c => Live(c) && c is Button or IPointerDownHandler or IPointerUpHandler or IPointerClickHandler);

@@ -57,14 +57,17 @@ public class LoginTests
         readonly Process process;
         readonly StringBuilder output = new StringBuilder();
 
-        public ProgramProcess(string server)
+        /// <summary>The program against the server; a device id other than the stand-in's default is another device;
+        /// args are the start command's (e.g. --game monkey).</summary>
+        public ProgramProcess(string server, string device = null, string args = "")
         {
-            var start = new ProcessStartInfo("dotnet", "UnityPlayer.dll")
+            var start = new ProcessStartInfo("dotnet", ("UnityPlayer.dll " + args).Trim())
             {
                 WorkingDirectory = AppContext.BaseDirectory,
                 RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true
             };
             start.Environment["ZENMERIA_SERVER"] = server;
+            if (device != null) start.Environment["ZENMERIA_DEVICE_ID"] = device;
             process = Process.Start(start);
             process.OutputDataReceived += (_, e) => { lock (output) output.Append(e.Data).Append('\n'); };
             process.ErrorDataReceived += (_, e) => { lock (output) output.Append(e.Data).Append('\n'); };

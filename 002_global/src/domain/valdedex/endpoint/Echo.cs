@@ -30,6 +30,7 @@ namespace com.zalrotor.domain.domain.valdedex
     {
       Utils.PROPS["ip"] = ip;
       Utils.PROPS["country"] = country;
+      com.zalrotor.airong.utils.services.Logger.remoteLog = remoteLog;
     }
 
     public override string ToString()

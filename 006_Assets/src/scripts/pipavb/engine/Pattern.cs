@@ -382,13 +382,14 @@ namespace com.zalrotor.zenmeria.engine
             MARKED_IN_DRAW = 2,
             PATTERN = 3,
             PATTERN_IN_DRAW = 4,
-            FreshMark,
-            Hit,
-            JustMarked,
-            Mark,
-            MarkedByPowerUp,
-            NEAR_MISS,
-            NOTHING
+            // the cards name some of the marks in words of their own
+            Hit = PATTERN,
+            NEAR_MISS = PATTERN_IN_DRAW,
+            Mark = PATTERN,
+            FreshMark = PATTERN_IN_DRAW,
+            JustMarked = PATTERN,
+            MarkedByPowerUp = PATTERN_IN_DRAW,
+            NOTHING = BLANK
         }
 
         static readonly string[] MARKS_TO_STRING = { "%", "_", ".", "X", "$", "#", "@" };

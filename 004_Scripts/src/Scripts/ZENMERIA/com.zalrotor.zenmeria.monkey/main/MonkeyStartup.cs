@@ -38,7 +38,7 @@ namespace com.zalrotor.zenmeria.monkey.main {
             skullZenmeriaMain = new GameObject("ZENMERIAMain").AddComponent<SkullZenmeriaMain>();
             skullZenmeriaMain.currentGameType = typeof(MonkeyView);
             skullZenmeriaMain.overridePreWelcome = false;
-            skullZenmeriaMain.gameEngine = MonkeyGameEngine.ME;
+            skullZenmeriaMain.gameEngine = MonkeyEngine.ME;
 
             while (!Caching.ready)
                 yield return new WaitForEndOfFrame();

@@ -146,10 +146,6 @@ namespace com.zalrotor.zenmeria.controllers.login
         private void sendInputBtnClick()
         {
             Utils.print("sendBtn Up Event! \nInputValue: " + inputValue);
-            if ((state & LoginScreenStates.State.FAILED) == LoginScreenStates.State.FAILED)
-            {
-                state &= (~LoginScreenStates.State.FAILED);
-            }
             type = (state & LoginScreenStates.State.EMAIL) == LoginScreenStates.State.EMAIL ? "EMAIL" : ((state & LoginScreenStates.State.SMS) == LoginScreenStates.State.SMS ? "PHONE" : null);
             if (type == null)
             {
@@ -166,6 +162,10 @@ namespace com.zalrotor.zenmeria.controllers.login
             {
                 inputValue = objects.input.text;
                 CredentialsServices.ME.dispatch(type, inputValue);
+            }
+            if ((state & LoginScreenStates.State.FAILED) == LoginScreenStates.State.FAILED)
+            {
+                state &= (~LoginScreenStates.State.FAILED);
             }
         }
 

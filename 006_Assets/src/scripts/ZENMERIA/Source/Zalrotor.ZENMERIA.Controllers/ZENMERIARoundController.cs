@@ -60,7 +60,7 @@ namespace com.zalrotor.zenmeria.controllers {
 
         protected Bc ballsController { get { return (Bc) BallsController.MEE; } }
         
-        protected ZENMERIAHudServices hudServices => (ZENMERIAHudServices) ZENMERIAHudServices.ME;
+        protected MyHudServices hudServices => ZENMERIAHudServices.ME;
 
         protected SoundController soundController { get { return ZalrotorSingleton<SoundController>.ME; } }
 

@@ -44,7 +44,7 @@ namespace com.zalrotor.zenmeria.siri.main
             skullZenmeriaMain = new GameObject("ZENMERIAMain").AddComponent<SkullZenmeriaMain>();
             skullZenmeriaMain.currentGameType = typeof(SiriView);
             skullZenmeriaMain.overridePreWelcome = false;
-            skullZenmeriaMain.gameEngine = SiriGameEngine.ME;
+            skullZenmeriaMain.gameEngine = SiriEngine.ME;
             
             while (!Caching.ready) yield return new WaitForEndOfFrame();
             Caching.CleanCache();

@@ -54,7 +54,7 @@ namespace com.zalrotor.zenmeria.bat.components.powerup {
                 bool win = false;
                 BatCarddSlot stopSlot = null;
                 foreach (var slot in BatCardd.ME.slotList) {
-                    if (slot.State != CarddSlot.SlotState.Premarked) continue;
+                    if (slot.State == CarddSlot.SlotState.MARKED) continue;
                     if (slot.number != mCurrentBatDraw.number) continue;
                     win = true;
                     stopSlot = slot;

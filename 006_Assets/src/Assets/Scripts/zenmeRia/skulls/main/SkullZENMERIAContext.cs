@@ -34,6 +34,7 @@ using Ucss;
 using com.zalrotor.zenmeria.ui.panels;
 using com.zalrotor.domain.domain.valdedex;
 using com.zalrotor.zenmeria.skulls.stats;
+using com.zalrotor.zenmeria.platforms;
 
 namespace com.zalrotor.zenmeria.skulls.main
 {
@@ -51,6 +52,7 @@ namespace com.zalrotor.zenmeria.skulls.main
             if (factory == null) throw new ZalrotorException(null);
 
             Profile.ME.initiate();
+            ZENMERIAPlatformCom.ME.setHardwareId();
 
             DomainContext.ME.initiate(factory);
 

@@ -62,7 +62,7 @@ namespace com.zalrotor.zenmeria.skulls.main
         public Type currentGameType;
         public bool overridePreWelcome = false; // Serve para quando não for necessário passar pelo Wellcome. Ex: Cair na PreContent e querer ir direto para o jogo.
 
-        public GameEngine gameEngine = null;
+        public com.zalrotor.zenmeria.main.games.Engine gameEngine = null;
 
         bool gameAssetsLoaded = false;
 

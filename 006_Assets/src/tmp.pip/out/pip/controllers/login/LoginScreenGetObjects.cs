@@ -195,6 +195,7 @@ namespace com.zalrotor.zenmeria.controllers.login {
 			smsInputChecked.SetSprite(CommonAssetController.ME.GetSprite("input_email_check"), true);
 			
 			codeInput.AddComponent<ZalrotorImage>().SetSprite(CommonAssetController.ME.GetSprite("input_code"), true);
+			codeInput.GetComponent<InputField>().characterLimit = 4; // the prefab's limit (art not in the tree): the codes have 4 digits
 
 			backBtn.Enable(true, 0.8f);
 			sendInputBtn.Enable(true, 0.8f);

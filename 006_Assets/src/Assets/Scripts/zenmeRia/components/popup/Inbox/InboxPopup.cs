@@ -46,7 +46,7 @@ namespace com.zalrotor.zenmeria.components.popup.inbox
 
         public override void Initiate(Carry carry)
         {
-            InboxxMessage im = (InboxxMessage)((object[])carry.carry)[0];
+            InboxxMessage im = ((InboxxMessages)((object[])carry.carry)[0]).list[0];
             ZalrotorSingleton<ExternalImageLoader>.ME.LoadImage(im.imgUrl, imageReturn);
             container = transform.FindChild("PopupHolder");
             Image bg = container.FindChild("Background").gameObject.GetComponent<Image>();

@@ -84,7 +84,7 @@ namespace com.zalrotor.zenmeria.siri.controllers {
                     SetMascotEvent(BonusEvent);
                     break;
 
-                case AlertType.POWER_UP:
+                case AlertType.ENERGY:
                     mascot.PlaySpecificAnima("LookRight", SiriMascot.EYE_ANIMATE.EYE_CLOSE, 1.5f, SiriMascot.MOUTH_ANIMATE.HELP, 1.5f);
                     SetMascotEvent(() => NoFundEvent("powers"));
                     

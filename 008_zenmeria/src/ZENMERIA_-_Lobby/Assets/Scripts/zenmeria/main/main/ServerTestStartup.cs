@@ -1,5 +1,7 @@
 using com.zalrotor.domain.domain.fb;
 using com.zalrotor.zenmeria.siri.engine;
+using com.zalrotor.zenmeria.siri.main;
+using com.zalrotor.zenmeria.skulls.main;
 using UnityEngine;
 using com.zalrotor.airong.utils;
 
@@ -11,12 +13,14 @@ namespace com.zalrotor.zenmeria.main.main {
             GUILayout.BeginVertical();
 
             if(GUILayout.Button("MonkeyRound")) {
+                if (engine.newRound == null) SiriEngine.ME.initiate(); // enters Siri once the player is in
                 engine.callNewRound();
                 Utils.print(engine.round);
                 while (engine.canDraw) {
                     engine.draw();
                     Utils.print(engine.round);
                 }
+                engine.finishRound();
             }
 
             GUILayout.EndVertical();
@@ -24,7 +28,8 @@ namespace com.zalrotor.zenmeria.main.main {
 
         // Use this for initialization
         void Start () {
-            ZENMERIAContext.ME.initiate(new MainFactory());
+            new GameObject("ZENMERIAMain").AddComponent<ZENMERIAMain>();
+            ZENMERIAContext.ME.initiate(new SkullZENMERIAFactory());
 
             FBControlller.ME.retrievePicture(new FBControlller.PictureCallback(pictureCallback), "100000000000001", "large");
         }

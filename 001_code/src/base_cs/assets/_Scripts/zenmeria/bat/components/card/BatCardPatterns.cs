@@ -45,6 +45,9 @@ namespace com.zalrotor.zenmeria.bat.components.card {
 				BatView.ME.mascot.PlayAnima ("bat_prize1");
 			} else if (patternId == BatPatternGroups.QUADRUPLE_BINGO.id) {
 			
+			} else if (patternId == BatPatterns.JACKPOT.id) {
+				currentPrizeAnimation = prizeJackAnima;
+				prizeJackAnima.Play();
 			}
 			prizeAlphaButton.Enable(false, 0.8f);
 		}
