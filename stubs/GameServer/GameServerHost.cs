@@ -60,14 +60,13 @@ namespace GameServer
 
         /// <summary>A test's own messages for the player of a device, pushed with its next welcome, ping or app activation: an inbox
         /// message (its button opens url, or closes it for null), a reverse of coins (none: a notice only), coins for a fan page like.</summary>
-        public static void Inbox(string hardwareId, string title, string text, string url) { lock (gate) Replies.Of(hardwareId).inbox.Add(new Ext("ix", 1, 0, title, text, "", url, null)); }
+        public static void Inbox(string hardwareId, string title, string text, string url) { lock (gate) Replies.Of(hardwareId).inbox.Add(new Ext("ix", 1, 0, title, text, "", url, "https://login.bingo-studio.example/inbox.png")); }
         public static void Reverse(string hardwareId, string text, int coins) { lock (gate) Replies.Of(hardwareId).reverses.Add(new Ext("rs", text, coins > 0 ? Replies.Money(0, 0, coins) : null)); }
         public static void FanpageLike(string hardwareId, int coins) { lock (gate) Replies.Of(hardwareId).fanpageLike = coins; }
 
         /// <summary>For tests: the player of a device, as the server keeps it (feedback, push token, remote log, flags…).</summary>
         public static Player PlayerOf(string hardwareId) { lock (gate) return Replies.Of(hardwareId); }
 
-        /// <summary>Stops listening. A server started again knows the players but none of their sessions (each client reloads).</summary>
         public static void Stop()
         {
             listener?.Close();
@@ -75,7 +74,6 @@ namespace GameServer
             granted.Clear();
             (coins, powers) = (5000, 50);
             (maintenance, remoteLog, version) = (false, false, 18);
-            lock (gate) Replies.Restart();
         }
 
         static void Serve(object state)
@@ -107,6 +105,7 @@ namespace GameServer
                         case "/make.echo": body = Encoding.UTF8.GetBytes(context.Request.RemoteEndPoint.Address.ToString()); break;
                         case "/phone.echo": body = JsonSerializer.SerializeToUtf8Bytes(Phone(q["c"] ?? "", q["p"] ?? "")); break;
                         case "/messagebroker/amf": body = Amf(context.Request.InputStream); break;
+                        case "/inbox.png": body = new byte[0]; break; // the inbox messages' image (blank: no art here)
                         default: context.Response.StatusCode = 404; body = Encoding.UTF8.GetBytes("not found"); break;
                     }
             }

@@ -15,6 +15,7 @@ namespace GameServer
         const float JACKPOT_SEED = 25000f;
         static readonly Dictionary<string, Player> players = new Dictionary<string, Player>();
         static readonly Dictionary<string, Player> sessions = new Dictionary<string, Player>();
+        static readonly Dictionary<string, string> devices = new Dictionary<string, string>(); // the device of each session
         // by device (the uniqueId a credential request starts with): the code last sent for it, and the credential it verified
         static readonly Dictionary<string, (string payload, string code, int tries)> codes = new Dictionary<string, (string, string, int)>();
         static readonly Dictionary<string, string> verified = new Dictionary<string, string>();
@@ -43,6 +44,8 @@ namespace GameServer
             if (session?[1] is string id && !sessions.TryGetValue(id, out p) && dto.alias != "he")
                 return new List<object> { new Ext("reload") };
             if (p != null && p.blocked) return new List<object> { new Ext("blocked") };
+            // the player logged in on another device since: this one's requests are refused (a duplicate login)
+            if (p != null && dto.alias != "he" && devices[(string)session[1]] != devices[p.session]) return new List<object> { new Ext("err", "NOT_VALIDATED") };
             switch (dto.alias)
             {
                 case "he": return Hello(dto);
@@ -51,7 +54,7 @@ namespace GameServer
                     foreach (DictionaryEntry kv in (IDictionary)dto[0]) p.props[(string)kv.Key] = (string)kv.Value;
                     // another language: the client reloads, and logs in again with the texts in it
                     return ((IDictionary)dto[0]).Contains("TranslationLocale") ? new List<object> { new Ext("reload") } : new List<object>();
-                case "pg": case "aa": return Pushes(p);
+                case "pg" when p != null: case "aa" when p != null: return Pushes(p);
                 case "feed": p.feedback.Add((string)dto[0]); break;
                 case "ptn": p.pushToken = (string)dto[0]; break;
                 case "rg" when p != null: p.log += (string)dto[0]; break;
@@ -108,6 +111,7 @@ namespace GameServer
             p.language = (string)hello[7];
             p.session = (++lastSession).ToString();
             sessions[p.session] = p;
+            devices[p.session] = (string)credential[0];
             var welcome = new List<object>
             {
                 new Ext("p", p.userInfo, p.session, p.logins, p.email != null || p.phone != null, false, true, false, 0, p.language, "USD", 0,
@@ -146,8 +150,6 @@ namespace GameServer
         }
 
         public static Player Of(string hid) => players["HID:" + hid];
-
-        public static void Restart() => sessions.Clear();
 
         static int SecondsTo(DateTime at) => Math.Max(0, (int)Math.Ceiling((at - DateTime.Now).TotalSeconds));
 

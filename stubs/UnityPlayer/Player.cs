@@ -2,7 +2,7 @@
 // runs the player loop (stubs/UnityEngine/PlayerLoop.cs), reading commands from standard input, one a line:
 //   wait SECONDS   run the loop for that much game time
 //   click PATH     the Button's onClick and the pointer down/up/click handlers of the object at PATH (or its parents)
-//                  (of same-named siblings on the path, the active one)
+//                  (of same-named siblings on the path, the active one; NAME[k] on the path: the k-th of them shown)
 //   drag PATH DX DY  a drag of the pointer by DX, DY pixels over the object at PATH (or its parents): begin, 6 frames of moves, end
 //   key NAME       a key pressed and let go in one frame (KeyCode name: `key Escape` is Android's Back)
 //   type PATH TEXT  TEXT (no spaces) typed into the InputField at PATH: its text and onValueChanged, then one frame
@@ -78,7 +78,7 @@ namespace UnityPlayer
                 case null: break;
                 case "quit": return false;
                 case "wait" when float.TryParse(arg, NumberStyles.Float, CultureInfo.InvariantCulture, out var seconds): PlayerLoop.Run(seconds); break;
-                case "click" when GameObject.Find(arg) == null && PlayerLoop.PressGui(arg): PlayerLoop.Frame(); break;
+                case "click" when !Indexed(arg) && GameObject.Find(arg) == null && PlayerLoop.PressGui(arg): PlayerLoop.Frame(); break;
                 case "click" when arg.Length > 0: Click(arg, output); break;
                 case "drag" when Regex.Match(arg, @"^(.+) (-?[\d.]+) (-?[\d.]+)$") is { Success: true } m:
                     Drag(m.Groups[1].Value, new Vector2(Number(m.Groups[2].Value), Number(m.Groups[3].Value)), output); break;
@@ -102,14 +102,21 @@ namespace UnityPlayer
 
         static void Find(string path, TextWriter output, Action<GameObject> then)
         {
-            var go = GameObject.Find(path) ?? Active(Transform.roots.ToArray(), path.Split('/'), 0)?.gameObject;
+            var go = (Indexed(path) ? null : GameObject.Find(path)) ?? Active(Transform.roots.ToArray(), path.Split('/'), 0)?.gameObject;
             if (go == null) output.WriteLine("no active object at " + path);
             else then(go);
         }
 
         // A path from a root through active objects only: of same-named siblings (a screen's GenericButtons), the one shown.
-        static Transform Active(System.Collections.Generic.IEnumerable<Transform> level, string[] parts, int i) =>
-            level.Where(t => t.gameObject.activeSelf && t.name == parts[i]).Select(t => i == parts.Length - 1 ? t : Active(t.children, parts, i + 1)).FirstOrDefault(t => t != null);
+        static bool Indexed(string path) => Regex.IsMatch(path, @"\[\d+\](/|$)");
+
+        static Transform Active(System.Collections.Generic.IEnumerable<Transform> level, string[] parts, int i)
+        {
+            var k = Regex.Match(parts[i], @"^(.+)\[(\d+)\]$"); // NAME[k]: the k-th shown of the siblings so named
+            var shown = level.Where(t => t.gameObject.activeSelf && t.name == (k.Success ? k.Groups[1].Value : parts[i]));
+            if (k.Success) shown = shown.Skip(int.Parse(k.Groups[2].Value) - 1).Take(1);
+            return shown.Select(t => i == parts.Length - 1 ? t : Active(t.children, parts, i + 1)).FirstOrDefault(t => t != null);
+        }
 
         static bool Live(Component c) => c is not Behaviour b || b.isActiveAndEnabled;
         static bool Clickable(GameObject go) => go.components.Any(c => Live(c) && c is Button or IPointerDownHandler or IPointerUpHandler or IPointerClickHandler);

@@ -90,7 +90,7 @@ public class LoginTests
                     var text = output.ToString(from, output.Length - from);
                     if (text.Contains("> wait 0\n")) return text;
                 }
-                Thread.Sleep(50);
+                Thread.Sleep(10);
             }
             throw new TimeoutException("the program did not run: " + string.Join(", ", commands));
         }

@@ -195,11 +195,9 @@ namespace com.zalrotor.zenmeria.components.card
 			Bingo,
 			CLOSED,
 			IDLE,
-			LOCKED,
 			NORMAL,
 			OFF,
 			OPENED,
-			PARTOF,
 			PATTERN,
 			Premarked,
 			SELECTED,
@@ -211,8 +209,10 @@ namespace com.zalrotor.zenmeria.components.card
 			// the games name some of the shared states in words of their own
 			ACTIVE = ON_MARK,
 			SHOW_PATTERN = ON_MARK,
+			LOCKED = ON_MARK,
 			MARKABLE = ON_MARK,
 			Clicked = ON_MARK,
+			PARTOF = Bingo,
 			POWERUP_PATTERN = MISSING,
 			NumberMarked = BINGO
 		}

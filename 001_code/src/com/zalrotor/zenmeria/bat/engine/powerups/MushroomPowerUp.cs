@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using com.zalrotor.domain.domain.stats;
 using com.zalrotor.zenmeria.stats;
 
@@ -12,7 +13,8 @@ namespace com.zalrotor.zenmeria.bat.engine.powerups {
 		public override string ToString() => "MushroomPowerUp[]";
 
 		public override void process(object[] inputs) {
-			view?.notifyMushroomPowerUpSpots(controller.createMushroomSpots(MUSHROOMS));
+			List<int> spots = controller.createMushroomSpots(MUSHROOMS);
+			view?.notifyMushroomPowerUpSpots(spots);
 		}
 
 		public override bool canTrigger(int previousTriggers) => controller.canCreateMushroomSpots();

@@ -85,6 +85,7 @@ namespace com.zalrotor.zenmeria.components.popup.inbox
                     NavigatorServices.MEE.releasePopup(Screens.INBOX);
             });
 
+            okButton.Enable(true);
             align();
             if (im.buttonUrl == null) return;
                         
@@ -93,6 +94,7 @@ namespace com.zalrotor.zenmeria.components.popup.inbox
             resetAnchor(closeButton.GetComponent<RectTransform>());
             closeButton.GetComponent<RectTransform>().anchoredPosition = new Vector2(116, posYButtons);
             closeButton.AddDownEvent(ClosePopup);
+            closeButton.Enable();
 
             okButton.GetComponent<RectTransform>().anchoredPosition = new Vector2(-116, posYButtons);
 

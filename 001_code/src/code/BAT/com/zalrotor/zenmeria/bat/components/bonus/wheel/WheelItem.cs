@@ -207,6 +207,8 @@ namespace com.zalrotor.zenmeria.bat.components.bonus.wheel
                 return WheelItemState.DAUBER;
             else if (item is SpecialItem)
                 return WheelItemState.GIFT_SPECIAL;
+            else if (item is NewGameKeyItem)
+                return WheelItemState.KEY;
             else
             {
                 if (item is MoneyItem)
