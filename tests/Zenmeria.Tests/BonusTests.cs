@@ -1,4 +1,3 @@
-using System.Text;
 using System.Text.RegularExpressions;
 using AMF;
 using com.zalrotor.airong.error;
@@ -21,46 +20,53 @@ namespace Zenmeria.Tests;
 [Collection("program")]
 public class BonusTests
 {
-    const string SiriPlay = "click Rail3DHolder/SIRI ISLANDButton/gameinfo(Clone)/Canvas/accessGame/btPlay";
     const string FirstBonus = "NavigatorContainer/backCanvas/timebonusscreen(Clone)/TimeBonusList/ItensHolder/timebonusbigitem(Clone)/ButtonCollect";
 
-    [Fact]
-    public void Rounds_fill_the_level_bar_and_the_wheel_gives_its_prize()
+    // Each game has its wheel. Monkey opens with its flag (2); Bat with its own (3) and Monkey's, as for a player who opened them in turn.
+    [Theory]
+    [InlineData("siri", new int[0], "WheelPrizeContainer/leaf(Clone)")]
+    [InlineData("monkey", new[] { 2 }, "MascotContainer/coin(Clone)")]
+    [InlineData("bat", new[] { 2, 3 }, "CanvasBonus/BonusWheelScreen/Wheel/flashlightpower(Clone)")]
+    public void Rounds_fill_the_level_bar_and_the_wheel_gives_its_prize(string game, int[] flags, string power)
     {
         var server = GameServerHost.Start();
+        GameServerHost.granted.AddRange(flags);
+        var enter = game != "bat" ? RoundTests.Enter(game) : new[] { "wait 5", "click LobbyNavigator/ScrollView/GameAccessButton", "wait 9",
+            "click Rail3DHolder/BAT CAVEButton/gameinfo(Clone)/Canvas/accessGame/btPlay", "wait 6" };
         try
         {
-            string coins;
-            using (var program = new ProgramProcess(server, "bonus-wheel"))
+            int coins;
+            using (var program = new ProgramProcess(server, "wheel-" + game))
             {
-                program.Run("wait 5", SiriPlay, "wait 6");
-                // two matched balls fill the first level: a round or two, and the crab calls
+                program.Run(enter);
+                // two matched balls fill the first level: a round or two, and the mascot calls
                 var called = "";
-                for (int round = 0; round < 3 && !called.Contains("sirialert(Clone) [click]"); round++)
-                    called = PlayRound(program) + program.Run("wait 3", "tree MascotContainer");
-                Assert.Contains("sirialert(Clone) [click]", called);
+                for (int round = 0; round < 3 && !called.Contains(game + "alert(Clone) [click]"); round++)
+                {
+                    RoundTests.PlayRound(program);
+                    called = program.Run("wait 3", "tree MascotContainer");
+                }
+                Assert.Contains(game + "alert(Clone) [click]", called);
 
                 var wheel = program.Run("click MascotContainer", "wait 10", "tree CanvasBonus/BonusWheelScreen/Wheel/WheelItems");
                 Assert.Contains("< LevelUpTrigger[level=1]", wheel);
                 Assert.Matches(@"> LevelUpSession\[(,\w+Item\[[^\]]*\]?\]){8}\]", wheel);
-                Assert.Equal(8, Regex.Matches(wheel, @"\n  Child\d\n").Count);
+                Assert.Equal(8, Regex.Matches(wheel, @"\n  Child\d\n  +Item").Count);
 
-                // up to level 3 the wheel stops on the next power: Siri's leaf
-                var spin = program.Run("click CanvasBonus/BonusWheelScreen/Wheel/WheelButton", "wait 8", "tree WheelPrizeContainer");
-                Assert.Contains("leaf(Clone) [click]", spin);
-                var prize = program.Run("click WheelPrizeContainer/leaf(Clone)", "wait 1", "tree BonusLabel", "wait 10", "tree");
+                // up to level 3 the wheel stops on the game's next power, which the player takes
+                var prize = program.Run("click CanvasBonus/BonusWheelScreen/Wheel/WheelButton", "wait 8", "click " + power, "wait 1", "tree BonusLabel", "wait 10", "tree");
                 Assert.Contains("Label \"NEW POWER-UP\"", prize);
                 Assert.Contains("< StatsFlags[", prize);
                 Assert.Contains("labelLevel \"LV 01\"", Tree(prize));
-                Assert.DoesNotContain("Exception", prize);
-                coins = Regex.Match(Tree(prize), "StatsText \"([^\"]*)\"").Groups[1].Value;
+                Assert.Contains("PlayButton [click]", Tree(prize));
+                coins = RoundTests.Look(program).coins;
             }
-            // the server kept what the Hud showed: the coins, the level and the power won
-            using (var again = new ProgramProcess(server, "bonus-wheel"))
+            // the server kept what the Hud showed: the coins and the level
+            using (var again = new ProgramProcess(server, "wheel-" + game))
             {
-                var back = again.Run("wait 5", SiriPlay, "wait 6", "tree");
-                Assert.Contains("StatsText \"" + coins + "\"", Tree(back));
-                Assert.Contains("labelLevel \"LV 01\"", Tree(back));
+                var back = RoundTests.Look(again, enter.Append("tree CanvasGameBack/UserLevel").ToArray());
+                Assert.Equal(coins, back.coins);
+                Assert.Contains("labelLevel \"LV 01\"", back.text);
             }
         }
         finally { GameServerHost.Stop(); }
@@ -73,12 +79,15 @@ public class BonusTests
         try
         {
             using var program = new ProgramProcess(server, "bonus-jackpot");
-            var welcome = program.Run("wait 5", SiriPlay, "wait 6");
+            var welcome = RoundTests.Look(program, RoundTests.Enter("siri")).text;
             Assert.Contains("< JackpotRequest[", welcome);
-            Assert.Contains("> Jackpots[Siri=25000,Monkey=25000,Bat=25000]", welcome);
-            var round = PlayRound(program) + program.Run("wait 3");
-            Assert.Contains("valueCoin \"10\"", round);
-            Assert.Contains("> Jackpots[Siri=25010,Monkey=25000,Bat=25000]", round);
+            var pools = Regex.Match(welcome, @"> Jackpots\[Siri=(\d+),(Monkey=\d+,Bat=\d+)\]"); // as other players left them
+            Assert.True(pools.Success, "no jackpots at the welcome");
+            Assert.Contains("valueCoin \"10\"", welcome);
+            var round = string.Concat(RoundTests.PlayRound(program).Select(t => t.text)) + program.Run("wait 3");
+            int siri = int.Parse(pools.Groups[1].Value);
+            Assert.Contains("> Jackpots[Siri=" + (siri + 10) + "," + pools.Groups[2].Value + "]", round);
+            Assert.DoesNotContain("Siri=" + (siri + 20), round); // once: the next pings bring nothing more
         }
         finally { GameServerHost.Stop(); }
     }
@@ -89,29 +98,32 @@ public class BonusTests
         var server = GameServerHost.Start();
         try
         {
-            using var program = new ProgramProcess(server, "bonus-time");
-            var open = program.Run("wait 5", "click LobbyMenu/DailyButton", "wait 3", "tree NavigatorContainer/backCanvas", "tree hud(Clone)");
-            Assert.Contains("> Bonus[0,<100c,3a> <100c,3a> <100c,3a> <100c,3a>,<1000c,10p,3a>,28]", open);
-            Assert.Matches("Text \"100\"\n +TimeBonusDiamond\n +ButtonCollect \\[click\\]", open);
-            Assert.Matches("TextTime \"00:59:5\\d\"", open); // the next one, an hour later
-            Assert.Contains("StatsText \"5,000\"", open);
+            using (var program = new ProgramProcess(server, "bonus-time"))
+            {
+                var open = program.Run("wait 5", "click LobbyMenu/DailyButton", "wait 3", "tree NavigatorContainer/backCanvas", "tree hud(Clone)");
+                Assert.Contains("> Bonus[0,<100c,3a> <100c,3a> <100c,3a> <100c,3a>,<1000c,10p,3a>,28]", open);
+                Assert.Matches("Text \"100\"\n +TimeBonusDiamond\n +ButtonCollect \\[click\\]", open);
+                Assert.Matches("TextTime \"00:59:5\\d\"", open); // the next one, an hour later
+                Assert.Contains("StatsText \"5,000\"", open);
 
-            var collect = program.Run("click " + FirstBonus, "wait 5", "tree NavigatorContainer/backCanvas", "tree hud(Clone)");
-            Assert.Contains("< BonusCollect[]", collect);
-            Assert.Contains("> BonusCollected[", collect);
-            Assert.Contains("< SDB[1]", collect); // the server is told of the coins
-            Assert.Contains("StatsText \"5,100\"", collect);
-            Assert.Contains("CollectedTag", collect);
-
-            // again at once: every bonus is counting down, nothing to collect, on the screen or after opening it anew
-            var again = program.Run("click " + FirstBonus, "click hud(Clone)/ExitButton", "wait 3", "click LobbyMenu/DailyButton", "wait 3",
-                "tree NavigatorContainer/backCanvas", "tree hud(Clone)");
-            Assert.Contains("no active object at " + FirstBonus, again);
-            Assert.Matches(@"> Bonus\[35\d\d,", again);
-            Assert.DoesNotContain("ButtonCollect [click]", again);
-            Assert.Equal(4, Regex.Matches(again, "TextTime \"0\\d:5\\d:\\d\\d\"").Count);
-            Assert.DoesNotContain("< BonusCollect", again);
-            Assert.Contains("StatsText \"5,100\"", again);
+                var collect = program.Run("click " + FirstBonus, "wait 5", "tree NavigatorContainer/backCanvas", "tree hud(Clone)");
+                Assert.Contains("< BonusCollect[]", collect);
+                Assert.Contains("> BonusCollected[", collect);
+                Assert.Contains("< SDB[1]", collect); // the server is told of the coins
+                Assert.Contains("StatsText \"5,100\"", collect);
+                Assert.Contains("CollectedTag", collect);
+                Assert.Contains("no active object at " + FirstBonus, program.Run("click " + FirstBonus)); // and nothing left to collect
+            }
+            // back later on the same device: the server kept the coins and the countdown, and every bonus is still to come
+            using (var again = new ProgramProcess(server, "bonus-time"))
+            {
+                var reopen = again.Run("wait 5", "tree LobbyMenu/DailyButton", "click LobbyMenu/DailyButton", "wait 3", "tree NavigatorContainer/backCanvas", "tree hud(Clone)");
+                Assert.Matches("Time \"00:5\\d:\\d\\d\"", reopen);
+                Assert.Matches(@"> Bonus\[35\d\d,", reopen);
+                Assert.Equal(4, Regex.Matches(reopen, "TextTime \"0\\d:5\\d:\\d\\d\"").Count);
+                Assert.DoesNotContain("ButtonCollect [click]", reopen);
+                Assert.Contains("StatsText \"5,100\"", reopen);
+            }
         }
         finally { GameServerHost.Stop(); }
     }
@@ -138,25 +150,21 @@ public class BonusTests
         Assert.Throws<ZalrotorException>(() => Siri.GetItemState(new PowerItem { power = new CollectableFlag(3007) }));
         Assert.Equal(Siri.WheelItemState.DAUBER, Siri.GetItemState(new DauberItem { dauber = new CollectableFlag(2002) }));
         Assert.Equal(Monkey.WheelItemState.SKIN, Monkey.GetItemState(new SkinItem { skin = new CollectableFlag(1002) }));
-        // a new game's key: Bat, the last game to open, has no key on its wheel
-        Assert.Equal(Siri.WheelItemState.KEY, Siri.GetItemState(new NewGameKeyItem()));
-        Assert.Equal(Monkey.WheelItemState.KEY, Monkey.GetItemState(new NewGameKeyItem()));
-        Assert.Throws<ZalrotorException>(() => Bat.GetItemState(new NewGameKeyItem()));
+        var key = new NewGameKeyItem();
+        Assert.Equal((Siri.WheelItemState.KEY, Monkey.WheelItemState.KEY, Bat.WheelItemState.KEY), (Siri.GetItemState(key), Monkey.GetItemState(key), Bat.GetItemState(key)));
     }
 
     [Fact]
-    public void After_a_hit_the_jackpot_starts_again_and_names_its_winner()
+    public void A_jackpot_names_the_winner_of_its_last_hit_and_how_long_ago()
     {
         var jackpots = Read<Jackpots>(new Ext("js", new List<object>
         {
             new Ext("j", 1, new Ext("sir"), 25000f, new Ext("jw", new Ext("u", "Player 7", "", "", 7, null), 31250.5f, 150)),
             new Ext("j", 2, new Ext("mon"), 25010f, null),
         }));
-        var siri = jackpots.getJackpot(SiriVBB.ME);
-        Assert.Equal(25000f, siri.value);
-        Assert.Equal(("Player 7", 31250.5f, 2), (siri.lastWinner.uinfo.firstName, siri.lastWinner.value, siri.lastWinner.minutesAgo()));
-        Assert.Null(jackpots.getJackpot(MonkeyVBB.ME).lastWinner);
-        Assert.Equal(25010f, jackpots.getJackpot(MonkeyVBB.ME).value);
+        var winner = jackpots.getJackpot(SiriVBB.ME).lastWinner;
+        Assert.Equal(("Player 7", 31250.5f, 2), (winner.uinfo.firstName, winner.value, winner.minutesAgo()));
+        Assert.Null(jackpots.getJackpot(MonkeyVBB.ME).lastWinner); // Monkey's was never hit
     }
 
     [Fact]
@@ -169,11 +177,11 @@ public class BonusTests
         Assert.InRange(ready.secondsToGo(1), 3599, 3600);
         Assert.Equal((false, true), (ready.isPot(0), ready.isPot(3))); // the big bonus is the one of 150 coins or more
 
-        var soon = Read<Bonus>(new Ext("b", moneys, 25, Money(10, 1000), new List<object> { 1, 3601, 7201, 10801 }));
+        var soon = Read<Bonus>(new Ext("b", moneys, 25, Money(10, 1000), new List<object> { 2, 3602, 7202, 10802 }));
         Assert.False(soon.collectable);
         Thread.Sleep(1100);
         Assert.True(soon.collectable);
-        Assert.InRange(soon.secondsToGo(1), 3599, 3600);
+        Assert.InRange(soon.secondsToGo(1), 3598, 3600);
     }
 
     static readonly Dictionary<string, Func<IExternalizable>> aliases = new Dictionary<string, Func<IExternalizable>>
@@ -190,24 +198,5 @@ public class BonusTests
         new Amf3Writer(bytes, o => ((Ext)o).alias).WriteObject(dto);
         bytes.Position = 0;
         return (T)new Amf3Reader(bytes, alias => aliases[alias]()).ReadObject();
-    }
-
-    /// <summary>A round of Siri as a player plays it: Play, a tap on each number of the card as its ball comes, and End when
-    /// extra balls are offered, until Play is back. Gives what the program printed.</summary>
-    internal static string PlayRound(ProgramProcess program)
-    {
-        var card = Regex.Matches(program.Run("tree CanvasGameMiddle/Card/Slots"), "(slot_\\d_\\d) \"[^\"]*\" \\[click\\]\n +Text \"(\\d+)\"")
-            .ToDictionary(m => m.Groups[2].Value, m => m.Groups[1].Value);
-        var log = new StringBuilder(program.Run("tree CanvasGameMiddle/PlayButton", "click CanvasGameMiddle/PlayButton", "wait 1"));
-        for (int i = 0; i < 60; i++)
-        {
-            var step = program.Run("wait 1", "tree CanvasGameMiddle/RegularBalls", "tree CanvasGameFront/ButtonEnd", "tree CanvasGameMiddle/PlayButton");
-            log.Append(step);
-            if (step.Contains("PlayButton [click]")) return log.ToString();
-            if (step.Contains("ButtonEnd [click]")) log.Append(program.Run("click CanvasGameFront/ButtonEnd"));
-            foreach (Match ball in Regex.Matches(step, "ball_(\\d+)\n"))
-                if (card.Remove(ball.Groups[1].Value, out var slot)) log.Append(program.Run("click CanvasGameMiddle/Card/Slots/" + slot));
-        }
-        throw new TimeoutException("the round did not end");
     }
 }

@@ -10,6 +10,7 @@ using com.zalrotor.zenmeria.bat.engine;
 using com.zalrotor.zenmeria.components;
 using com.zalrotor.zenmeria.controllers;
 using com.zalrotor.zenmeria.engine;
+using DG.Tweening;
 using UnityEngine;
 
 namespace com.zalrotor.zenmeria.bat.components.bonus.baloon {
@@ -88,6 +89,7 @@ namespace com.zalrotor.zenmeria.bat.components.bonus.baloon {
 				if (b.baloonAnimation == null)
 					continue;
 
+				b.transform.DOKill(); // its rise ends here, or it would be collected after the round's payout is gone
 				b.baloonAnimation.Play();
 				b.baloonAnimation.OnCompleteAnimation(() => {
 					GameObject go = GameObject.Instantiate<GameObject>(CommonAssetController.ME.GetAsset<GameObject>("Chip_ingame"));

@@ -1,0 +1,200 @@
+using System.Text.RegularExpressions;
+using GameServer;
+using Xunit;
+using static Zenmeria.Tests.LoginTests;
+
+namespace Zenmeria.Tests;
+
+// Siri and Monkey as a player plays them: a round (the stake, the balls, the daubs, an extra ball, the balance the server
+// keeps), a power-up that the energy buys, the game's settings, and too few coins for the stake. Each test has a device of
+// its own; Monkey is opened for its player by the game's flag (2), which the lobby shows behind a door with its key.
+[Collection("program")]
+public class RoundTests
+{
+    const string Middle = "CanvasGameMiddle/", Slots = Middle + "Card/Slots/";
+
+    internal static string[] Enter(string game) => game == "siri"
+        ? new[] { "wait 5", "click Rail3DHolder/SIRI ISLANDButton/gameinfo(Clone)/Canvas/accessGame/btPlay", "wait 6" }
+        : new[] { "wait 5", "click LobbyNavigator/ScrollView/GameAccessButton", "wait 9",
+            "click Rail3DHolder/MONKEY SPRINGButton/gameinfo(Clone)/Canvas/accessGame/btPlay", "wait 6" };
+
+    static string Start(string game, params int[] flags)
+    {
+        var server = GameServerHost.Start();
+        if (game == "monkey") GameServerHost.granted.Add(2);
+        GameServerHost.granted.AddRange(flags);
+        return server;
+    }
+
+    [Theory, InlineData("siri", 10), InlineData("monkey", 20)]
+    public void A_round_takes_the_stake_daubs_the_drawn_numbers_and_the_server_keeps_the_balance(string game, int stake)
+    {
+        var server = Start(game);
+        try
+        {
+            int coins;
+            using (var program = new ProgramProcess(server, "round-" + game))
+            {
+                var table = Look(program, Enter(game));
+                Assert.Contains("valueCoin \"" + stake + "\"", table.text);
+                // rounds until one offers an extra ball: the player buys one at the price shown
+                for (int round = 0; ; round++)
+                {
+                    var played = PlayRound(program, extras: 1);
+                    Assert.Equal(table.coins - stake, played[0].coins);
+                    table = played[^1];
+                    Assert.True(table.balls.Count >= 22);
+                    Assert.Equal(table.slots.Keys.Where(n => n == 0 || table.balls.Contains(n)).Order(), table.daubed.Order()); // 0: Monkey's free centre
+                    int bought = Enumerable.Range(0, played.Count - 1).FirstOrDefault(i => played[i + 1].coins < played[i].coins, -1);
+                    if (bought < 0) { Assert.True(round < 8, "no extra ball offered in 8 rounds"); continue; }
+                    Assert.Contains("BigBallExtra [click]", played[bought].text);
+                    int price = int.Parse(Regex.Match(played[bought].text, "LabelValue \"(\\d+)\"").Groups[1].Value);
+                    Assert.Equal(played[bought].coins - price, played[bought + 1].coins);
+                    Assert.True(played[bought + 1].balls.Count > played[bought].balls.Count);
+                    break;
+                }
+                coins = Look(program, "wait 2").coins;
+            }
+            using (var again = new ProgramProcess(server, "round-" + game))
+                Assert.Equal(coins, Look(again, Enter(game)).coins);
+        }
+        finally { GameServerHost.Stop(); }
+    }
+
+    // Siri: the leaf, the cloud and the rocket; Monkey: the dice and the snowball. Each daubs numbers that no ball brought.
+    [Theory, InlineData("siri", new[] { 3001, 3003, 3004 }), InlineData("monkey", new[] { 3010, 3011 })]
+    public void Energy_buys_power_ups_that_daub_numbers_no_ball_brought(string game, int[] powers)
+    {
+        var server = Start(game, powers);
+        try
+        {
+            using var program = new ProgramProcess(server, "power-" + game);
+            var table = Look(program, Enter(game));
+            Assert.Contains("valueEnergy \"1\"", table.text);
+            Assert.Equal(Math.Min(3, powers.Length), Regex.Matches(table.text, "powerupicon\\(Clone\\)").Count); // a spot on the card for each
+            for (int round = 1; ; round++)
+            {
+                var played = PlayRound(program, extras: 10);
+                Assert.Equal(table.energy - 1, played[0].energy);
+                table = played[^1];
+                var used = played.FindIndex(s => Regex.IsMatch(s.text, "\nPowerupComp\n  \\S"));
+                if (used < 0) { Assert.True(round < 12, "no power-up in 12 rounds"); continue; }
+                Assert.Contains(table.daubed, n => n > 0 && !table.balls.Contains(n));
+                break;
+            }
+        }
+        finally { GameServerHost.Stop(); }
+    }
+
+    // The card shuffle, the dauber (the second one, which the player owns) and the mascot's second outfit, which goes to the
+    // server in the flags: the next session wears it.
+    [Theory, InlineData("siri", 2002, 1002, "siri_mark_2", "crabchavomodel"), InlineData("monkey", 2012, 1014, "monkey_mark_ice", "rice")]
+    public void Shuffle_dauber_and_outfit_change_the_game_and_the_outfit_is_kept(string game, int dauber, int skin, string mark, string outfit)
+    {
+        var server = Start(game, dauber, skin);
+        try
+        {
+            using (var program = new ProgramProcess(server, "settings-" + game))
+            {
+                var card = Look(program, Enter(game)).slots.Keys.ToHashSet();
+                var shuffled = Look(program, "click " + Middle + "GameSettingsPanel/BtShuffle", "wait 1").slots.Keys;
+                Assert.Equal(25, shuffled.Count);
+                Assert.False(card.SetEquals(shuffled));
+
+                var panel = program.Run("click " + Middle + "GameSettingsPanel/BtDauber", "wait 2", "tree " + Middle + "DauberPanel");
+                Assert.Contains("2 [click]", panel);
+                var marks = program.Run("click " + Middle + "DauberPanel/2", "click " + Middle + "DauberPanel/Hit", "wait 1", "tree " + Middle + "Card/CardPattern");
+                Assert.Contains(mark + "(Clone)", marks);
+
+                var skins = program.Run("click MascotContainer", "wait 3", "tree CanvasMascotSkin");
+                Assert.Equal(12, Regex.Matches(skins, "skinslot\\(Clone\\)").Count);
+                var worn = program.Run("click CanvasMascotSkin/SkinComp/skinslot(Clone)[2]/bg", "wait 2", "click hud(Clone)/ExitButton", "wait 4", "tree MascotContainer");
+                Assert.Contains("< IFlagWrites[", worn);
+                Assert.Contains(outfit + "(Clone)", worn);
+            }
+            using (var again = new ProgramProcess(server, "settings-" + game))
+                Assert.Contains(outfit + "(Clone)", again.Run(Enter(game).Append("tree MascotContainer").ToArray()));
+        }
+        finally { GameServerHost.Stop(); }
+    }
+
+    // Siri asks the second time with the popup; Monkey's mascot warns each time (its Play tries the energy first, which
+    // clears the warning given) and its balloon leads to the store.
+    [Theory, InlineData("siri", 10, "sirialert"), InlineData("monkey", 20, "monkeyalert")]
+    public void Too_few_coins_the_mascot_warns_then_the_store_is_offered(string game, int stake, string alert)
+    {
+        var server = Start(game);
+        GameServerHost.coins = stake - 5;
+        try
+        {
+            using var program = new ProgramProcess(server, "purse-" + game);
+            Assert.Equal(stake - 5, Look(program, Enter(game)).coins);
+            var warned = program.Run("click " + Middle + "PlayButton", "wait 2", "tree MascotContainer", "tree NavigatorContainer");
+            Assert.Contains(alert + "(Clone) [click]", warned);
+            Assert.DoesNotContain("InsufficientStatsPopup [click]", warned);
+            var again = program.Run("click " + Middle + "PlayButton", "wait 2", "tree MascotContainer", "tree NavigatorContainer");
+            Assert.Equal(game == "siri", again.Contains("Title \"You are out of coins\""));
+            if (game == "siri") Assert.Contains("Text \"STORE\"", again);
+            else Assert.Contains(alert + "(Clone) [click]", again);
+            var store = program.Run(game == "siri" ? "click NavigatorContainer/frontCanvas/InsufficientStatsPopup/GenericButton[2]" : "click MascotContainer",
+                "wait 3", "tree NavigatorContainer");
+            Assert.Contains("storescreen(Clone)", store);
+            Assert.DoesNotContain("InsufficientStatsPopup [click]", store);
+        }
+        finally { GameServerHost.Stop(); }
+    }
+
+    // What the player reads on the game screen: the card (number → slot, the daubed ones), the balls drawn, coins and energy.
+    internal sealed class Table
+    {
+        public readonly string text;
+        public readonly Dictionary<int, string> slots = new Dictionary<int, string>();
+        public readonly HashSet<int> daubed = new HashSet<int>();
+        public readonly List<int> balls;
+        public readonly int coins, energy;
+
+        public Table(string text)
+        {
+            this.text = text;
+            foreach (Match slot in Regex.Matches(text, "^( +)(slot_\\d_\\d)(?: \"[^\"]*\")? \\[click\\]\n((?:\\1  .*\n)*)", RegexOptions.Multiline))
+            {
+                int n = int.TryParse(Regex.Match(slot.Groups[3].Value, "Text \"(\\d+)\"").Groups[1].Value, out var v) ? v : 0; // 0: Monkey's free centre
+                slots[n] = slot.Groups[2].Value;
+                if (Regex.IsMatch(slot.Groups[3].Value, "^" + slot.Groups[1].Value + "  (Marked|Pattern)$", RegexOptions.Multiline)) daubed.Add(n);
+            }
+            balls = Regex.Matches(text, "\n +(?:ball_|extra_ball_|bola)0*(\\d+)").Select(m => int.Parse(m.Groups[1].Value)).Distinct().ToList();
+            coins = int.Parse(Regex.Match(text, "StatsText \"([\\d,]+)\"").Groups[1].Value.Replace(",", ""));
+            energy = int.Parse(Regex.Match(text, "PowerText \"(\\d+)\"").Groups[1].Value);
+        }
+
+        public bool Shows(string part) => text.Contains(part);
+    }
+
+    internal static Table Look(ProgramProcess program, params string[] commands) => new Table(program.Run(commands.Concat(new[]
+        { "tree hud(Clone)", "tree CanvasGameMiddle", "tree CanvasGameFront/InstructionsContainer", "tree CanvasGameFront/ButtonEnd",
+          "tree BigBall3D", "tree ExtraBallContainer", "tree PowerupComp" }).ToArray()));
+
+    // One round as a player plays it: Play, then each second the drawn numbers of the card are daubed, the power-up that
+    // waits on the player is used (an arrow, the dice, a snowball target, a number to choose), up to `extras` extra balls
+    // are bought when offered, else the round is ended. Gives each second's table, the first one just after Play.
+    internal static List<Table> PlayRound(ProgramProcess program, int extras = 0)
+    {
+        var tables = new List<Table> { Look(program, "wait 1", "click " + Middle + "PlayButton", "wait 1") }; // the button pops up first
+        for (int i = 0; i < 120; i++)
+        {
+            var t = Look(program, "wait 1");
+            tables.Add(t);
+            if (t.Shows("PlayButton [click]")) return tables;
+            var acts = t.balls.Where(n => t.slots.ContainsKey(n) && !t.daubed.Contains(n)).Select(n => "click " + Slots + t.slots[n]).ToList();
+            if (t.Shows("arrowanimation(Clone) [click]")) acts.Add("click " + Middle + "Card/Powerup/arrowanimation(Clone)");
+            if (t.Shows("dicepower(Clone) [click]")) acts.Add("click PowerupComp/dicepower(Clone)");
+            var target = Regex.Match(t.text, "\n +(target_snowball\\d) \\[click\\]");
+            if (target.Success) acts.Add("click PowerupComp/snowball_power(Clone)/target_snowball_start/" + target.Groups[1].Value);
+            if (t.Shows("\"CHOOSE ONE NUMBER\"")) acts.Add("click " + Slots + t.slots.First(s => !t.daubed.Contains(s.Key)).Value);
+            bool buy = tables.Zip(tables.Skip(1)).Count(p => p.Second.coins < p.First.coins) < extras; // only a bought extra ball costs in a round
+            if (t.Shows("BigBallExtra [click]")) acts.Add(buy ? "click " + Middle + "BallPanel/BigBallExtra" : "click CanvasGameFront/ButtonEnd");
+            if (acts.Count > 0) program.Run(acts.ToArray());
+        }
+        throw new TimeoutException("the round did not end:\n" + tables[^1].text);
+    }
+}
