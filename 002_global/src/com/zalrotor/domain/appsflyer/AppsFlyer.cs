@@ -3,8 +3,7 @@ using UnityEngine;
 
 namespace com.zalrotor.domain.appsflyer
 {
-	// The install attribution service as the program has it: no network, activating it gives the device its
-	// attribution id.
+	// Stand-in for the AppsFlyer attribution service (no network): activating it gives the device its attribution id.
 	public class AppsFlyer
 	{
 		public static readonly AppsFlyer ME = new AppsFlyer();

@@ -4,7 +4,7 @@ using UnityEngine;
 
 namespace com.zalrotor.domain.domain.fb
 {
-	// The Facebook SDK as the program has it: no Facebook here, so the player is never logged in and has no picture.
+	// Stand-in for the Facebook SDK (sign-in is not rebuilt): the player is never logged in and has no picture.
 	public class FBEngine
 	{
 		public virtual bool loggedIn => false;
