@@ -42,28 +42,41 @@ public class SettingsTests
     }
 
     [Fact]
-    public void Sends_feedback_to_the_server_and_refuses_an_empty_one()
+    public void The_chosen_volume_is_the_one_of_the_next_login()
     {
         var server = GameServerHost.Start();
         try
         {
-            string[] open = { "wait 5", "click hud(Clone)/MenuButton", "wait 1", "click " + Container + "/LCButton", "wait 1" };
-            using (var program = new ProgramProcess(server, "feedback-device"))
+            string[] login = { "wait 5", "click hud(Clone)/MenuButton", "wait 1" }, press = { "click " + Container + "/VolumeButton", "wait 1" };
+            using (var program = new ProgramProcess(server, "volume-device")) program.Run(login.Concat(press).Concat(press).ToArray()); // full, none, a quarter
+            var volume = GameServerHost.PlayerOf("volume-device").iflags;
+            Assert.Equal(75, volume[PVBIFlagInventory.FX_VOLUME]);
+            using (var program = new ProgramProcess(server, "volume-device"))
             {
-                var sent = program.Run(open.Concat(new[] { "type " + Menu + "/FeedbackDisplay/InputField Lovely_little_game",
-                    "click " + Menu + "/FeedbackDisplay/GenericButton", "wait 1", "tree " + Menu + "/FeedbackDisplay" }).ToArray());
-                Assert.Contains("Thanks \"THANKS FOR YOUR COMMENT!\"", Last(sent, "> tree " + Menu + "/FeedbackDisplay"));
+                program.Run(login);
+                Assert.Equal(75, volume[PVBIFlagInventory.FX_VOLUME]);
+                program.Run(press.Append("wait 3").ToArray());
+                Assert.Equal(50, volume[PVBIFlagInventory.FX_VOLUME]); // a quarter more
             }
-            Assert.Equal(new[] { "Lovely_little_game" }, GameServerHost.PlayerOf("feedback-device").feedback);
+        }
+        finally { GameServerHost.Stop(); }
+    }
 
-            // the send button takes one press a menu (Enable() without re-enabling): the empty one in a program of its own
-            using (var program = new ProgramProcess(server, "feedback-device"))
-            {
-                var empty = program.Run(open.Concat(new[] { "click " + Menu + "/FeedbackDisplay/GenericButton", "wait 1", "tree " + Menu + "/FeedbackDisplay" }).ToArray());
-                Assert.Contains("ErrorMsg \"Your comment could not be sent.\"", Last(empty, "> tree " + Menu + "/FeedbackDisplay"));
-                Assert.DoesNotContain("< Feedback[", empty);
-            }
-            Assert.Single(GameServerHost.PlayerOf("feedback-device").feedback);
+    [Fact]
+    public void Sends_feedback_after_an_empty_one_is_refused_and_again_and_cancel_closes_each_time()
+    {
+        const string display = Menu + "/FeedbackDisplay", send = display + "/GenericButton", open = "click " + Container + "/LCButton";
+        var server = GameServerHost.Start();
+        try
+        {
+            using var program = new ProgramProcess(server, "feedback-device");
+            var output = program.Run("wait 5", "click hud(Clone)/MenuButton", "wait 1", open, "wait 1", "click " + send, "wait 1", "tree " + display,
+                "type " + display + "/InputField Lovely_little_game", "click " + send, "wait 5", open, "wait 1",
+                "type " + display + "/InputField Second_little_comment", "click " + send, "wait 5",
+                open, "wait 1", "click " + send + "[2]", "wait 2", open, "wait 1", "click " + send + "[2]", "wait 2", "tree " + Menu);
+            Assert.Contains("ErrorMsg \"Your comment could not be sent.\"", Part(output, "> tree " + display, "> type"));
+            Assert.Equal(new[] { "Lovely_little_game", "Second_little_comment" }, GameServerHost.PlayerOf("feedback-device").feedback);
+            Assert.DoesNotContain("FeedbackDisplay", Last(output, "> tree " + Menu));
         }
         finally { GameServerHost.Stop(); }
     }

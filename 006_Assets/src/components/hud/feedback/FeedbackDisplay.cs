@@ -42,11 +42,11 @@ namespace com.zalrotor.zenmeria.components.hud.feedback
 
 			sendButton = AddGenericButton (GenericButton.ButtonColor.GREEN, Dictio.ME.Upper ("send"));
 			sendButton.AddClickEvent (SendButtonClick);
-			sendButton.Enable ();
+			sendButton.Enable (true);
 
 			cancellButton = AddGenericButton (GenericButton.ButtonColor.YELLOW, Dictio.ME.Upper ("cancel"));
 			cancellButton.AddClickEvent (CancelButtonClick);
-			cancellButton.Enable ();
+			cancellButton.Enable (true);
 
 			if (Application.platform == RuntimePlatform.WebGLPlayer)
 			{

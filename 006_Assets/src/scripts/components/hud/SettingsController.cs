@@ -232,12 +232,13 @@ namespace com.zalrotor.zenmeria.components.hud {
         }
 
         private void SetVolume(bool change) {
+            if (!change) SoundController.ME.CurrentVolume = zenmeria.domain.settings.SettingsController.ME.fxVolume; // the volume the player chose
             if (change)
                 if (SoundController.ME.CurrentVolume > 0.76f)
                     SoundController.ME.CurrentVolume = 0f;
                 else
                     SoundController.ME.CurrentVolume += 0.25f;
-            zenmeria.domain.settings.SettingsController.ME.fxVolume = SoundController.ME.CurrentVolume;
+            if (change) zenmeria.domain.settings.SettingsController.ME.fxVolume = SoundController.ME.CurrentVolume;
 
             string volumeLevel = (4f * SoundController.ME.CurrentVolume).ToString();
             Sprite sprite = CommonAssetController.ME.GetSprite("iconvolume" + volumeLevel);

@@ -27,6 +27,8 @@ namespace com.zalrotor.zenmeria.components.popup.powerup {
         private const int VERTICAL_PADDING = 150;
         private const int HORIZONTAL_PADDING = 210;
         private const int RANDOM_PADDING = 30;
+        // the flag of each of PowerupIcon.POWERUP_LIST's Siri power-ups, in that list's order
+        private static readonly int[] POWERUP_FLAGS = { ZENMERIAFlagInventory.SIRI_PW_LEAF, ZENMERIAFlagInventory.SIRI_PW_SUN, ZENMERIAFlagInventory.SIRI_PW_CLAW, ZENMERIAFlagInventory.SIRI_PW_CLOUD, ZENMERIAFlagInventory.SIRI_PW_ROCKET, ZENMERIAFlagInventory.SIRI_PW_SHELL };
         private GameObject mPowerups3DHolder;
         private GameObject mSelectedPowerupIcon;
         private PowerupDetailPanel detailPanel;
@@ -71,7 +73,7 @@ namespace com.zalrotor.zenmeria.components.popup.powerup {
                 powerup3D.transform.localScale = new Vector3(0.22f, 0.22f, 0.22f);
                 powerup3D.transform.Rotate(new Vector3(0, 180, 0));
 
-                if (FlagsController.ME.contains(ZENMERIAFlagInventory.SIRI_POWERS[i])) {
+                if (FlagsController.ME.contains(POWERUP_FLAGS[i])) {
                     mPowerupActiveIcons.Add(powerupIcon);
                     var canvas = new GameObject() {name = "Canvas"};
                     var component = canvas.AddComponent<Canvas>();
@@ -86,7 +88,7 @@ namespace com.zalrotor.zenmeria.components.popup.powerup {
                     newitemText.transform.localScale = new Vector3(0.1f, 0.1f, 0.1f);
                     newitemText.transform.localPosition = new Vector3(1.48f, 8f, -0.5f);
                     powerupLabel.name = "labelnew";
-                    powerupLabel.StartControl(ZENMERIAFlagInventory.SIRI_POWERS[i], newitemText.transform, Statics.VECTOR3_ZERO, Statics.VECTOR3_ZERO, Statics.VECTOR3_ONE / 2f);
+                    powerupLabel.StartControl(POWERUP_FLAGS[i], newitemText.transform, Statics.VECTOR3_ZERO, Statics.VECTOR3_ZERO, Statics.VECTOR3_ONE / 2f);
                     powerupLabel.itemEnable = true;
                 }
                 else {
@@ -129,7 +131,7 @@ namespace com.zalrotor.zenmeria.components.popup.powerup {
                 rect.localPosition = new Vector3(x + RandomUtils.generateRandomInRange(-RANDOM_PADDING, RANDOM_PADDING), y + RandomUtils.generateRandomInRange(-RANDOM_PADDING, RANDOM_PADDING), 0);
                 mPowerupIcons[i].gameObject.transform.localPosition = new Vector3(rect.localPosition.x / 100, rect.localPosition.y / 100, 0);
 
-                if (FlagsController.ME.contains(ZENMERIAFlagInventory.SIRI_POWERS[i])) {
+                if (FlagsController.ME.contains(POWERUP_FLAGS[i])) {
                     powerupPin.gameObject.SetActive(false);
                 }
             }
