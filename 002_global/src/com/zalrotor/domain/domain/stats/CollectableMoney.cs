@@ -9,7 +9,6 @@ namespace com.zalrotor.domain.domain.stats
 	public class CollectableMoney : Holder
 	{
 		public readonly StatsMoney money;
-		private readonly BoolAsserter collected = new BoolAsserter();
 
 		public CollectableMoney(StatsMoney money)
 		{
@@ -40,7 +39,6 @@ namespace com.zalrotor.domain.domain.stats
 
 		public void collect()
 		{
-			collected.produce();
 			MainStats.MEE.add(this);
 		}
 
