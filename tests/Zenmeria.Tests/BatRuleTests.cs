@@ -6,6 +6,7 @@ using com.zalrotor.zenmeria.controllers;
 using com.zalrotor.zenmeria.domain.skulls;
 using com.zalrotor.zenmeria.engine;
 using com.zalrotor.zenmeria.main.games;
+using com.zalrotor.zenmeria.profiles;
 using com.zalrotor.zenmeria.stats;
 using Xunit;
 
@@ -147,6 +148,40 @@ public class BatRuleTests : IDisposable
         Deal();
         Draw(Row(1).Concat(new[] { 0, 10, 15 }).Select(At).Concat(Off(14)).ToArray());
         Assert.True(-bat.newExtra.stake > line); // one number short of the double: dearer
+    }
+
+    [Fact]
+    public void An_extra_ball_the_spider_catches_leaves_the_next_one_free()
+    {
+        var spider = new SpiderPowerUp();
+        spider.process(null);
+        var off = bat.round.balls.numbers.Where(n => !bat.card.numbers.Cast<int>().Contains(n)).ToList();
+        Draw(Row(0).Take(4).Select(At).Concat(off.Where(n => (n - 1) / 15 != spider.column).Take(18)).ToArray());
+        int price = -bat.newExtra.stake, paid = purse.paid;
+        Draw(off.First(n => (n - 1) / 15 == spider.column)); // bought, missed, caught
+        Assert.Single(spider.draws);
+        Assert.True(bat.callExtra()); // as the round goes on after a missed extra ball
+        Assert.Equal(price, purse.paid - paid);
+    }
+
+    [Fact]
+    public void A_spot_filled_with_no_power_up_left_fires_nothing_and_the_next_rounds_spot_fires_again()
+    {
+        var spots = BatPowerUpController.ME;
+        Assert.True(Profile.ME.production); // its spots, as the game ships
+        purse.flags.produce(new CrystalPowerUp().flag); // one power-up held: one spot
+        spots.enabled = true;
+        Deal();
+        Mark(spots.affectedSlotsBySpot(spots.spots[0]));
+        Assert.True(spots.callPowerUp());
+        new MushroomPowerUp().process(null);
+        Mark(spots.affectedSlotsBySpot(spots.spots[1])); // the crystal is out: POWERUP FAILED
+        Assert.False(spots.canCallPowerUp);
+        bat.finishRound();
+        Assert.True(bat.callNewRound());
+        Mark(spots.affectedSlotsBySpot(spots.spots[0]));
+        Assert.IsType<CrystalPowerUp>(spots.powerup);
+        spots.enabled = false;
     }
 
     [Fact]

@@ -122,6 +122,8 @@ namespace com.zalrotor.zenmeria.bat.engine {
 				commitDraw(d);
 				foreach (SpiderPowerUp spider in spiderPowers.ToArray())
 					spider.catchBall(d.number);
+				if (!round.defaultDrawsAvailable)
+					evaluateExtra(d); // a ball the spider caught leaves the next extra as the miss set it
 			}
 
 			extraDrawPending = false;

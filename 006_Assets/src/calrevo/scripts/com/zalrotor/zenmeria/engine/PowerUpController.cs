@@ -284,7 +284,9 @@ namespace com.zalrotor.zenmeria.engine
                 {
                     powerupBlows++;
 
-                    pendingPowerups.Add(drawPowerUp());
+                    P drawn = drawPowerUp();
+                    if (drawn == null) continue; // POWERUP FAILED: no power-up left to draw, the spot fires nothing
+                    pendingPowerups.Add(drawn);
 
                     view?.notifyPowerUpTrigger(this.powerup, this.mapSpot(spots[slotsBySpot.IndexOf(item)]));
                 }
