@@ -29,6 +29,11 @@ namespace GameServer
         /// the setting ZENMERIA_STATS ("coins,powers", e.g. "25,1"); Stop puts back 5000 and 50.</summary>
         public static int coins = 5000, powers = 50;
 
+        /// <summary>What the server sends to each player at its first login, one entry a kind: Start takes them from the setting
+        /// ZENMERIA_MESSAGES (entries split by ';', fields by '|', e.g. "inbox|News|A new island|https://studio.example/news;fanpage|300");
+        /// Stop forgets them.</summary>
+        static string[] messages = new string[0];
+
         /// <summary>Starts listening on the given loopback port (a free one for 0) and gives the address.</summary>
         public static string Start(int port = 0)
         {
@@ -45,6 +50,7 @@ namespace GameServer
             listener.Start();
             granted.AddRange((Environment.GetEnvironmentVariable("ZENMERIA_FLAGS") ?? "").Split(',', StringSplitOptions.RemoveEmptyEntries).Select(int.Parse));
             if (Environment.GetEnvironmentVariable("ZENMERIA_STATS")?.Split(',') is [var c, var w]) (coins, powers) = (int.Parse(c), int.Parse(w));
+            messages = (Environment.GetEnvironmentVariable("ZENMERIA_MESSAGES") ?? "").Split(';', StringSplitOptions.RemoveEmptyEntries);
             new Thread(Serve) { IsBackground = true, Name = "GameServer" }.Start(listener);
             return address;
         }
@@ -64,6 +70,24 @@ namespace GameServer
         public static void Reverse(string hardwareId, string text, int coins) { lock (gate) Replies.Of(hardwareId).reverses.Add(new Ext("rs", text, coins > 0 ? Replies.Money(0, 0, coins) : null)); }
         public static void FanpageLike(string hardwareId, int coins) { lock (gate) Replies.Of(hardwareId).fanpageLike = coins; }
 
+        /// <summary>The setting's messages for the player of a device that logs in for the first time, each through the call above
+        /// that a test would make: inbox|TITLE|TEXT[|URL], reverse|TEXT[|COINS], fanpage|COINS, maintenance, version|N, blocked,
+        /// timeout|SECONDS.</summary>
+        internal static void Send(string hardwareId)
+        {
+            foreach (var message in messages)
+                switch (message.Split('|'))
+                {
+                    case ["inbox", var title, var text, .. var url]: Inbox(hardwareId, title, text, url.FirstOrDefault()); break;
+                    case ["reverse", var text, .. var coins]: Reverse(hardwareId, text, coins.Select(int.Parse).FirstOrDefault()); break;
+                    case ["fanpage", var coins]: FanpageLike(hardwareId, int.Parse(coins)); break;
+                    case ["maintenance"]: maintenance = true; break;
+                    case ["version", var number]: version = int.Parse(number); break;
+                    case ["blocked"]: Hold(hardwareId, true); break;
+                    case ["timeout", var seconds]: Hold(hardwareId, false, int.Parse(seconds)); break;
+                }
+        }
+
         /// <summary>For tests: the player of a device, as the server keeps it (feedback, push token, remote log, flags…).</summary>
         public static Player PlayerOf(string hardwareId) { lock (gate) return Replies.Of(hardwareId); }
 
@@ -72,6 +96,7 @@ namespace GameServer
             listener?.Close();
             listener = null;
             granted.Clear();
+            messages = new string[0];
             (coins, powers) = (5000, 50);
             (maintenance, remoteLog, version) = (false, false, 18);
         }

@@ -96,6 +96,7 @@ namespace GameServer
                 // a device is a new player at once; a Facebook account the server does not know signs up first
                 if (credential.alias == "crf" && !(bool)hello[6]) return new List<object> { new Ext("sgnup", true, new List<object>(), "") };
                 players[key] = p = new Player { uid = credential.alias == "crf" ? (string)credential[0] : null };
+                if (credential.alias == "crh") GameServerHost.Send((string)credential[0]);
             }
             var associateKey = associate == null ? null : (associate.alias == "cre" ? "EMAIL:" : associate.alias == "crp" ? "PHONE:" : "UID:") + associate[0];
             if (associateKey != null && verified.GetValueOrDefault((string)credential[0]) == associateKey && verified.Remove((string)credential[0]))
