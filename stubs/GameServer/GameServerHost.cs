@@ -55,7 +55,8 @@ namespace GameServer
             return address;
         }
 
-        /// <summary>A test's own hold on the player of a device: blocked (each request of its sessions is answered Blocked), or
+        /// <summary>A test's own hold on the player of a device: blocked (each request of its sessions is answered Blocked but for
+        /// the credential requests and hello that connect another account), or
         /// timed out for the given seconds (its hellos are answered Timeout till then).</summary>
         public static void Hold(string hardwareId, bool blocked, int timeoutSeconds = 0) { lock (gate) Replies.Hold(hardwareId, blocked, timeoutSeconds); }
 

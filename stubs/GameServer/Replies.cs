@@ -43,7 +43,9 @@ namespace GameServer
             Player p = null;
             if (session?[1] is string id && !sessions.TryGetValue(id, out p) && dto.alias != "he")
                 return new List<object> { new Ext("reload") };
-            if (p != null && p.blocked) return new List<object> { new Ext("blocked") };
+            // a blocked player may still connect another account: its credential dispatch and verify, and the hello after them, are
+            // answered as anyone's
+            if (p != null && p.blocked && dto.alias is not ("crld" or "crlv" or "he")) return new List<object> { new Ext("blocked") };
             // the player logged in on another device since: this one's requests are refused (a duplicate login)
             if (p != null && dto.alias != "he" && devices[(string)session[1]] != devices[p.session]) return new List<object> { new Ext("err", "NOT_VALIDATED") };
             switch (dto.alias)

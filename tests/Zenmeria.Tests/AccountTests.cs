@@ -115,6 +115,27 @@ public class AccountTests
         Assert.Contains("LobbyNavigator", Tree(back));
     }
 
+    [Fact]
+    public void A_blocked_player_connects_another_account_by_its_email()
+    {
+        using var mail = new Mail();
+        string owner;
+        using (var other = new ProgramProcess(mail.server, "unblock-2"))
+        {
+            other.Run("wait 5", Save("email"), "wait 1");
+            owner = Pid(Link(other, mail, "input", "unblock@example.com"));
+        }
+        using var program = new ProgramProcess(mail.server, "unblock-1");
+        program.Run("wait 5");
+        GameServerHost.Hold("unblock-1", blocked: true);
+        Assert.Contains("THIS ACCOUNT IS BLOCKED.", program.Run("wait 25", "tree NavigatorContainer", "click " + Login + "/email/btn", "wait 1"));
+
+        var connected = Link(program, mail, "input", "unblock@example.com");
+        Assert.Equal(owner, Pid(connected));
+        Assert.DoesNotContain("loginscreen", Tree(connected));
+        Assert.Contains("LobbyNavigator", Tree(connected));
+    }
+
     // The server stand-in, hosted here, and the mail it sends: its log, where it prints each code.
     sealed class Mail : IDisposable
     {
