@@ -56,8 +56,8 @@ namespace GameServer
         }
 
         /// <summary>A test's own hold on the player of a device: blocked (each request of its sessions is answered Blocked but for
-        /// the credential requests and hello that connect another account), or
-        /// timed out for the given seconds (its hellos are answered Timeout till then).</summary>
+        /// the credential requests and hello that connect another account), or timed out for the given seconds (its next hello is
+        /// answered Timeout, and the one after it, the reload at the end of the client's countdown, logs in).</summary>
         public static void Hold(string hardwareId, bool blocked, int timeoutSeconds = 0) { lock (gate) Replies.Hold(hardwareId, blocked, timeoutSeconds); }
 
         /// <summary>A test's own state of the server: down for maintenance (each request is answered so), collecting the devices'

@@ -12,7 +12,7 @@ namespace GameServer
         public readonly int pid = ++lastPid;
         public string session, language = "en", uid, email, phone;
         public bool blocked;
-        public DateTime timeoutAt;
+        public int timeout;
         public int coins = GameServerHost.coins, powers = GameServerHost.powers, logins, gameSession;
         public readonly List<int> flags = new List<int> { 1001, 2001 };
         public readonly Dictionary<int, int> iflags = new Dictionary<int, int>();

@@ -108,8 +108,14 @@ namespace GameServer
                 if (associate.alias == "cre") p.email = (string)associate[0];
                 if (associate.alias == "crp") p.phone = (string)associate[0];
             }
-            if (SecondsTo(p.timeoutAt) > 0)
-                return new List<object> { new Ext("dt", Texts(p.language)), new Ext("timeout", p.identity, SecondsTo(p.timeoutAt), p.email != null || p.phone != null ? new List<object> { p.identity } : new List<object>(), "") };
+            // the client counts a timeout down in its game time, which the server cannot see: the timeout is answered to one hello,
+            // and the next one, the client's reload at the end of its countdown, logs in
+            if (p.timeout > 0)
+            {
+                var timeout = new Ext("timeout", p.identity, p.timeout, p.email != null || p.phone != null ? new List<object> { p.identity } : new List<object>(), "");
+                p.timeout = 0;
+                return new List<object> { new Ext("dt", Texts(p.language)), timeout };
+            }
             p.logins++;
             p.language = (string)hello[7];
             p.session = (++lastSession).ToString();
@@ -202,7 +208,7 @@ namespace GameServer
         {
             var p = players["HID:" + hid];
             p.blocked = blocked;
-            p.timeoutAt = DateTime.Now.AddSeconds(seconds);
+            p.timeout = seconds;
         }
 
         static Ext Dispatch(string device, string type, string payload)

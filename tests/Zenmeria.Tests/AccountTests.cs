@@ -108,8 +108,7 @@ public class AccountTests
         Assert.Contains("timeoutText \"Your session moved to another device.\"", timeout);
         Assert.Matches("timeoutTimer \"0:00'5[0-9]\"", timeout);
 
-        GameServerHost.Hold("hold-1", blocked: false); // the server lets it in again once the countdown ends
-        var back = again.Run("wait 60", "tree");
+        var back = again.Run("wait 60", "tree"); // the reload at the end of the countdown logs in
         Assert.Contains("> MWelcome[", back);
         Assert.DoesNotContain("loginscreen", Tree(back));
         Assert.Contains("LobbyNavigator", Tree(back));
