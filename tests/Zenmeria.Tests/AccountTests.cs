@@ -25,6 +25,14 @@ public class AccountTests
         return program.Run("type " + Box + "/codeInput " + mail.Code, Send, "wait 4", "tree");
     }
 
+    // A device's account that links the email from the Hud: its pid.
+    static string Owner(Mail mail, string device, string email)
+    {
+        using var first = new ProgramProcess(mail.server, device);
+        first.Run("wait 5", Save("email"), "wait 1");
+        return Pid(Link(first, mail, "input", email));
+    }
+
     [Fact]
     public void Links_an_email_by_its_code_after_a_wrong_one()
     {
@@ -46,12 +54,7 @@ public class AccountTests
     public void Recovers_the_account_on_a_fresh_device_by_the_email_code()
     {
         using var mail = new Mail();
-        string owner;
-        using (var first = new ProgramProcess(mail.server, "recover-1"))
-        {
-            first.Run("wait 5", Save("email"), "wait 1");
-            owner = Pid(Link(first, mail, "input", "recover@example.com"));
-        }
+        var owner = Owner(mail, "recover-1", "recover@example.com");
         using var second = new ProgramProcess(mail.server, "recover-2");
         Assert.NotEqual(owner, Pid(second.Run("wait 5")));
 
@@ -118,12 +121,7 @@ public class AccountTests
     public void A_blocked_player_connects_another_account_by_its_email()
     {
         using var mail = new Mail();
-        string owner;
-        using (var other = new ProgramProcess(mail.server, "unblock-2"))
-        {
-            other.Run("wait 5", Save("email"), "wait 1");
-            owner = Pid(Link(other, mail, "input", "unblock@example.com"));
-        }
+        var owner = Owner(mail, "unblock-2", "unblock@example.com");
         using var program = new ProgramProcess(mail.server, "unblock-1");
         program.Run("wait 5");
         GameServerHost.Hold("unblock-1", blocked: true);
