@@ -59,6 +59,25 @@ public class ServerMessagesTests
     }
 
     [Fact]
+    public void Sends_what_its_setting_names_to_a_player_that_logs_in()
+    {
+        Environment.SetEnvironmentVariable("ZENMERIA_MESSAGES", "inbox|News|A new island is coming");
+        var server = GameServerHost.Start();
+        try
+        {
+            using var program = new ProgramProcess(server, "setting-device");
+            var inbox = program.Run("wait 5", "tree " + Popups);
+            Assert.Contains("Title \"News\"", inbox);
+            Assert.Contains("Text \"GO\"", inbox); // no link: its button closes it
+        }
+        finally
+        {
+            Environment.SetEnvironmentVariable("ZENMERIA_MESSAGES", null);
+            GameServerHost.Stop();
+        }
+    }
+
+    [Fact]
     public void A_device_whose_account_logged_in_on_another_device_is_told_so()
     {
         const string box = "NavigatorContainer/backCanvas/loginscreen(Clone)/centerBox";
