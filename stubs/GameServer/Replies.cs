@@ -43,7 +43,9 @@ namespace GameServer
             Player p = null;
             if (session?[1] is string id && !sessions.TryGetValue(id, out p) && dto.alias != "he")
                 return new List<object> { new Ext("reload") };
-            if (p != null && p.blocked) return new List<object> { new Ext("blocked") };
+            // a blocked player may still connect another account: its credential dispatch and verify, and the hello after them, are
+            // answered as anyone's
+            if (p != null && p.blocked && dto.alias is not ("crld" or "crlv" or "he")) return new List<object> { new Ext("blocked") };
             // the player logged in on another device since: this one's requests are refused (a duplicate login)
             if (p != null && dto.alias != "he" && devices[(string)session[1]] != devices[p.session]) return new List<object> { new Ext("err", "NOT_VALIDATED") };
             switch (dto.alias)
@@ -96,6 +98,7 @@ namespace GameServer
                 // a device is a new player at once; a Facebook account the server does not know signs up first
                 if (credential.alias == "crf" && !(bool)hello[6]) return new List<object> { new Ext("sgnup", true, new List<object>(), "") };
                 players[key] = p = new Player { uid = credential.alias == "crf" ? (string)credential[0] : null };
+                if (credential.alias == "crh") GameServerHost.Send((string)credential[0]);
             }
             var associateKey = associate == null ? null : (associate.alias == "cre" ? "EMAIL:" : associate.alias == "crp" ? "PHONE:" : "UID:") + associate[0];
             if (associateKey != null && verified.GetValueOrDefault((string)credential[0]) == associateKey && verified.Remove((string)credential[0]))
@@ -105,8 +108,14 @@ namespace GameServer
                 if (associate.alias == "cre") p.email = (string)associate[0];
                 if (associate.alias == "crp") p.phone = (string)associate[0];
             }
-            if (SecondsTo(p.timeoutAt) > 0)
-                return new List<object> { new Ext("dt", Texts(p.language)), new Ext("timeout", p.identity, SecondsTo(p.timeoutAt), p.email != null || p.phone != null ? new List<object> { p.identity } : new List<object>(), "") };
+            // the client counts a timeout down in its game time, which the server cannot see: the timeout is answered to one hello,
+            // and the next one, the client's reload at the end of its countdown, logs in
+            if (p.timeout > 0)
+            {
+                var timeout = new Ext("timeout", p.identity, p.timeout, p.email != null || p.phone != null ? new List<object> { p.identity } : new List<object>(), "");
+                p.timeout = 0;
+                return new List<object> { new Ext("dt", Texts(p.language)), timeout };
+            }
             p.logins++;
             p.language = (string)hello[7];
             p.session = (++lastSession).ToString();
@@ -199,7 +208,7 @@ namespace GameServer
         {
             var p = players["HID:" + hid];
             p.blocked = blocked;
-            p.timeoutAt = DateTime.Now.AddSeconds(seconds);
+            p.timeout = seconds;
         }
 
         static Ext Dispatch(string device, string type, string payload)
