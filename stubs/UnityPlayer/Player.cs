@@ -3,7 +3,8 @@
 //   wait SECONDS   run the loop for that much game time
 //   click PATH     the Button's onClick and the pointer down/up/click handlers of the object at PATH (or its parents)
 //                  (of same-named siblings on the path, the active one; NAME[k] on the path: the k-th of them shown)
-//   drag PATH DX DY  a drag of the pointer by DX, DY pixels over the object at PATH (or its parents): begin, 6 frames of moves, end
+//   drag PATH DX DY  a finger's swipe by DX, DY pixels over the object at PATH (or its parents): pointer down, begin-drag,
+//                  6 frames of moves (the touch and the mouse move with it), end-drag, pointer up
 //   key NAME       a key pressed and let go in one frame (KeyCode name: `key Escape` is Android's Back)
 //   type PATH TEXT  TEXT (no spaces) typed into the InputField at PATH: its text and onValueChanged, then one frame
 //   pause, resume  the app goes to the background and comes back (OnApplicationPause), then one frame
@@ -121,6 +122,7 @@ namespace UnityPlayer
         static bool Live(Component c) => c is not Behaviour b || b.isActiveAndEnabled;
         static bool Clickable(GameObject go) => go.components.Any(c => Live(c) && c is Button or IPointerDownHandler or IPointerUpHandler or IPointerClickHandler);
         static bool Draggable(GameObject go) => go.components.Any(c => Live(c) && c is IDragHandler);
+        static bool Pressable(GameObject go) => go.components.Any(c => Live(c) && c is IPointerDownHandler or IPointerUpHandler);
 
         static void Tree(Transform t, string indent, TextWriter output)
         {
@@ -130,30 +132,51 @@ namespace UnityPlayer
             foreach (var ch in t.children.ToArray()) Tree(ch, indent + "  ", output);
         }
 
-        // As Unity's event system: the events go to the nearest object, up from the one at PATH, that takes them.
+        // As Unity's event system, for a finger that swipes from the middle of the screen: the press (pointer down, and up where
+        // the finger lifts) and the drag go each to the nearest object, up from the one at PATH, that takes them; the touch (and
+        // the mouse) moves with the finger.
         static void Drag(string path, Vector2 by, TextWriter output) => Find(path, output, go =>
         {
             const int moves = 6;
-            while (go != null && !Draggable(go)) go = go.transform.parent?.gameObject;
-            if (go == null) { output.WriteLine("nothing to drag at " + path); return; }
+            GameObject dragged = Nearest(go, Draggable), pressed = Nearest(go, Pressable);
+            if (dragged == null && pressed == null) { output.WriteLine("nothing to drag at " + path); return; }
             var data = new PointerEventData(EventSystem.current) { delta = by / moves };
-            var handlers = go.components.Where(Live).ToArray();
+            var handlers = (dragged?.components ?? new()).Where(Live).ToArray();
+            var presses = (pressed?.components ?? new()).Where(Live).ToArray();
+            Finger(new Vector2(Screen.width, Screen.height) / 2);
             try
             {
+                foreach (var h in presses.OfType<IPointerDownHandler>()) h.OnPointerDown(data);
                 foreach (var h in handlers.OfType<IBeginDragHandler>()) h.OnBeginDrag(data);
                 for (int i = 0; i < moves; i++)
                 {
+                    Finger(Input.GetTouch(0).position + data.delta);
                     foreach (var h in handlers.OfType<IDragHandler>()) h.OnDrag(data);
                     PlayerLoop.Frame();
                 }
                 foreach (var h in handlers.OfType<IEndDragHandler>()) h.OnEndDrag(data);
+                foreach (var h in presses.OfType<IPointerUpHandler>()) h.OnPointerUp(data);
             }
             catch (Exception e) { Application.Log(LogType.Exception, e); }
+            Input.touches.Clear();
         });
+
+        static GameObject Nearest(GameObject go, Func<GameObject, bool> takes)
+        {
+            while (go != null && !takes(go)) go = go.transform.parent?.gameObject;
+            return go;
+        }
+
+        static void Finger(Vector2 at)
+        {
+            Input.touches.Clear();
+            Input.touches.Add(new Touch { position = at });
+            Input.mousePosition = at;
+        }
 
         static void Click(string path, TextWriter output) => Find(path, output, go =>
         {
-            while (go != null && !Clickable(go)) go = go.transform.parent?.gameObject;
+            go = Nearest(go, Clickable);
             if (go == null) { output.WriteLine("nothing to click at " + path); return; }
             var data = new PointerEventData(EventSystem.current);
             var handlers = go.components.Where(Live).ToArray();

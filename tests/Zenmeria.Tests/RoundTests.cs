@@ -86,6 +86,26 @@ public class RoundTests
         finally { GameServerHost.Stop(); }
     }
 
+    // Monkey's katana: each sword on the card is cut with a swipe, which daubs its number (no ball brought it), and the round goes on.
+    [Fact]
+    public void Monkey_katana_swords_are_cut_with_a_swipe_and_the_round_goes_on()
+    {
+        var server = Start("monkey", 3012);
+        try
+        {
+            using var program = new ProgramProcess(server, "katana-monkey");
+            program.Run(Enter("monkey"));
+            for (int round = 1; ; round++)
+            {
+                var played = PlayRound(program, extras: 10); // it swipes each sword shown; it throws if the round does not end
+                if (!played.Any(t => t.Shows("swordpower(Clone)"))) { Assert.True(round < 12, "no katana in 12 rounds"); continue; }
+                Assert.Contains(played[^1].daubed, n => n > 0 && !played[^1].balls.Contains(n));
+                break;
+            }
+        }
+        finally { GameServerHost.Stop(); }
+    }
+
     // The card shuffle, the dauber (the second one, which the player owns) and the mascot's second outfit, which goes to the
     // server in the flags: the next session wears it.
     [Theory, InlineData("siri", 2002, 1002, "siri_mark_2", "crabchavomodel"), InlineData("monkey", 2012, 1014, "monkey_mark_ice", "rice")]
@@ -175,8 +195,8 @@ public class RoundTests
           "tree BigBall3D", "tree ExtraBallContainer", "tree PowerupComp" }).ToArray()));
 
     // One round as a player plays it: Play, then each second the drawn numbers of the card are daubed, the power-up that
-    // waits on the player is used (an arrow, the dice, a snowball target, a number to choose), up to `extras` extra balls
-    // are bought when offered, else the round is ended. Gives each second's table, the first one just after Play.
+    // waits on the player is used (an arrow, the dice, a snowball target, a number to choose, a sword to cut with a swipe), up
+    // to `extras` extra balls are bought when offered, else the round is ended. Gives each second's table, the first one just after Play.
     internal static List<Table> PlayRound(ProgramProcess program, int extras = 0)
     {
         var tables = new List<Table> { Look(program, "wait 1", "click " + Middle + "PlayButton", "wait 1") }; // the button pops up first
@@ -190,6 +210,7 @@ public class RoundTests
             if (t.Shows("dicepower(Clone) [click]")) acts.Add("click PowerupComp/dicepower(Clone)");
             var target = Regex.Match(t.text, "\n +(target_snowball\\d) \\[click\\]");
             if (target.Success) acts.Add("click PowerupComp/snowball_power(Clone)/target_snowball_start/" + target.Groups[1].Value);
+            if (t.Shows("swordpower(Clone) [click]")) acts.Add("drag PowerupComp/swordpower(Clone) -300 0");
             if (t.Shows("\"CHOOSE ONE NUMBER\"")) acts.Add("click " + Slots + t.slots.First(s => !t.daubed.Contains(s.Key)).Value);
             bool buy = tables.Zip(tables.Skip(1)).Count(p => p.Second.coins < p.First.coins) < extras; // only a bought extra ball costs in a round
             if (t.Shows("BigBallExtra [click]")) acts.Add(buy ? "click " + Middle + "BallPanel/BigBallExtra" : "click CanvasGameFront/ButtonEnd");
