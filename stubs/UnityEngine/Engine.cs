@@ -61,13 +61,22 @@ namespace UnityEngine
         public static void LogWarning(object message) => Application.Log(LogType.Warning, message);
     }
 
+    // Kept on the device, as on a phone: Save() writes them to a file named after the device's id, in the folder that the
+    // setting ZENMERIA_PREFS names (else the user's local application data, Zenmeria/PlayerPrefs); that device's next start reads them.
     public static class PlayerPrefs
     {
-        static readonly Dictionary<string, string> strings = new Dictionary<string, string>();
+        static readonly string file = Path.Combine(Environment.GetEnvironmentVariable("ZENMERIA_PREFS")
+            ?? Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "Zenmeria", "PlayerPrefs"), SystemInfo.deviceUniqueIdentifier + ".json");
+        static readonly Dictionary<string, string> strings = File.Exists(file)
+            ? JsonSerializer.Deserialize<Dictionary<string, string>>(File.ReadAllText(file)) : new Dictionary<string, string>();
         public static string GetString(string key, string defaultValue) => strings.TryGetValue(key, out var v) ? v : defaultValue;
         public static void SetString(string key, string value) => strings[key] = value;
         public static void DeleteAll() => strings.Clear();
-        public static void Save() { }
+        public static void Save()
+        {
+            Directory.CreateDirectory(Path.GetDirectoryName(file));
+            File.WriteAllText(file, JsonSerializer.Serialize(strings));
+        }
     }
 
     public struct Touch

@@ -58,8 +58,9 @@ public class LoginTests
         readonly StringBuilder output = new StringBuilder();
 
         /// <summary>The program against the server; a device id other than the stand-in's default is another device;
-        /// args are the start command's (e.g. --game monkey).</summary>
-        public ProgramProcess(string server, string device = null, string args = "")
+        /// args are the start command's (e.g. --game monkey); the device's PlayerPrefs are kept in the folder prefs (by default
+        /// a new one: a device with nothing stored).</summary>
+        public ProgramProcess(string server, string device = null, string args = "", string prefs = null)
         {
             var start = new ProcessStartInfo("dotnet", ("UnityPlayer.dll " + args).Trim())
             {
@@ -68,6 +69,7 @@ public class LoginTests
             };
             start.Environment["ZENMERIA_SERVER"] = server;
             if (device != null) start.Environment["ZENMERIA_DEVICE_ID"] = device;
+            start.Environment["ZENMERIA_PREFS"] = prefs ?? Directory.CreateTempSubdirectory().FullName;
             process = Process.Start(start);
             process.OutputDataReceived += (_, e) => { lock (output) output.Append(e.Data).Append('\n'); };
             process.ErrorDataReceived += (_, e) => { lock (output) output.Append(e.Data).Append('\n'); };

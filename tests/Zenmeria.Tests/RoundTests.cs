@@ -106,6 +106,22 @@ public class RoundTests
         finally { GameServerHost.Stop(); }
     }
 
+    // The dauber chosen is kept on the device (its PlayerPrefs), not on the server: the device's next start daubs with it.
+    [Fact]
+    public void The_dauber_chosen_is_kept_on_the_device_across_starts()
+    {
+        var server = Start("siri", 2002);
+        var prefs = Directory.CreateTempSubdirectory().FullName;
+        try
+        {
+            using (var program = new ProgramProcess(server, "dauber-siri", prefs: prefs))
+                program.Run(Enter("siri").Concat(new[] { "click " + Middle + "GameSettingsPanel/BtDauber", "wait 2", "click " + Middle + "DauberPanel/2", "wait 1" }).ToArray());
+            using (var again = new ProgramProcess(server, "dauber-siri", prefs: prefs))
+                Assert.Contains("siri_mark_2(Clone)", again.Run(Enter("siri").Append("tree " + Middle + "Card/CardPattern").ToArray()));
+        }
+        finally { GameServerHost.Stop(); }
+    }
+
     // The card shuffle, the dauber (the second one, which the player owns) and the mascot's second outfit, which goes to the
     // server in the flags: the next session wears it.
     [Theory, InlineData("siri", 2002, 1002, "siri_mark_2", "crabchavomodel"), InlineData("monkey", 2012, 1014, "monkey_mark_ice", "rice")]

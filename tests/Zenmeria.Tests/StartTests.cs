@@ -14,6 +14,7 @@ public class StartTests
     [Fact]
     public void Start_shows_the_game_loader_and_loads_the_common_assets()
     {
+        Environment.SetEnvironmentVariable("ZENMERIA_PREFS", Directory.CreateTempSubdirectory().FullName); // a device with nothing stored
         Player.Start();
         PlayerLoop.Run(3);
         Assert.True(CommonAssetController.ME.ready);
