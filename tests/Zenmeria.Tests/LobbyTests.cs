@@ -33,6 +33,29 @@ public class LobbyTests
         finally { GameServerHost.Stop(); }
     }
 
+    // Siri's and Bat's loaders show the game's logo in the player's language (its art is a blank sprite): none is missing.
+    [Fact]
+    public void Entering_Siri_or_Bat_misses_no_sprite()
+    {
+        var server = GameServerHost.Start();
+        try
+        {
+            using (var siri = new ProgramProcess(server, "logo-siri"))
+            {
+                var output = siri.Run("wait 5", SiriPlay, "wait 5");
+                Assert.Contains("< SiriHello[", output);
+                Assert.DoesNotContain("missing sprite", output);
+            }
+            GameServerHost.granted.Add(3); // opens Bat
+            using var bat = new ProgramProcess(server, "logo-bat");
+            var entered = bat.Run("wait 5", "click LobbyNavigator/ScrollView/GameAccessButton", "wait 8",
+                "click Rail3DHolder/BAT CAVEButton/gameinfo(Clone)/Canvas/accessGame/btPlay", "wait 10");
+            Assert.Contains("< BatHello[", entered);
+            Assert.DoesNotContain("missing sprite", entered);
+        }
+        finally { GameServerHost.Stop(); }
+    }
+
     [Fact]
     public void A_locked_door_does_not_load_its_game()
     {
