@@ -55,6 +55,7 @@ public class LoginTests
     internal sealed class ProgramProcess : IDisposable
     {
         readonly Process process;
+        readonly string ownPrefs;
         readonly StringBuilder output = new StringBuilder();
 
         /// <summary>The program against the server; a device id other than the stand-in's default is another device;
@@ -69,7 +70,7 @@ public class LoginTests
             };
             start.Environment["ZENMERIA_SERVER"] = server;
             if (device != null) start.Environment["ZENMERIA_DEVICE_ID"] = device;
-            start.Environment["ZENMERIA_PREFS"] = prefs ?? Directory.CreateTempSubdirectory().FullName;
+            start.Environment["ZENMERIA_PREFS"] = prefs ?? (ownPrefs = Directory.CreateTempSubdirectory().FullName);
             process = Process.Start(start);
             process.OutputDataReceived += (_, e) => { lock (output) output.Append(e.Data).Append('\n'); };
             process.ErrorDataReceived += (_, e) => { lock (output) output.Append(e.Data).Append('\n'); };
@@ -102,6 +103,7 @@ public class LoginTests
             process.StandardInput.WriteLine("quit");
             if (!process.WaitForExit(10000)) process.Kill();
             process.Dispose();
+            if (ownPrefs != null) Directory.Delete(ownPrefs, true);
         }
     }
 }

@@ -119,7 +119,7 @@ public class RoundTests
             using (var again = new ProgramProcess(server, "dauber-siri", prefs: prefs))
                 Assert.Contains("siri_mark_2(Clone)", again.Run(Enter("siri").Append("tree " + Middle + "Card/CardPattern").ToArray()));
         }
-        finally { GameServerHost.Stop(); }
+        finally { GameServerHost.Stop(); Directory.Delete(prefs, true); }
     }
 
     // The card shuffle, the dauber (the second one, which the player owns) and the mascot's second outfit, which goes to the

@@ -14,9 +14,11 @@ public class StartTests
     [Fact]
     public void Start_shows_the_game_loader_and_loads_the_common_assets()
     {
-        Environment.SetEnvironmentVariable("ZENMERIA_PREFS", Directory.CreateTempSubdirectory().FullName); // a device with nothing stored
+        var prefs = Directory.CreateTempSubdirectory().FullName;
+        Environment.SetEnvironmentVariable("ZENMERIA_PREFS", prefs); // a device with nothing stored
         Player.Start();
         PlayerLoop.Run(3);
+        Directory.Delete(prefs, true);
         Assert.True(CommonAssetController.ME.ready);
         Assert.True(ZENMERIAMain.ME.commonAssetsLoaded);
         Assert.NotNull(GameObject.Find("NavigatorContainer/frontCanvas/GAME_LOADER(Clone)"));
