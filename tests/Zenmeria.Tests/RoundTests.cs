@@ -87,18 +87,20 @@ public class RoundTests
     }
 
     // Monkey's katana: each sword on the card is cut with a swipe, which daubs its number (no ball brought it), and the round goes on.
+    // The katana comes when the card's power-up spot is daubed and it can strike; some sessions never give it: then another device.
     [Fact]
     public void Monkey_katana_swords_are_cut_with_a_swipe_and_the_round_goes_on()
     {
         var server = Start("monkey", 3012);
         try
         {
-            using var program = new ProgramProcess(server, "katana-monkey");
-            program.Run(Enter("monkey"));
-            for (int round = 1; ; round++)
+            for (int device = 1; ; device++)
             {
-                var played = PlayRound(program, extras: 10); // it swipes each sword shown; it throws if the round does not end
-                if (!played.Any(t => t.Shows("swordpower(Clone)"))) { Assert.True(round < 12, "no katana in 12 rounds"); continue; }
+                using var program = new ProgramProcess(server, "katana-" + device);
+                program.Run(Enter("monkey"));
+                var played = Enumerable.Range(0, 6).Select(_ => PlayRound(program, extras: 10)) // it swipes each sword shown; it throws if a round does not end
+                    .FirstOrDefault(r => r.Any(t => t.Shows("swordpower(Clone)")));
+                if (played == null) { Assert.True(device < 5, "no katana on 5 devices"); continue; }
                 Assert.Contains(played[^1].daubed, n => n > 0 && !played[^1].balls.Contains(n));
                 break;
             }
