@@ -31,8 +31,7 @@ public class BonusTests
     {
         var server = GameServerHost.Start();
         GameServerHost.granted.AddRange(flags);
-        var enter = game != "bat" ? RoundTests.Enter(game) : new[] { "wait 5", "click LobbyNavigator/ScrollView/GameAccessButton", "wait 9",
-            "click Rail3DHolder/BAT CAVEButton/gameinfo(Clone)/Canvas/accessGame/btPlay", "wait 6" };
+        var enter = RoundTests.Enter(game);
         try
         {
             int coins;

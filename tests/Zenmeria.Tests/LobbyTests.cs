@@ -48,8 +48,7 @@ public class LobbyTests
             }
             GameServerHost.granted.Add(3); // opens Bat
             using var bat = new ProgramProcess(server, "logo-bat");
-            var entered = bat.Run("wait 5", "click LobbyNavigator/ScrollView/GameAccessButton", "wait 8",
-                "click Rail3DHolder/BAT CAVEButton/gameinfo(Clone)/Canvas/accessGame/btPlay", "wait 10");
+            var entered = bat.Run(RoundTests.Enter("bat"));
             Assert.Contains("< BatHello[", entered);
             Assert.DoesNotContain("missing sprite", entered);
         }

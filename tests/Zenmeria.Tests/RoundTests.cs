@@ -16,7 +16,7 @@ public class RoundTests
     internal static string[] Enter(string game) => game == "siri"
         ? new[] { "wait 5", "click Rail3DHolder/SIRI ISLANDButton/gameinfo(Clone)/Canvas/accessGame/btPlay", "wait 6" }
         : new[] { "wait 5", "click LobbyNavigator/ScrollView/GameAccessButton", "wait 9",
-            "click Rail3DHolder/MONKEY SPRINGButton/gameinfo(Clone)/Canvas/accessGame/btPlay", "wait 6" };
+            "click Rail3DHolder/" + (game == "bat" ? "BAT CAVE" : "MONKEY SPRING") + "Button/gameinfo(Clone)/Canvas/accessGame/btPlay", "wait 6" };
 
     static string Start(string game, params int[] flags)
     {
