@@ -108,6 +108,32 @@ public class RoundTests
         finally { GameServerHost.Stop(); }
     }
 
+    // A sword's cut that fills another power-up's spot: that power-up (the dice or the snowball) comes when the last sword
+    // is cut, and the round goes on to its end.
+    [Fact]
+    public void Monkey_power_up_whose_spot_a_katana_cut_fills_comes_after_the_swords_and_the_round_ends()
+    {
+        var server = Start("monkey", 3010, 3011, 3012);
+        GameServerHost.coins = 100000; // eight rounds of ten extra balls
+        try
+        {
+            for (int device = 1; ; device++)
+            {
+                using var program = new ProgramProcess(server, "katana-spot-" + device);
+                program.Run(Enter("monkey"));
+                bool filled(List<Table> r) // no ball between the swords and the power-up
+                {
+                    int sword = r.FindIndex(t => t.Shows("swordpower(Clone)"));
+                    return sword >= 0 && r.Skip(sword).SkipWhile(t => t.Shows("swordpower(Clone)")).TakeWhile(t => t.balls.Count == r[sword].balls.Count)
+                        .Any(t => t.Shows("dicepower(Clone) [click]") || t.Shows("target_snowball_start"));
+                }
+                if (Enumerable.Range(0, 8).Select(_ => PlayRound(program, extras: 10)).Any(filled)) break; // it throws if a round does not end
+                Assert.True(device < 8, "no katana filled another spot on 8 devices");
+            }
+        }
+        finally { GameServerHost.Stop(); }
+    }
+
     // The dauber chosen is kept on the device (its PlayerPrefs), not on the server: the device's next start daubs with it.
     [Fact]
     public void The_dauber_chosen_is_kept_on_the_device_across_starts()
@@ -214,24 +240,29 @@ public class RoundTests
 
     // One round as a player plays it: Play, then each second the drawn numbers of the card are daubed, the power-up that
     // waits on the player is used (an arrow, the dice, a snowball target, a number to choose, a sword to cut with a swipe), up
-    // to `extras` extra balls are bought when offered, else the round is ended. Gives each second's table, the first one just after Play.
+    // to `extras` extra balls are bought when offered (not until the power-up in play has ended), else the round is ended.
+    // Gives each second's table, the first one just after Play.
     internal static List<Table> PlayRound(ProgramProcess program, int extras = 0)
     {
         var tables = new List<Table> { Look(program, "wait 1", "click " + Middle + "PlayButton", "wait 1") }; // the button pops up first
+        int tries = 0; // extra balls asked for since the last ball: a full card offers one that never comes
         for (int i = 0; i < 120; i++)
         {
             var t = Look(program, "wait 1");
+            if (t.balls.Count != tables[^1].balls.Count) tries = 0;
             tables.Add(t);
             if (t.Shows("PlayButton [click]")) return tables;
             var acts = t.balls.Where(n => t.slots.ContainsKey(n) && !t.daubed.Contains(n)).Select(n => "click " + Slots + t.slots[n]).ToList();
             if (t.Shows("arrowanimation(Clone) [click]")) acts.Add("click " + Middle + "Card/Powerup/arrowanimation(Clone)");
             if (t.Shows("dicepower(Clone) [click]")) acts.Add("click PowerupComp/dicepower(Clone)");
-            var target = Regex.Match(t.text, "\n +(target_snowball\\d) \\[click\\]");
-            if (target.Success) acts.Add("click PowerupComp/snowball_power(Clone)/target_snowball_start/" + target.Groups[1].Value);
+            var target = Regex.Matches(t.text, "\n +(target_snowball\\d) \\[click\\]").Select(m => m.Groups[1].Value) // one still shown a second on: the others shrink away
+                .FirstOrDefault(n => tables[^2].Shows(n + " [click]"));
+            if (target != null) acts.Add("click PowerupComp/snowball_power(Clone)/target_snowball_start/" + target);
             if (t.Shows("swordpower(Clone) [click]")) acts.Add("drag PowerupComp/swordpower(Clone) -300 0");
             if (t.Shows("\"CHOOSE ONE NUMBER\"")) acts.Add("click " + Slots + t.slots.First(s => !t.daubed.Contains(s.Key)).Value);
             bool buy = tables.Zip(tables.Skip(1)).Count(p => p.Second.coins < p.First.coins) < extras; // only a bought extra ball costs in a round
-            if (t.Shows("BigBallExtra [click]")) acts.Add(buy ? "click " + Middle + "BallPanel/BigBallExtra" : "click CanvasGameFront/ButtonEnd");
+            bool settled = !tables.TakeLast(3).Any(u => u.Shows("swordpower(Clone)") || u.Shows("dicepower(Clone)") || u.Shows("target_snowball_start")); // a power-up's end first
+            if (t.Shows("BigBallExtra [click]") && settled) acts.Add(buy && tries++ < 3 ? "click " + Middle + "BallPanel/BigBallExtra" : "click CanvasGameFront/ButtonEnd");
             if (acts.Count > 0) program.Run(acts.ToArray());
         }
         throw new TimeoutException("the round did not end:\n" + tables[^1].text);

@@ -277,9 +277,15 @@ namespace com.zalrotor.zenmeria.monkey.components.powerup
 			{
 				MonkeyView.ME.instructionsComp.infoHeader.DesactiveHeader ();
                 this.onUseKatana = false;
-                Invoke("DispatchCallbackPowerup", 1f);
+                Invoke("OnFinishKatana", 1f);
             }
 		}
+
+        private void OnFinishKatana()
+        {
+            this.OnPowerUpComplete();
+            MonkeyRoundController.ME.CheckPowerUp();
+        }
 		#endregion
 
 		#region dice
