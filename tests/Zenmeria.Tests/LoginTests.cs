@@ -60,10 +60,10 @@ public class LoginTests
 
         /// <summary>The program against the server; a device id other than the stand-in's default is another device;
         /// args are the start command's (e.g. --game monkey); the device's PlayerPrefs are kept in the folder prefs (by default
-        /// a new one: a device with nothing stored).</summary>
-        public ProgramProcess(string server, string device = null, string args = "", string prefs = null)
+        /// a new one: a device with nothing stored); arranged: started as ArrangedPlayer, which also sets what a round leaves to chance.</summary>
+        public ProgramProcess(string server, string device = null, string args = "", string prefs = null, bool arranged = false)
         {
-            var start = new ProcessStartInfo("dotnet", ("UnityPlayer.dll " + args).Trim())
+            var start = new ProcessStartInfo("dotnet", ((arranged ? "Zenmeria.Tests.dll " : "UnityPlayer.dll ") + args).Trim())
             {
                 WorkingDirectory = AppContext.BaseDirectory,
                 RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true

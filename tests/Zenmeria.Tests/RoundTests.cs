@@ -134,6 +134,55 @@ public class RoundTests
         finally { GameServerHost.Stop(); }
     }
 
+    // Two power-up spots that one power-up's balls complete at once, the round's chance set through ArrangedPlayer: the
+    // katana comes with the 21st ball, at the corner whose line and column each wait on one number, and the other two
+    // spots wait on those numbers. Its two cuts complete both: one draws the dice, the other the snowball, or nothing (the
+    // energy needs three balls left). The first power-up shown is the first that fires, the other comes after it, a wild dice
+    // takes the number chosen, and the round ends. Rounds until the dice has come up wild.
+    [Theory, InlineData(3011), InlineData(3008)]
+    public void Monkey_two_spots_completed_at_once_fire_in_turn_each_as_shown_and_the_round_ends(int third)
+    {
+        var server = Start("monkey", 3010, 3012, third);
+        try
+        {
+            using var program = new ProgramProcess(server, "two-spots-" + third, arranged: true);
+            program.Run(Enter("monkey"));
+            for (int round = 1; ; round++)
+            {
+                var played = PlayRound(program, arrange: () =>
+                {
+                    List<int> drawn; // once the round has begun: a corner whose line and column no ball has come to yet
+                    while ((drawn = Regex.Match(program.Run("wait 0.1", "balls"), "drawn:(.*)").Groups[1].Value.Split(' ', StringSplitOptions.RemoveEmptyEntries).Select(int.Parse).ToList()).Count > 5) { }
+                    var card = Look(program);
+                    int[] Cross(int line, int column) => Enumerable.Range(0, 5).SelectMany(i => new[] { line * 5 + i, i * 5 + column }).ToArray();
+                    int At(int index) => card.slots.First(s => s.Value == "slot_" + index / 5 + "_" + index % 5).Key;
+                    var (line, column) = new[] { (0, 0), (0, 4), (4, 0), (4, 4) }.First(c => !Cross(c.Item1, c.Item2).Select(At).Intersect(drawn).Any());
+                    int corner = line * 5 + column, lineEnd = line * 5 + 4 - column, columnEnd = (4 - line) * 5 + column;
+                    var balls = Enumerable.Range(1, 75).Where(n => !card.slots.ContainsKey(n) && !drawn.Contains(n)).Take(14 - drawn.Count)
+                        .Concat(Cross(line, column).Except(new[] { corner, lineEnd, columnEnd }).Append(corner).Select(At));
+                    program.Run("prefer 3012", "spots " + corner + " " + lineEnd + " " + columnEnd, "balls " + string.Join(" ", balls));
+                }); // it throws if the round does not end
+                int cut = played.FindLastIndex(t => t.Shows("swordpower(Clone)"));
+                Assert.True(cut > 0, "no katana");
+                var after = played.Skip(cut + 1).ToList();
+                int Count(Table t, string part) => Regex.Matches(t.text, Regex.Escape(part)).Count;
+                string First(params string[] shown) => Enumerable.Range(cut + 1, after.Count) // the first of these to come (an icon stays on)
+                    .Select(i => shown.FirstOrDefault(p => Count(played[i], p) > Count(played[i - 1], p))).FirstOrDefault(p => p != null);
+                string[] icons = { "dice(Clone)", "snowball(Clone)" }, fired = { "dicepower(Clone)", "snowball_power(Clone)" };
+                Assert.Equal(Array.IndexOf(icons, First(icons)), Array.IndexOf(fired, First(fired)));
+                Assert.Contains(after, t => t.Shows("dicepower(Clone)"));
+                Assert.Contains(played, t => t.Shows(third == 3011 ? "snowball_power(Clone)" : "POWERUP FAILED")); // the other spot's
+                var wild = after.FirstOrDefault(t => t.Shows("\"CHOOSE ONE NUMBER\""));
+                if (wild == null) { Assert.True(round < 40, "no wild dice in 40 rounds"); continue; }
+                int chosen = wild.slots.Keys.First(n => !wild.daubed.Contains(n)); // the one PlayRound clicks
+                Assert.Contains(chosen, played[^1].daubed);
+                Assert.DoesNotContain(chosen, played[^1].balls);
+                break;
+            }
+        }
+        finally { GameServerHost.Stop(); }
+    }
+
     // The dauber chosen is kept on the device (its PlayerPrefs), not on the server: the device's next start daubs with it.
     [Fact]
     public void The_dauber_chosen_is_kept_on_the_device_across_starts()
@@ -241,10 +290,12 @@ public class RoundTests
     // One round as a player plays it: Play, then each second the drawn numbers of the card are daubed, the power-up that
     // waits on the player is used (an arrow, the dice, a snowball target, a number to choose, a sword to cut with a swipe), up
     // to `extras` extra balls are bought when offered (not until the power-up in play has ended), else the round is ended.
-    // Gives each second's table, the first one just after Play.
-    internal static List<Table> PlayRound(ProgramProcess program, int extras = 0)
+    // Gives each second's table, the first one just after Play (and after `arrange`, which may set the round's chance).
+    internal static List<Table> PlayRound(ProgramProcess program, int extras = 0, Action arrange = null)
     {
-        var tables = new List<Table> { Look(program, "wait 1", "click " + Middle + "PlayButton", "wait 1") }; // the button pops up first
+        program.Run("wait 1", "click " + Middle + "PlayButton"); // the button pops up first
+        arrange?.Invoke();
+        var tables = new List<Table> { Look(program, "wait 1") };
         int tries = 0; // extra balls asked for since the last ball: a full card offers one that never comes
         for (int i = 0; i < 120; i++)
         {

@@ -685,7 +685,7 @@ namespace com.zalrotor.zenmeria.monkey.components.powerup
 
 		public void OnSlotDiceChosen(MonkeyCarddSlot slot)
 		{
-			if (MonkeyRoundController.ME.onUsingPowerup && MonkeyPowerUpController.ME.currentType == typeof(DicePowerUp)) 
+			if (MonkeyRoundController.ME.onUsingPowerup && this.currentType == typeof(DicePowerUp)) 
 			{
 				MonkeyView.ME.instructionsComp.infoHeader.DesactiveHeader ();
 				MonkeyCardd.ME.HideBorder ();

@@ -201,7 +201,7 @@ namespace com.zalrotor.zenmeria.controllers {
             {
 	            hudServices.locked = true;
                 onUsingPowerup = true;
-                view.getPowerUpComp().SetPowerUp(powerupController.currentType);
+                view.getPowerUpComp().SetPowerUp(powerupController.powerup.GetType());
             }
 		}
 
