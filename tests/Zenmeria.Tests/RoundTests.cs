@@ -151,12 +151,13 @@ public class RoundTests
             {
                 var played = PlayRound(program, arrange: () =>
                 {
-                    List<int> drawn; // once the round has begun: a corner whose line and column no ball has come to yet
-                    while ((drawn = Regex.Match(program.Run("wait 0.1", "balls"), "drawn:(.*)").Groups[1].Value.Split(' ', StringSplitOptions.RemoveEmptyEntries).Select(int.Parse).ToList()).Count > 5) { }
+                    var drawn = Enumerable.Range(0, 50).Select(_ => Regex.Match(program.Run("wait 0.1", "balls"), "drawn:(.*)").Groups[1].Value) // once the round has begun
+                        .Select(d => d.Split(' ', StringSplitOptions.RemoveEmptyEntries).Select(int.Parse).ToList()).First(d => d.Count <= 5);
                     var card = Look(program);
                     int[] Cross(int line, int column) => Enumerable.Range(0, 5).SelectMany(i => new[] { line * 5 + i, i * 5 + column }).ToArray();
                     int At(int index) => card.slots.First(s => s.Value == "slot_" + index / 5 + "_" + index % 5).Key;
-                    var (line, column) = new[] { (0, 0), (0, 4), (4, 0), (4, 4) }.First(c => !Cross(c.Item1, c.Item2).Select(At).Intersect(drawn).Any());
+                    var (line, column) = new[] { (0, 0), (0, 4), (4, 0), (4, 4) } // a corner whose line and column no ball has come to yet
+                        .First(c => !Cross(c.Item1, c.Item2).Select(At).Intersect(drawn).Any());
                     int corner = line * 5 + column, lineEnd = line * 5 + 4 - column, columnEnd = (4 - line) * 5 + column;
                     var balls = Enumerable.Range(1, 75).Where(n => !card.slots.ContainsKey(n) && !drawn.Contains(n)).Take(14 - drawn.Count)
                         .Concat(Cross(line, column).Except(new[] { corner, lineEnd, columnEnd }).Append(corner).Select(At));
