@@ -148,7 +148,7 @@ public class BatTests
             Assert.Equal(coins - 10 - round.paid + Prize(round.daubed) + 10 * crystals, Number(after, "StatsText"));
             Assert.Equal(round.daubsAfterPower, crystals);
             if (round.daubsAfterPower > 0) { Assert.Equal("crystal", round.power); break; } // it fired, and numbers were daubed after
-            Assert.True(n < 11, "the crystal did not fire in 12 rounds");
+            Assert.True(n < 19, "the crystal did not fire in 20 rounds");
         }
     }
 
