@@ -38,7 +38,8 @@ public static class ArrangedPlayer
                     case "spots":
                         var powers = PowerUpServices.MEE;
                         var slotsBySpot = (List<List<int>>)powers.GetType().BaseType.GetField("slotsBySpot", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(powers);
-                        for (int i = 0; i < numbers().Count; i++) slotsBySpot[i] = new List<int> { numbers()[i] };
+                        var slots = numbers();
+                        for (int i = 0; i < slots.Count; i++) slotsBySpot[i] = new List<int> { slots[i] };
                         break;
                     case "prefer": PowerUpServices.MEE.producePreferredPower(numbers()[0]); break;
                     default: return line;
