@@ -23,7 +23,7 @@ namespace com.zalrotor.zenmeria.bat.controllers {
 		
 		
 		public virtual void Awake() {
-			if (me == null)
+			if (me == null || me == this)
 				me = this;
 			else
 				Destroy(gameObject);
