@@ -171,7 +171,7 @@ namespace com.zalrotor.zenmeria.bat.main
 			mascotContainer.localPosition = new Vector3(-2.77f,-10.6f,3.42f);
 			mascotContainer.localRotation = Quaternion.Euler(6.1f, 180, 356);
 			mascotDefLocalPosition = new Vector3(mascot.transform.localPosition.x, mascot.transform.localPosition.y, mascot.transform.localPosition.z);
-			mascotDefLocalRotation = new Vector3(mascot.transform.localRotation.x, mascot.transform.localRotation.y, mascot.transform.localRotation.z);
+			mascotDefLocalRotation = mascot.transform.localEulerAngles;
 
 			BoxCollider bc = mascotContainer.gameObject.AddComponent<BoxCollider>();
 			bc.isTrigger = true;

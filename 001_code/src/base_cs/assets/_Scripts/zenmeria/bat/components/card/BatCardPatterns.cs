@@ -58,7 +58,7 @@ namespace com.zalrotor.zenmeria.bat.components.card {
 		override public void CancelAnima(PrizeAnimation pa) {
 			BatView.ME.mascot.MascotGameObject.transform.DOKill(false);
 			BatView.ME.mascot.transform.localPosition = BatView.ME.mascotDefLocalPosition;
-			BatView.ME.mascot.transform.Rotate(BatView.ME.mascotDefLocalRotation);
+			BatView.ME.mascot.transform.localEulerAngles = BatView.ME.mascotDefLocalRotation;
 			base.CancelAnima(pa);
 			particlePrize.ForceStopParticles();
 		}
