@@ -279,6 +279,8 @@ namespace com.zalrotor.zenmeria.bat.components.card {
                 BingoTuple spot = BatPowerUpController.ME.mapSpot (spots [i]);
                 if ( powerUpIconInTuples == null ) {
                     powerUpIconInTuples = new Dictionary<BingoTuple, PowerUpTriggerIcon> ();
+                }
+                if ( !powerUpIconInTuples.ContainsKey (spot) ) {
                     powerUpIconInTuples.Add (spot, powerUpIconList [i]);
                 }
                 HideSpot (spot);
