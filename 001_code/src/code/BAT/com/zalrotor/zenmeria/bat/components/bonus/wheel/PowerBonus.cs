@@ -53,6 +53,8 @@ namespace com.zalrotor.zenmeria.bat.components.bonus.wheel
              
             mPowerupGameObject.gameObject.transform.DOLocalMoveY(-1.7f, 0.5f);
 
+            if (OnCollect != null) OnCollect();
+
         }
 
 
