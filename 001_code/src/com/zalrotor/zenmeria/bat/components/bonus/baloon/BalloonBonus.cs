@@ -20,12 +20,15 @@ namespace com.zalrotor.zenmeria.bat.components.bonus.baloon {
 		private float speed;
 		private float delay;
 		private ZalrotorButton bt;
+		private Tweener moveYTween;
 		private Sequence moveXSequence;
 		private Sequence rotateZSequence;
 
 		private void Awake() {
 			bt = gameObject.AddComponent<ZalrotorButton>();
 			bt.AddDownEvent(() => {
+				bt.Disable();
+				moveYTween.Kill();
 				moveXSequence.Kill();
 				rotateZSequence.Kill();
 				callBack(this);
@@ -39,7 +42,7 @@ namespace com.zalrotor.zenmeria.bat.components.bonus.baloon {
 		}
 
 		public void Animate() {
-			transform.DOLocalMoveY(470, DEFAULT_SPEED - speed)
+			moveYTween = transform.DOLocalMoveY(470, DEFAULT_SPEED - speed)
 				.SetEase(Ease.OutQuad)
 				.SetDelay(delay)
 				.OnComplete(() => {
@@ -47,6 +50,7 @@ namespace com.zalrotor.zenmeria.bat.components.bonus.baloon {
 						bt.Disable();
 						callBack(this);
 					});
+					bt.Disable();
 					baloonAnimation.Play();
 				});
 
