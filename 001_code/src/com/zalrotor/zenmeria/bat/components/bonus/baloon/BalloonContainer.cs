@@ -90,6 +90,7 @@ namespace com.zalrotor.zenmeria.bat.components.bonus.baloon {
 					continue;
 
 				b.transform.DOKill(); // its rise ends here, or it would be collected after the round's payout is gone
+				b.callBack = _ => { };
 				b.baloonAnimation.Play();
 				b.baloonAnimation.OnCompleteAnimation(() => {
 					GameObject go = GameObject.Instantiate<GameObject>(CommonAssetController.ME.GetAsset<GameObject>("Chip_ingame"));
