@@ -203,7 +203,11 @@ namespace UnityEngine
         internal string state;
         public float normalizedTime { get; internal set; }
         public bool IsName(string name) => state == name;
-        public override string ToString() => state + " " + normalizedTime;
+    }
+
+    public struct AnimatorClipInfo
+    {
+        public AnimationClip clip { get; internal set; }
     }
 
     // State clips are taken to last one second of game time.
@@ -218,6 +222,8 @@ namespace UnityEngine
         public void Play(string stateName, int layer, float normalizedTime) { state = stateName; startTime = Time.time - normalizedTime; }
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) =>
             new AnimatorStateInfo { state = state, normalizedTime = Time.time - startTime };
+        public AnimatorClipInfo[] GetCurrentAnimatorClipInfo(int layerIndex) =>
+            state == "" ? new AnimatorClipInfo[0] : new[] { new AnimatorClipInfo { clip = new AnimationClip { name = state } } };
         public bool IsInTransition(int layerIndex) => false;
     }
 

@@ -46,7 +46,8 @@ namespace com.zalrotor.domain.ui.d2 {
 		}
 
 		public string CurrentName() {
-			return current.GetCurrentAnimatorStateInfo(0).ToString();
+			AnimatorClipInfo[] clips = current.GetCurrentAnimatorClipInfo(0);
+			return clips.Length > 0 ? clips[0].clip.name : string.Empty;
 		}
 
 		void Update() {
