@@ -674,6 +674,7 @@ namespace com.zalrotor.zenmeria.monkey.components.powerup
 		{
 			
 			MonkeyView.ME.instructionsComp.infoHeader.ActiveHeader (Dictio.ME.Upper("ChooseOneNumber"), 0x369e3b, 0);
+			if (MonkeyRoundController.ME.onExtra) MonkeyRoundController.ME.DisableBuyExtra(false); // the card's slots take the choice
             SoundController.ME.PlayFx(MonkeyAssetController.ME.GetAsset<AudioClip>("p_dice4"));
 		}
 

@@ -96,6 +96,7 @@ namespace com.zalrotor.domain.ui.d2 {
 
 		public void Disable() {
 			Disable(ButtonTypeState.ALL);
+			CancelInvoke("ReEnableButton");
 		}
 
 		void Disable(ButtonTypeState types) {
