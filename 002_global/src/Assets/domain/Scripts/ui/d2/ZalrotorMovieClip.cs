@@ -40,6 +40,7 @@ namespace com.zalrotor.domain.ui.d2 {
 
 		public void RemoveAllMovie(){
 			if(null != sprites){
+				Pause();
 				sprites.Clear();
 				sprites = new List<Sprite>();
 			}
