@@ -57,7 +57,8 @@ namespace com.zalrotor.domain.ui.d2 {
 				childrenParticleSystems.Add(ps);
 			}
 
-			tt.GetComponent<Renderer>().sortingOrder = orderInLayer;
+			Renderer rr = tt.GetComponent<Renderer>();
+			if(rr != null) rr.sortingOrder = orderInLayer;
 
 			foreach (Transform child in tt) 
 			{        
