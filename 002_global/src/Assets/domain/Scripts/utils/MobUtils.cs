@@ -16,7 +16,7 @@ namespace com.zalrotor.domain.utils
             }
             else {
                 if (Application.platform == RuntimePlatform.Android) {
-                    AndroidJavaObject objTm = new AndroidJavaObject("android.telephony.TelephonyManager");
+                    AndroidJavaObject objTm = new AndroidJavaClass("com.unity3d.player.UnityPlayer").GetStatic<AndroidJavaObject>("currentActivity").Call<AndroidJavaObject>("getSystemService", "phone");
                     string dId = objTm.Call<string>("getDeviceId");
 
                     AndroidJavaObject activity = new AndroidJavaClass("com.unity3d.player.UnityPlayer").GetStatic<AndroidJavaObject>("currentActivity");
