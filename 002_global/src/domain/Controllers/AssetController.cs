@@ -162,6 +162,7 @@ namespace com.zalrotor.domain.controllers
             if (cacheSemaphore != null) {
                 if (cacheSemaphore.id == "AssetLoad") return;
                 cacheSemaphore.acquire(delegate {
+                    cacheSemaphore = new Semaphore("AssetLoad");
                     ready = false;
                     foreach (var s in assetIds) {
                         string variant = "";
@@ -425,6 +426,7 @@ namespace com.zalrotor.domain.controllers
                 cacheSemaphore?.release();
                 cacheSemaphore = null;
                 bundles.Clear();
+                Application.runInBackground = false;
                 
                 yield break;
             } 
@@ -513,8 +515,9 @@ namespace com.zalrotor.domain.controllers
             
             bundleNames.Clear();
 
-            cacheSemaphore?.release();
+            var releasedSemaphore = cacheSemaphore;
             cacheSemaphore = null;
+            releasedSemaphore?.release();
         }
 
         public IEnumerator DownloadAssetBundle(string bundleName, int version, float numDownload, float totalDownload)
