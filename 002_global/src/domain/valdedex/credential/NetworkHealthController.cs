@@ -89,20 +89,25 @@ namespace com.zalrotor.domain.domain.valdedex
       {
         HttpRetriever.retrieve(Utils.PROPS["endpointAddress"] + "/hello.echo?" + "country=" + LocaleManager.MEE.country + "&platform=" + BaseProfile.ME.platform.id + "&locale=" + LocaleManager.MEE.language().code + "&language=" + LocaleManager.MEE.language().language, (error, text) =>
         {
-          if (error != null)
+          try
           {
-            Utils.log("FAIL error=" + error + " text=" + text);
-            Utils.logError(error);
-            fail();
+            if (error != null)
+            {
+              Utils.log("FAIL error=" + error + " text=" + text);
+              Utils.logError(error);
+              fail();
+            }
+            else
+            {
+              Utils.log("SUCCESS text=" + text);
+              Echo.read(text);
+              succeeded();
+            }
           }
-          else
+          finally
           {
-            Utils.log("SUCCESS text=" + text);
-            Echo.read(text);
-            succeeded();
+            retrieving = false;
           }
-
-          retrieving = false;
         });
       }
       else
