@@ -120,7 +120,7 @@ namespace com.zalrotor.domain.navigation
         
         public void releaseSecondary(NonPrimaryScreen secondary = null)
         {
-            if (secondary == null) return;
+            if (secondary == null || Secondary == null || secondary != Secondary?.Screen) return;
             secondary = null;
             Secondary = null;
             releaseInternSecondary();
