@@ -253,7 +253,7 @@ namespace com.zalrotor.zenmeria.monkey.components.card {
                 this.imagePowerup.transform.localPosition = Statics.VECTOR3_ZERO;
                 this.imagePowerup.transform.localScale = new Vector3(.7f, .7f, .7f);
             } 
-            if(state == SlotState.BINGO) {
+            if(state == SlotState.BINGO && this.imagePowerup != null) {
                 this.imagePowerup.gameObject.SetActive(false);
                 this.Invoke(nameof(ShowPowerupDauber), 2.5f);
             }
