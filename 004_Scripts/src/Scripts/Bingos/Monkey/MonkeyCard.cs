@@ -33,8 +33,8 @@ namespace com.zalrotor.zenmeria.monkey.engine {
     public override List<int> availableColumns() {
       var list = new List<int>();
       for (var row = numbers.GetUpperBound(0); row >= 0; row--)
-        for (var col = numbers.GetUpperBound(1); col >= 0 && !list.Contains(col); col--) {
-          if ((row != 2 || col != 2) && !matches[row, col])
+        for (var col = numbers.GetUpperBound(1); col >= 0; col--) {
+          if ((row != 2 || col != 2) && !matches[row, col] && !list.Contains(col))
             list.Add(col);
         }
 
