@@ -132,7 +132,7 @@ namespace com.zalrotor.zenmeria.monkey.components.card
 		{
 			DG.Tweening.ShortcutExtensions.DOKill (MonkeyView.ME.mascot.MascotGameObject.transform, false);
 			MonkeyView.ME.mascot.transform.localPosition = MonkeyView.ME.mascotDefLocalPosition;
-			MonkeyView.ME.mascot.transform.Rotate(MonkeyView.ME.mascotDefLocalRotation);
+			MonkeyView.ME.mascot.transform.localEulerAngles = MonkeyView.ME.mascotDefLocalRotation;
 
 			pa.EndAnima ();
 			 

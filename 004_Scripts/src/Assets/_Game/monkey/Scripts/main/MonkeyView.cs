@@ -201,7 +201,7 @@ namespace com.zalrotor.zenmeria.monkey.main
 			monkeyContainer.localRotation = Quaternion.Euler(-10.0f, 180.0f, 0.0f);
 
 			mascotDefLocalPosition = new Vector3(mascot.transform.localPosition.x, mascot.transform.localPosition.y, mascot.transform.localPosition.z);
-			mascotDefLocalRotation = new Vector3(mascot.transform.localRotation.x, mascot.transform.localRotation.y, mascot.transform.localRotation.z);
+			mascotDefLocalRotation = mascot.transform.localEulerAngles;
 			
 			BoxCollider collider = monkeyContainer.gameObject.AddComponent<BoxCollider>();
 			collider.isTrigger = true;
