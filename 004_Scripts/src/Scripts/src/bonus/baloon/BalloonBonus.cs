@@ -23,6 +23,7 @@ namespace com.zalrotor.zenmeria.monkey.components.bonus.baloon
         private float speed;
         private float delay;
         private ZalrotorButton bt;
+        private bool collected;
         private readonly List<String> balloonSpriteNames = new List<String> { "balloon_blue", "balloon_green", "balloon_pink", "balloon_red", "balloon_yellow" };
 
         private Sequence moveXSequence;
@@ -33,6 +34,9 @@ namespace com.zalrotor.zenmeria.monkey.components.bonus.baloon
             bt = gameObject.AddComponent<ZalrotorButton>();
 
             bt.AddDownEvent(()=> {
+                if (collected) return;
+                collected = true;
+                bt.Disable();
                 moveXSequence.Kill();
                 rotateZSequence.Kill();
                 callBack(this);
@@ -52,6 +56,8 @@ namespace com.zalrotor.zenmeria.monkey.components.bonus.baloon
                 .SetDelay(delay)
                 .OnComplete(()=> {
                     baloonAnimation.OnCompleteAnimation(() => {
+                        if (collected) return;
+                        collected = true;
                         bt.Disable();
                         callBack(this);
                     });
