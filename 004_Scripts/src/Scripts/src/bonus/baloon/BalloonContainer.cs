@@ -104,6 +104,7 @@ namespace com.zalrotor.zenmeria.monkey.components.bonus.baloon
                     if (b.baloonAnimation != null)
                     {
                         DG.Tweening.DOTween.Kill(b.transform); // its rise ends here, or it would be collected after the round's payout is gone
+                        b.callBack = delegate { };
                         b.baloonAnimation.Play();
                         b.baloonAnimation.OnCompleteAnimation(()=> 
                         {
