@@ -62,7 +62,7 @@ namespace com.zalrotor.zenmeria.monkey.components.level
 
         public override void CheckFilled()
         {
-            if (LevelController.ME.filled && (!animaFilledBar.gameObject.activeSelf) && !ZalrotorSingleton<MonkeyMascotController>.ME.InGame) EnableBonusBar(); else DisableBonusBar();
+            if (LevelController.ME.filled && !ZalrotorSingleton<MonkeyMascotController>.ME.InGame) { if (!animaFilledBar.gameObject.activeSelf) EnableBonusBar(); } else DisableBonusBar();
         }
 
         public void ResetBar()
