@@ -34,7 +34,7 @@ namespace com.zalrotor.zenmeria.monkey.controllers
     {
       if (me == null)
         me = this;
-      else
+      else if (me != this)
         Destroy(gameObject);
     }
   }
