@@ -115,6 +115,7 @@ namespace com.zalrotor.zenmeria.components.mascots.alert
         public void ShowAlert()
         {
             CancelInvoke("HideAlert");
+            transform.DOKill();
             var oldY = transform.localPosition.y;
             gameObject.SetActive(true);
             transform.localScale = Statics.VECTOR3_ZERO;
