@@ -233,7 +233,10 @@ namespace com.zalrotor.zenmeria.controllers.login
         void OnSmsInputChange(string str)
         {
             Utils.print ("SMS input called");
-            PhoneFormatHelper.ME.retrieve (int.Parse(objects.smsCountryInput.text), objects.smsInput.text, OnSmsCallback);
+            int countryCode;
+            if (!int.TryParse (objects.smsCountryInput.text, out countryCode))
+                return;
+            PhoneFormatHelper.ME.retrieve (countryCode, objects.smsInput.text, OnSmsCallback);
         }
 
         void OnSmsCallback (PhoneFormat pf)
