@@ -50,6 +50,14 @@ namespace com.zalrotor.zenmeria.controllers.login
             {
                 update.Kill();
             }
+            FBControlller fb = FBControlller.ME;
+            if (fb != null)
+            {
+                fb.onChangeFBStatus = (FBControlller.OnChangeFbStatus)Delegate.Remove(
+                    (Delegate)fb.onChangeFBStatus,
+                    (Delegate)new FBControlller.OnChangeFbStatus(onChangeFbStatus)
+                );
+            }
             base.OnDestroy();
             ME = null;
         }
