@@ -84,6 +84,7 @@ namespace com.zalrotor.zenmeria.components.paytable
         {
             if (group.patterns.Count > 1 && paytableAnimated)
             {
+                CancelInvoke("AnimatePaytable");
                 AnimatePaytable();
                 InvokeRepeating("AnimatePaytable", 2.0f, 2.0f);
             }
@@ -101,8 +102,7 @@ namespace com.zalrotor.zenmeria.components.paytable
         public void Clear()
         {
             onAnimate = false;
-            if (paytableAnimated)
-                CancelInvoke("AnimateCardsMissing");
+            CancelInvoke("AnimateCardsMissing");
 
             missingIndex = 0;
             currentCard.Clear();
