@@ -34,6 +34,7 @@ namespace com.zalrotor.zenmeria.components.hud {
         }
 
         private bool onAnimate = false;
+        private Sequence mFadeSequence;
 
         internal void UpdateCollectables( int coins, bool ignoreUpdateView ) {
             mTextEarnings.text = "+" + coins;
@@ -56,6 +57,7 @@ namespace com.zalrotor.zenmeria.components.hud {
                 mRoundEarnings.GetComponent<Image>().DOFade( 1f, .3f );
                 mTextEarnings.DOFade( 1f, .3f );
 
+                if ( mFadeSequence != null ) mFadeSequence.Kill();
                 onAnimate = false;
             } else if ( !ignoreUpdateView ) {
                 mTextEarnings.color = ColorUtils.ColorHEX( 0x6E6E6E );
@@ -64,7 +66,7 @@ namespace com.zalrotor.zenmeria.components.hud {
                 } else {
                     onAnimate = true;
                     mTextEarnings.text = "+" + lastCoins;
-                    DOTween.Sequence()
+                    mFadeSequence = DOTween.Sequence()
                         .AppendInterval( 3f )
                         .Append( mRoundEarnings.transform.DOLocalMoveY( 45f, .3f ).SetEase( Ease.Linear ) )
                         .Join( mRoundEarnings.GetComponent<Image>().DOFade( 0f, .3f ) )
