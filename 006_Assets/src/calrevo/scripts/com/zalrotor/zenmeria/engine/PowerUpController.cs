@@ -38,6 +38,8 @@ namespace com.zalrotor.zenmeria.engine
         public void resetOcurrencesMatrix(List<Type> occurrencesMatrix)
         {
             this.occurrencesMatrix = occurrencesMatrix;
+            stubs.Clear();
+            stubsDictio.Clear();
 
             occurrencesMatrix.GroupBy(t => t).ToList().ForEach(ci =>
             {
@@ -370,7 +372,7 @@ namespace com.zalrotor.zenmeria.engine
 
         public override string ToString()
         {
-            return "[ " + currentType + "," + powerup.action + "," + powerup.additionalPayout + " ]";
+            return "[ " + currentType + "," + powerup?.action + "," + powerup?.additionalPayout + " ]";
         }
     }
 }
