@@ -22,7 +22,7 @@ namespace com.zalrotor.zenmeria.platforms
         if (Application.platform == RuntimePlatform.Android) {
           string deviceId = "";
           if (success && answer == "granted")
-            deviceId = new AndroidJavaObject("android.telephony.TelephonyManager").Call<string>("getDeviceId");
+            deviceId = new AndroidJavaClass("com.unity3d.player.UnityPlayer").GetStatic<AndroidJavaObject>("currentActivity").Call<AndroidJavaObject>("getSystemService", "phone").Call<string>("getDeviceId");
 
           string macAddress = new AndroidJavaClass("com.unity3d.player.UnityPlayer").GetStatic<AndroidJavaObject>("currentActivity").Call<AndroidJavaObject>("getSystemService", "wifi").Call<AndroidJavaObject>("getConnectionInfo").Call<string>("getMacAddress");
           string aid = new AndroidJavaObject("android.os.Build").GetStatic<string>("SERIAL");
