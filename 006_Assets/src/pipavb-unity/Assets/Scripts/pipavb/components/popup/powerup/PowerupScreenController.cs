@@ -227,7 +227,7 @@ namespace com.zalrotor.zenmeria.components.popup.powerup {
                 component.sortingOrder = 180;
                 canvas.transform.SetParent(mSelectedPowerupIcon.transform);
                 canvas.transform.localScale = Statics.VECTOR3_ONE;
-                var newItemText = Instantiate(CommonAssetController.ME.GetAsset<GameObject>("NewItemLabel").AddComponent<ZalrotorText>());
+                var newItemText = Instantiate(CommonAssetController.ME.GetAsset<GameObject>("NewItemLabel")).AddComponent<ZalrotorText>();
                 newItemText.transform.SetParent(canvas.transform);
                 newItemText.transform.localPosition = new Vector3(-15.1f, 30f, -0.5f);
                 newItemText.transform.localScale = new Vector3(0.05f, 0.05f, 0.05f);
