@@ -59,6 +59,29 @@ public class ServerMessagesTests
     }
 
     [Fact]
+    public void Inbox_messages_pushed_during_a_round_wait_for_its_end()
+    {
+        const string device = "inbox-round-device";
+        var server = GameServerHost.Start();
+        try
+        {
+            using var program = new ProgramProcess(server, device);
+            program.Run(RoundTests.Enter("siri"));
+            var pushed = "";
+            RoundTests.PlayRound(program, arrange: () =>
+            {
+                GameServerHost.Inbox(device, "First", "One", null);
+                GameServerHost.Inbox(device, "Second", "Two", null);
+                pushed = program.Run("pause", "resume", "wait 1", "pause", "resume", "wait 1"); // each app activation brings one
+            });
+            Assert.Equal(2, Regex.Matches(pushed, "> InboxxMessages").Count);
+            Assert.DoesNotContain("Exception", pushed);
+            Assert.Contains("Title \"Second\"", program.Run("wait 3", "tree " + Popups));
+        }
+        finally { GameServerHost.Stop(); }
+    }
+
+    [Fact]
     public void Sends_what_its_setting_names_to_a_player_that_logs_in()
     {
         Environment.SetEnvironmentVariable("ZENMERIA_MESSAGES", "inbox|News|A new island is coming");

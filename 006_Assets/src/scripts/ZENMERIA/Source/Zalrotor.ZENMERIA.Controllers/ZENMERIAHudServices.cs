@@ -230,7 +230,7 @@ namespace com.zalrotor.zenmeria.controllers {
             if (isNotifiable)
                 Screens.INBOX.trigger(new Carry(inboxxMessages));
             else
-                notifyItems.Add(Screens.INBOX, new Carry(inboxxMessages));
+                notifyItems[Screens.INBOX] = new Carry(inboxxMessages);
         }
 
         public void notifyFanpageLike(FanpageLike fanpageLike) {
