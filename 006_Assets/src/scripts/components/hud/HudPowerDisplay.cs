@@ -36,6 +36,11 @@ namespace com.zalrotor.zenmeria.components.hud
             PowerUpServices.ENABLE_STATE += enableStatePropagate;
         }
 
+        public void OnDestroy()
+        {
+            PowerUpServices.ENABLE_STATE -= enableStatePropagate;
+        }
+
         private void enableStatePropagate(bool enabledd)
         {
             SetStatus(ZENMERIAMainStats.ME.powers == 0);
