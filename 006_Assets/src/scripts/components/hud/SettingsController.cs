@@ -242,7 +242,11 @@ namespace com.zalrotor.zenmeria.components.hud {
 
             string volumeLevel = (4f * SoundController.ME.CurrentVolume).ToString();
             Sprite sprite = CommonAssetController.ME.GetSprite("iconvolume" + volumeLevel);
-            volumeButton.transform.FindChild("Image").gameObject.AddComponent<ZalrotorImage>().SetSprite(sprite);
+            GameObject volumeImageObject = volumeButton.transform.FindChild("Image").gameObject;
+            ZalrotorImage volumeImage = volumeImageObject.GetComponent<ZalrotorImage>();
+            if (volumeImage == null)
+                volumeImage = volumeImageObject.AddComponent<ZalrotorImage>();
+            volumeImage.SetSprite(sprite);
         }
         
         public override void Initiate(Carry carry) {
