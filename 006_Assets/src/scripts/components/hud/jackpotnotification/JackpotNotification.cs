@@ -19,7 +19,11 @@ namespace com.zalrotor.zenmeria.components.hud.jackpotnotification {
 			if ( annex != null )
 				FBControlller.ME.retrievePicture( ( texture, id, type ) => {
 					if ( texture != null ) {
-						transform.FindChild( "Photo" ).gameObject.AddComponent<ZalrotorImage>().SetSprite( Sprite.Create( texture, new Rect( 0, 0, 70, 70 ), Statics.VECTOR2_ZERO ), true );
+						var photo = transform.FindChild( "Photo" ).gameObject;
+						var photoImage = photo.GetComponent<ZalrotorImage>();
+						if ( photoImage == null )
+							photoImage = photo.AddComponent<ZalrotorImage>();
+						photoImage.SetSprite( Sprite.Create( texture, new Rect( 0, 0, 70, 70 ), Statics.VECTOR2_ZERO ), true );
 					}
 				}, annex.uid, "small", 70 );
 		}
