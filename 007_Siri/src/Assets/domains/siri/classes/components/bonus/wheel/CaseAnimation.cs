@@ -29,7 +29,7 @@ namespace com.zalrotor.zenmeria.siri.components.bonus.wheel
             casee.gameObject.transform.DOKill();
             casee.transform.localPosition = new UnityEngine.Vector3(0.6f, -2f, 0f);
             casee.current.applyRootMotion = true;
-            casee.transform.Rotate(new UnityEngine.Vector3(30, 212, 360));
+            casee.transform.localRotation = UnityEngine.Quaternion.Euler(30, 212, 360);
             casee.gameObject.SetActive(false);
         }
 
