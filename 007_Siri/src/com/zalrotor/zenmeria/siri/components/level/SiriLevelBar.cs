@@ -68,7 +68,7 @@ namespace com.zalrotor.zenmeria.siri.components.level
 
         public override void CheckFilled()
         {
-            if (LevelController.ME.filled && !animaFilledBar.gameObject.activeSelf && !SiriMascotController.ME.InGame) EnableBonusBar(); else DisableBonusBar();
+            if (LevelController.ME.filled && !SiriMascotController.ME.InGame) { if (!animaFilledBar.gameObject.activeSelf) EnableBonusBar(); } else DisableBonusBar();
         }
 
         public void ResetBar()
