@@ -53,7 +53,8 @@ namespace com.zalrotor.zenmeria.main.main.navigation {
 
         public override void load(PrimaryScreen primary) {
             psc.trigger(primary, Primary, SetNewPrimary);
-            Hud.ME.MStatus = primary == Screens.LOBBY ? Hud.HudStatus.LOBBY : Hud.HudStatus.IN_GAME;
+            if (null != Hud.ME)
+                Hud.ME.MStatus = primary == Screens.LOBBY ? Hud.HudStatus.LOBBY : Hud.HudStatus.IN_GAME;
         }
 
         public override void triggerLoad(LoaderScreen load) {
@@ -88,7 +89,7 @@ namespace com.zalrotor.zenmeria.main.main.navigation {
                 container.releaseLoader();
             
             Loader = null;
-            Hud.ME.Show();
+            Hud.ME?.Show();
             ZENMERIAHudServices.ME.IsNotifiable = true;
         }
 
