@@ -54,7 +54,7 @@ namespace com.zalrotor.zenmeria.bat.components.level {
 		}
 
 		public override void CheckFilled() {
-			if (LevelController.ME.filled && !animaFilledBar.gameObject.activeSelf && !BatMascotController.ME.InGame) EnableBonusBar(); else DisableBonusBar();
+			if (LevelController.ME.filled && !BatMascotController.ME.InGame) { if (!animaFilledBar.gameObject.activeSelf) EnableBonusBar(); } else DisableBonusBar();
 		}
 
 		public void ResetBar() {
