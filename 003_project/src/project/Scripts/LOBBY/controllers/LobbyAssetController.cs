@@ -20,7 +20,7 @@ namespace com.zalrotor.zenmeria.lobby.controllers {
         }
 
         public virtual void Awake() {        
-            if (me == null) me = this;
+            if (me == null || me == this) me = this;
             else GameObject.Destroy(this.gameObject);
         }
     }

@@ -24,7 +24,7 @@ public class CommonAssetController: AssetController {
     public virtual void Awake() {
         DontDestroyOnLoad(gameObject);
 
-        if (me == null) {
+        if (me == null || me == this) {
             me = this;
             return;
         }

@@ -24,7 +24,7 @@ namespace com.zalrotor.zenmeria.siri.controllers {
         }
 
         protected void Awake () {
-            if (me == null)
+            if (me == null || me == this)
                 me = this;
             else
                 Destroy(gameObject);
