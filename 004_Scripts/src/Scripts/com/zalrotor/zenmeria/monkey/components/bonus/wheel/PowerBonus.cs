@@ -41,6 +41,7 @@ namespace com.zalrotor.zenmeria.monkey.components.bonus.wheel
         {
             mPowerupGameObject.gameObject.transform.DOKill();
             mPowerupGameObject.gameObject.transform.DOLocalMoveY(-1.7f, 0.5f);
+            if (OnCollect != null) OnCollect();
         }
 
         public void Hide(float delay)
