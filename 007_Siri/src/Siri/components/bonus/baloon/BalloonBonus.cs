@@ -23,6 +23,7 @@ namespace com.zalrotor.zenmeria.siri.components.bonus.baloon
         private float delay;
 
         private ZalrotorButton bt;
+        private bool collected;
 
         private readonly List<string> balloonSpriteNames = new List<string>
         {
@@ -41,6 +42,8 @@ namespace com.zalrotor.zenmeria.siri.components.bonus.baloon
             bt = gameObject.AddComponent<ZalrotorButton>();
             bt.AddDownEvent(delegate
                 {
+                    if (collected) return;
+                    collected = true;
                     moveXSequence.Kill();
                     rotateZSequence.Kill();
 
@@ -68,6 +71,8 @@ namespace com.zalrotor.zenmeria.siri.components.bonus.baloon
                          {
                              baloonAnimation.OnCompleteAnimation(() =>
                                  {
+                                     if (collected) return;
+                                     collected = true;
                                      bt.Disable();
                                      callBack.Invoke(this);
                                  });

@@ -114,6 +114,7 @@ namespace com.zalrotor.zenmeria.siri.components.bonus.baloon
                     if (balloon.baloonAnimation != null)
                     {
                         DG.Tweening.DOTween.Kill(balloon.transform); // its rise ends here, or it would be collected after the round's payout is gone
+                        balloon.callBack = delegate { };
                         balloon.baloonAnimation.Play();
                         balloon.baloonAnimation.OnCompleteAnimation(() =>
                             {
