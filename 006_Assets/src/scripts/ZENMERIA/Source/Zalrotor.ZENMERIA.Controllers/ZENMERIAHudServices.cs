@@ -237,7 +237,7 @@ namespace com.zalrotor.zenmeria.controllers {
             if (isNotifiable)
                 Screens.FAN_PAGE_LIKE.trigger((Carry)null);
             else
-                notifyItems.Add(Screens.FAN_PAGE_LIKE, null);
+                notifyItems[Screens.FAN_PAGE_LIKE] = null;
         }
 
         public void notifyError(ErrorDto error) {
