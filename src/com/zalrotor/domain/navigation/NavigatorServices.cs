@@ -19,7 +19,7 @@ namespace com.zalrotor.domain.navigation
         public Invocation Popup { get; protected set; }
 
         protected readonly Queue<Invocation> secondaryQueue = new Queue<Invocation>();
-        protected readonly Queue<Invocation> poupQueue = new Queue<Invocation>();
+        protected readonly Queue<Invocation> popupQueue = new Queue<Invocation>();
         
         public static NavigatorServices MEE;
         
@@ -80,7 +80,7 @@ namespace com.zalrotor.domain.navigation
                     }
                     else
                     {
-                        enqueue(invocation, poupQueue);
+                        enqueue(invocation, popupQueue);
                     }
                 }
                 else
@@ -136,7 +136,7 @@ namespace com.zalrotor.domain.navigation
             Popup = null;
             releaseInternPopup();
             Resources.UnloadUnusedAssets();
-            dequeue(poupQueue, typeof(PopupScreen));
+            dequeue(popupQueue, typeof(PopupScreen));
         }
 
         private void enqueue(Invocation invocation, Queue<Invocation> current)

@@ -104,7 +104,7 @@ namespace com.zalrotor.zenmeria.main.main.navigation {
             Secondary = null;
             Popup = null;
             Loader = null;
-            poupQueue.Clear();
+            popupQueue.Clear();
             secondaryQueue.Clear();
             LoginDataSource.ME.flushQueue();
             EngineDataSource.ME.flushQueue();
