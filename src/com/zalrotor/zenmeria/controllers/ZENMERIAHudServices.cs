@@ -73,7 +73,7 @@ namespace com.zalrotor.zenmeria.controllers {
                 NavigatorServices.MEE.releaseSecondary(Screens.LOGIN);
 
             if (CredentialsServices.ME.identity != null && CredentialsServices.ME.identity.hasFacebook) {
-                FBControlller.ME.checkLoggedInStatus();
+                FBController.ME.checkLoggedInStatus();
             }
 
             com.zalrotor.domain.domain.push.PushController.ME.initiate();
@@ -117,7 +117,7 @@ namespace com.zalrotor.zenmeria.controllers {
                     controllers.login.LoginScreenController.ME.setReplaceStatus();
 
                 if (isLobby && validateReply.type == "UID")
-                    com.zalrotor.domain.domain.fb.FBControlller.ME.ClearLocalAccessToken();
+                    com.zalrotor.domain.domain.fb.FBController.ME.ClearLocalAccessToken();
             }
             else if (!willReplace)
             {
@@ -132,7 +132,7 @@ namespace com.zalrotor.zenmeria.controllers {
                         switch (validateReply.type) {
                             case "UID":
                                 methodName = "Facebook";
-                                com.zalrotor.domain.domain.fb.FBControlller.ME.ClearLocalAccessToken();
+                                com.zalrotor.domain.domain.fb.FBController.ME.ClearLocalAccessToken();
                                 break;
                             case "EMAIL":
                                 methodName = "Email";

@@ -167,7 +167,7 @@ namespace com.zalrotor.domain.domain.main
 			{
 				ErrorDto d = dto as ErrorDto;
 				if (d.message == FB_ACCESS_TOKEN)
-					FBControlller.ME.connect();
+					FBController.ME.connect();
 
 				DomainContext.ME.hudServices?.notifyError(d);
 			}

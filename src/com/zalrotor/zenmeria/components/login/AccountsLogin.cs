@@ -74,7 +74,7 @@ namespace com.zalrotor.zenmeria.components.login {
 
             this.btFacebook.AddClickEvent(delegate {
                 this.OnChoice();
-                FBControlller.ME.connect();
+                FBController.ME.connect();
                 LoginScreenController.ME.state |= LoginScreenStates.State.FACEBOOK;
             } );
 

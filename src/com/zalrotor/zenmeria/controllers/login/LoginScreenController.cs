@@ -50,12 +50,12 @@ namespace com.zalrotor.zenmeria.controllers.login
             {
                 update.Kill();
             }
-            FBControlller fb = FBControlller.ME;
+            FBController fb = FBController.ME;
             if (fb != null)
             {
-                fb.onChangeFBStatus = (FBControlller.OnChangeFbStatus)Delegate.Remove(
+                fb.onChangeFBStatus = (FBController.OnChangeFbStatus)Delegate.Remove(
                     (Delegate)fb.onChangeFBStatus,
-                    (Delegate)new FBControlller.OnChangeFbStatus(onChangeFbStatus)
+                    (Delegate)new FBController.OnChangeFbStatus(onChangeFbStatus)
                 );
             }
             base.OnDestroy();
@@ -96,7 +96,7 @@ namespace com.zalrotor.zenmeria.controllers.login
 
         private void btnFacebookClick()
         {
-            FBControlller.ME.connect();
+            FBController.ME.connect();
             state |= LoginScreenStates.State.FACEBOOK;
         }
 
@@ -244,10 +244,10 @@ namespace com.zalrotor.zenmeria.controllers.login
 
         private void setActions()
         {
-            FBControlller fb = FBControlller.ME;
-            fb.onChangeFBStatus = (FBControlller.OnChangeFbStatus)Delegate.Combine(
+            FBController fb = FBController.ME;
+            fb.onChangeFBStatus = (FBController.OnChangeFbStatus)Delegate.Combine(
                 (Delegate)fb.onChangeFBStatus,
-                (Delegate)new FBControlller.OnChangeFbStatus(onChangeFbStatus)
+                (Delegate)new FBController.OnChangeFbStatus(onChangeFbStatus)
             );
             objects.btnFacebook.AddClickEvent(btnFacebookClick);
             objects.btnEmail.AddClickEvent(btnEmailClick);

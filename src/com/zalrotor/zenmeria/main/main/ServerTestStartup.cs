@@ -31,7 +31,7 @@ namespace com.zalrotor.zenmeria.main.main {
             new GameObject("ZENMERIAMain").AddComponent<ZENMERIAMain>();
             ZENMERIAContext.ME.initiate(new SkullZENMERIAFactory());
 
-            FBControlller.ME.retrievePicture(new FBControlller.PictureCallback(pictureCallback), "100000000000001", "large");
+            FBController.ME.retrievePicture(new FBController.PictureCallback(pictureCallback), "100000000000001", "large");
         }
 
         private void pictureCallback(Texture2D txt, string id, string type) {

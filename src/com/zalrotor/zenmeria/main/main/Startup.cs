@@ -29,7 +29,7 @@ namespace com.zalrotor.zenmeria.main.main {
             
             Shader.WarmupAllShaders();
             Input.multiTouchEnabled = false;
-            FBControlller.ME.initiate(new FBEngine());
+            FBController.ME.initiate(new FBEngine());
 
             new GameObject("ZENMERIAMain").AddComponent<ZENMERIAMain>();
 

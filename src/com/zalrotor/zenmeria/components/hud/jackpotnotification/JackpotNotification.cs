@@ -17,7 +17,7 @@ namespace com.zalrotor.zenmeria.components.hud.jackpotnotification {
 			transform.FindChild( "PlayerName" ).GetComponent<Text>().text = jackpot.lastWinner.uinfo.firstName;
 			var annex = jackpot.lastWinner.uinfo.annex as FBUserAnnex;
 			if ( annex != null )
-				FBControlller.ME.retrievePicture( ( texture, id, type ) => {
+				FBController.ME.retrievePicture( ( texture, id, type ) => {
 					if ( texture != null ) {
 						var photo = transform.FindChild( "Photo" ).gameObject;
 						var photoImage = photo.GetComponent<ZalrotorImage>();

@@ -144,7 +144,7 @@ namespace com.zalrotor.zenmeria.components.hud.loginnotification {
 			if ( firstName != null ) {
 
 				if ( CredentialsServices.ME.identity != null && CredentialsServices.ME.identity.hasFacebook )
-						FBControlller.ME.retrievePicture( ( texture, id, type ) => {
+						FBController.ME.retrievePicture( ( texture, id, type ) => {
 							connectedIcon.SetSprite( texture != null ? Sprite.Create( texture, new Rect( 0, 0, 66, 66 ), Statics.VECTOR2_ZERO ) : CommonAssetController.ME.GetSprite( "iconfacebook" ), true );
 							connectedInfoResult += firstName + "\n";
 							if (lastName != null) connectedInfoResult += lastName + "\n";
@@ -190,7 +190,7 @@ namespace com.zalrotor.zenmeria.components.hud.loginnotification {
 			fbBtn.AddClickEvent(() => {
 				Screens.LOGIN.trigger(new Carry(LoginScreenStates.State.FACEBOOK, null, "LOBBY"));
 				state = State.FACEBOOK;
-				FBControlller.ME.connect();
+				FBController.ME.connect();
 			});
 
 			emailBtn.AddDownEvent(() => {

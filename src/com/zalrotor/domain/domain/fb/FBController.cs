@@ -6,9 +6,9 @@ namespace com.zalrotor.domain.domain.fb
 {
 	// Facebook sign-in: its FBEngine logs the player in, the uid and access token go to Utils.PROPS and the login
 	// server verifies them as a UID credential.
-	public class FBControlller
+	public class FBController
 	{
-		public static readonly FBControlller ME = new FBControlller();
+		public static readonly FBController ME = new FBController();
 
 		public delegate void OnChangeFbStatus(bool connected);
 		public delegate void PictureCallback(Texture2D texture, string id, string type);
@@ -16,7 +16,7 @@ namespace com.zalrotor.domain.domain.fb
 		public OnChangeFbStatus onChangeFBStatus;
 		private FBEngine engine = new FBEngine();
 
-		private FBControlller() { }
+		private FBController() { }
 
 		public void initiate(FBEngine engine)
 		{
