@@ -45,19 +45,8 @@ namespace com.zalrotor.zenmeria.controllers.login
 
         public override void OnDestroy()
         {
-            var update = updateTimeoutTween;
-            if (update != null)
-            {
-                update.Kill();
-            }
-            FBController fb = FBController.ME;
-            if (fb != null)
-            {
-                fb.onChangeFBStatus = (FBController.OnChangeFbStatus)Delegate.Remove(
-                    (Delegate)fb.onChangeFBStatus,
-                    (Delegate)new FBController.OnChangeFbStatus(onChangeFbStatus)
-                );
-            }
+            updateTimeoutTween?.Kill();
+            FBController.ME.onChangeFBStatus -= onChangeFbStatus;
             base.OnDestroy();
             ME = null;
         }
@@ -244,11 +233,7 @@ namespace com.zalrotor.zenmeria.controllers.login
 
         private void setActions()
         {
-            FBController fb = FBController.ME;
-            fb.onChangeFBStatus = (FBController.OnChangeFbStatus)Delegate.Combine(
-                (Delegate)fb.onChangeFBStatus,
-                (Delegate)new FBController.OnChangeFbStatus(onChangeFbStatus)
-            );
+            FBController.ME.onChangeFBStatus += onChangeFbStatus;
             objects.btnFacebook.AddClickEvent(btnFacebookClick);
             objects.btnEmail.AddClickEvent(btnEmailClick);
             objects.backBtn.AddClickEvent(backBtnClick);
