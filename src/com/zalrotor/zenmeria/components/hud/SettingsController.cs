@@ -242,11 +242,8 @@ namespace com.zalrotor.zenmeria.components.hud {
 
             string volumeLevel = (4f * SoundController.ME.CurrentVolume).ToString();
             Sprite sprite = CommonAssetController.ME.GetSprite("iconvolume" + volumeLevel);
-            GameObject volumeImageObject = volumeButton.transform.FindChild("Image").gameObject;
-            ZalrotorImage volumeImage = volumeImageObject.GetComponent<ZalrotorImage>();
-            if (volumeImage == null)
-                volumeImage = volumeImageObject.AddComponent<ZalrotorImage>();
-            volumeImage.SetSprite(sprite);
+            GameObject volumeImage = volumeButton.transform.FindChild("Image").gameObject;
+            (volumeImage.GetComponent<ZalrotorImage>() ?? volumeImage.AddComponent<ZalrotorImage>()).SetSprite(sprite);
         }
         
         public override void Initiate(Carry carry) {

@@ -20,10 +20,7 @@ namespace com.zalrotor.zenmeria.components.hud.jackpotnotification {
 				FBController.ME.retrievePicture( ( texture, id, type ) => {
 					if ( texture != null ) {
 						var photo = transform.FindChild( "Photo" ).gameObject;
-						var photoImage = photo.GetComponent<ZalrotorImage>();
-						if ( photoImage == null )
-							photoImage = photo.AddComponent<ZalrotorImage>();
-						photoImage.SetSprite( Sprite.Create( texture, new Rect( 0, 0, 70, 70 ), Statics.VECTOR2_ZERO ), true );
+						( photo.GetComponent<ZalrotorImage>() ?? photo.AddComponent<ZalrotorImage>() ).SetSprite( Sprite.Create( texture, new Rect( 0, 0, 70, 70 ), Statics.VECTOR2_ZERO ), true );
 					}
 				}, annex.uid, "small", 70 );
 		}
