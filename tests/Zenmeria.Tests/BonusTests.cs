@@ -23,11 +23,13 @@ public class BonusTests
     const string FirstBonus = "NavigatorContainer/backCanvas/timebonusscreen(Clone)/TimeBonusList/ItensHolder/timebonusbigitem(Clone)/ButtonCollect";
 
     // Each game has its wheel. Monkey opens with its flag (2); Bat with its own (3) and Monkey's, as for a player who opened them in turn.
+    // Monkey again with its first four powers held, so that the power on its wheel is the snowball, which has a segment of its own.
     [Theory]
-    [InlineData("siri", new int[0], "WheelPrizeContainer/leaf(Clone)")]
-    [InlineData("monkey", new[] { 2 }, "MascotContainer/coin(Clone)")]
-    [InlineData("bat", new[] { 2, 3 }, "CanvasBonus/BonusWheelScreen/Wheel/flashlightpower(Clone)")]
-    public void Rounds_fill_the_level_bar_and_the_wheel_gives_its_prize(string game, int[] flags, string power)
+    [InlineData("siri", new int[0], "WheelPrizeContainer/leaf(Clone)", "ItemPowerupLeaf")]
+    [InlineData("monkey", new[] { 2 }, "MascotContainer/coin(Clone)", "ItemPowerup0")]
+    [InlineData("monkey", new[] { 2, 3007, 3008, 3009, 3010 }, "MascotContainer/snowball(Clone)", "ItemPowerup4")]
+    [InlineData("bat", new[] { 2, 3 }, "CanvasBonus/BonusWheelScreen/Wheel/flashlightpower(Clone)", "ItemPowerup1")]
+    public void Rounds_fill_the_level_bar_and_the_wheel_gives_its_prize(string game, int[] flags, string power, string segment)
     {
         var server = GameServerHost.Start();
         GameServerHost.granted.AddRange(flags);
@@ -35,7 +37,7 @@ public class BonusTests
         try
         {
             int coins;
-            using (var program = new ProgramProcess(server, "wheel-" + game))
+            using (var program = new ProgramProcess(server, "wheel-" + segment))
             {
                 program.Run(enter);
                 // two matched balls fill the first level: a round or two, and the mascot calls
@@ -51,6 +53,7 @@ public class BonusTests
                 Assert.Contains("< LevelUpTrigger[level=1]", wheel);
                 Assert.Matches(@"> LevelUpSession\[(,\w+Item\[[^\]]*\]?\]){8}\]", wheel);
                 Assert.Equal(8, Regex.Matches(wheel, @"\n  Child\d\n  +Item").Count);
+                Assert.Contains("\n    " + segment + "\n", wheel); // the segment of the game's next power
 
                 // up to level 3 the wheel stops on the game's next power, which the player takes
                 var prize = program.Run("click CanvasBonus/BonusWheelScreen/Wheel/WheelButton", "wait 8", "click " + power, "wait 1", "tree BonusLabel", "wait 10", "tree");
@@ -61,7 +64,7 @@ public class BonusTests
                 coins = RoundTests.Look(program).coins;
             }
             // the server kept what the Hud showed: the coins and the level
-            using (var again = new ProgramProcess(server, "wheel-" + game))
+            using (var again = new ProgramProcess(server, "wheel-" + segment))
             {
                 var back = RoundTests.Look(again, enter.Append("tree CanvasGameBack/UserLevel").ToArray());
                 Assert.Equal(coins, back.coins);

@@ -154,12 +154,12 @@ namespace com.zalrotor.zenmeria.monkey.components.bonus.wheel
                         currentSelected = mItemPowerupDaruma.transform;
                         break;
                     case WheelItemState.POWERUP_SNOWBALL:
-                        mItemPowerupDice.gameObject.SetActive(true);
-                        currentSelected = mItemPowerupDice.transform;
-                        break;
-                    case WheelItemState.POWERUP_DICE:
                         mItemPowerupSnowball.gameObject.SetActive(true);
                         currentSelected = mItemPowerupSnowball.transform;
+                        break;
+                    case WheelItemState.POWERUP_DICE:
+                        mItemPowerupDice.gameObject.SetActive(true);
+                        currentSelected = mItemPowerupDice.transform;
                         break;
                     case WheelItemState.POWERUP_KATANA:
                         mItemPowerupKatana.gameObject.SetActive(true);
