@@ -103,8 +103,8 @@ namespace com.zalrotor.zenmeria.remoting
       }
 
       if (tag != DUMP && !LoginDataSource.ME.isQueued(typeof(UserDump)) && !userDumpOnQueue) {
-        userDumpOnQueue = true;
         if ((tag != TOLERANCE && UnityEngine.Random.value < 0.05f) || (tag == TOLERANCE && UnityEngine.Random.value < 0.005f)) {
+          userDumpOnQueue = true;
           Utils.log("clazz:" + clazz);
           Utils.logError(new ZalrotorException(tag), false);
         }
